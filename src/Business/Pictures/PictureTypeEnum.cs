@@ -1,0 +1,18 @@
+using UnityEngine;
+
+using Renvetec.Api.Common;
+using Assets.Scripts.Business.Interfaces;
+
+namespace Assets.Scripts.Business.Pictures
+{
+    /// <summary>
+    /// Poster is zero; DownloadedPicture, the last member, is 3.
+    /// </summary>
+    public enum PictureTypeEnum
+    {
+        Poster,
+        Background,
+        Splash,
+        DownloadedPicture
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using Assets.Scripts.Business.MusicExplorerItemModels;
+
+namespace Assets.Scripts.Business.Request
+{
+    /// <summary>
+    /// Asks for the content of the network device described by the container.
+    /// </summary>
+    public class NetworkDeviceContentRequest
+    {
+        public Guid ApiKey { get; set; }
+        public ModelsContainer ModelsContainer { get; set; }
+    }
+}

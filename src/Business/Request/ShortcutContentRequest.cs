@@ -1,0 +1,14 @@
+using System;
+using Assets.Scripts.Business.MusicExplorerItemModels;
+
+namespace Assets.Scripts.Business.Request
+{
+    /// <summary>
+    /// Asks for the content of the shortcut described by the container.
+    /// </summary>
+    public class ShortcutContentRequest
+    {
+        public Guid ApiKey { get; set; }
+        public ModelsContainer ModelsContainer { get; set; }
+    }
+}

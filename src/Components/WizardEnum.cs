@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Components
+{
+    public enum WizardEnum
+    {
+        TokenV4,
+        MenuButton,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Helpers.AnalyseHelpers.MediaInfoHelpers
+{
+    /// <summary>
+    /// Subclasses read the stream details of the named file into a FileInfo.
+    /// </summary>
+    public abstract class AbstractMediaInfoHelper
+    {
+        public abstract FileInfo GetInfoFromFromMediaInfo(string filename);
+    }
+}

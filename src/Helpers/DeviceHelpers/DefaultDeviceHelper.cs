@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Helpers.DeviceHelpers
+{
+    public class DefaultDeviceHelper : DeviceHelper
+    {
+        public DefaultDeviceHelper()
+        { }
+    }
+}

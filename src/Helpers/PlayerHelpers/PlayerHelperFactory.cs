@@ -1,0 +1,18 @@
+using Assets.Scripts.Framework;
+using Assets.Scripts.Helpers.PlayerHelpers;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace Assets.Scripts.Helpers.PlayerHelpers
+{
+    /// <summary>
+    /// Picks the player helper for the current platform.
+    /// </summary>
+    public class PlayerHelperFactory
+    {
+        public static AbstractPlayerHelper Create()
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Helpers
+{
+    using UnityEngine;
+
+    public class Vector3Helper
+    {
+    }
+}

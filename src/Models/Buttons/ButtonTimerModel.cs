@@ -1,0 +1,15 @@
+namespace Assets.Scripts.Models.Buttons
+{
+    using Assets.Scripts.Components.Elements;
+
+    public class ButtonTimerModel
+    {
+        public float TimerValue { get; set; }
+
+        public bool CancelOnAnyButtonPress { get; set; }
+
+        public string CountDownLabel { get; set; }
+
+        public UnityEngine.UI.Text CountDownTarget { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Models.ScrollList
+{
+    public class RescrapResultModel
+    {
+        public string Title;
+
+        public string ID;
+
+        public int URLPoster;
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using Assets.Scripts.Components;
+using UnityEngine.UI;
+using Assets.Scripts.Controllers;
+using Object = UnityEngine.Object;
+
+
+namespace Assets.Scripts.UI
+{
+    /// <summary>
+    /// Begin is zero and so is the value of an unset field.
+    /// </summary>
+    public enum CutPlace
+    {
+        Begin,
+        Middle,
+        End,
+        Dynamic
+    }
+}
