@@ -16,15 +16,12 @@ using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Framework;
-using GameDevWare.IO;
 using JsonFx.Json;
 using Renvetec.Api.Common;
 using Renvetec.Api.Common.Results;
 using Assets.Scripts.Helpers;
-using Assets.Scripts.Helpers.DeviceVersion;
 using UnityEngine;
 using Sprite = UnityEngine.Sprite;
-using Switch = Assets.Scripts.Components.Switch;
 
 namespace Assets.Scripts.Business
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Assets.Scripts.Framework;
-using Assets.Scripts.Helpers.DeviceVersion;
 using Renvetec.Api.Common;
 using Renvetec.Api.Common.Requests;
 using Renvetec.Api.Common.Results;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Net;
-using Elvenix.GoogleAnalytics;
 using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Request;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Helpers.LogHelper;
 using Assets.Scripts.Models;
 using Renvetec.Api.Common;
 using Renvetec.Api.Common.Results;

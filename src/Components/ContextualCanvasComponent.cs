@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using Assets.Scripts.Components.NavigationHelpers;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.GestureControl;
-using Assets.Scripts.Helpers.InputHelper;
 using Assets.Scripts.Helpers.ScreenHelpers;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.MenuBar;
-using Assets.Scripts.ScreenHelpers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -13,7 +13,6 @@ using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.ImageHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using Assets.Scripts.Services;
-using JsonFx.Json;
 using UnityEngine;
 
 namespace Assets.Scripts.Components

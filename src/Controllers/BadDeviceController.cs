@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Components.StatusMessage;
 using Assets.Scripts.Helpers;
-using Assets.Scripts.Exceptions;
 using Assets.Scripts.Components;
-using Assets.Scripts.Components.BrowserItem;
 
 
 namespace Assets.Scripts.Controllers

@@ -15,7 +15,6 @@ using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.FileProcessHelpers;
 using Assets.Scripts.Helpers.ImageHelpers;
-using Assets.Scripts.Helpers.ImportersHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using Assets.Scripts.Models.Popups;
 using System.IO;

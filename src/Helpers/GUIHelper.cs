@@ -1,5 +1,4 @@
 using Assets.Scripts.Business;
-using Assets.Scripts.Views;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using Assets.Scripts.Business;
 using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Craftsman;
 using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JsonFx.Json;
@@ -13,9 +12,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using Constants = Assets.Scripts.Craftsman.Constants;
 
-using Debug = UnityEngine.Debug;
 namespace Assets.Scripts.Helpers
 {
     public class PlaylistHelperComponent : MonoBehaviour

@@ -5,7 +5,6 @@ namespace Assets.Scripts.Helpers
     using System.IO;
     using System.Net;
     using System.Net.Security;
-    using System.Runtime.InteropServices.WindowsRuntime;
     using System.Security.Cryptography.X509Certificates;
     using System.Text;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Assets.Scripts.Business;
 using Assets.Scripts.Components;
 using Assets.Scripts.Components.NavigationHelpers;
-using Assets.Scripts.Components.Replacements;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using UnityEngine;

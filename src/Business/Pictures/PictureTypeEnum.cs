@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Renvetec.Api.Common;
-using Assets.Scripts.Business.Interfaces;
 
 namespace Assets.Scripts.Business.Pictures
 {

@@ -4,14 +4,6 @@ using Renvetec.Api.Common.UdpMessage;
 
 namespace Assets.Scripts.Business.Results
 {
-    /// <summary>
-    /// Result of comparing server and client versions.
-    /// </summary>
-    public enum Compatibility
-    {
-        NotReachable, Valid, DifferentVersions
-    }
-
     public class IpInfoResult
     {
         public int Port { get; set; }
@@ -32,7 +24,7 @@ namespace Assets.Scripts.Business.Results
                 {
                     return Compatibility.NotReachable;
                 }
-                // Otherwise the version check decides between Valid and DifferentVersions.
+                // Otherwise the version check decides.
                 return NetworkAnalyse.IsCompatible(ServerVersion, UnityVersionRequired); 
             }
         }

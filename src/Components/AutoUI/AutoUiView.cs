@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Builders;
 using Assets.Scripts.Components.Elements;
 using Assets.Scripts.Helpers;
 using JetBrains.Annotations;

@@ -3,7 +3,6 @@ using System;
 namespace Assets.Scripts.Components.CanvasScalers
 {
     using UnityEngine;
-    using UnityEngine.Serialization;
 
     [RequireComponent(typeof(Canvas))]
     // Executing in editor so that we can sort of debug our scale.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Builders;
 using Assets.Scripts.Business;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components.AbstractContextualBar;
@@ -9,23 +8,12 @@ using Assets.Scripts.Components.AutoUI;
 using Assets.Scripts.Components.NavigationHelpers;
 using Assets.Scripts.Components.TriggerSelectable;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.GestureControl;
 using Assets.Scripts.Helpers;
-using Assets.Scripts.Helpers.ApplicationStateHelpers;
-using Assets.Scripts.Helpers.InputHelper;
 using Assets.Scripts.Helpers.ScreenHelpers;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.MainMenu;
 using Assets.Scripts.Models.MenuBar;
-using Assets.Scripts.Models.Settings;
-using Assets.Scripts.Models.Settings.Lag;
-using Boomlagoon.JSON;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Input = Assets.Scripts.Helpers.InputHelper.Input;
-using BackgroundType = Assets.Scripts.Controllers.GestureControl.BackgroundType;
-using RotationType = Assets.Scripts.Controllers.GestureControl.RotationType;
 
 namespace Assets.Scripts.Components.Crossbar
 {

@@ -1,16 +1,9 @@
 using System.Collections;
 using Assets.Scripts.Business;
-using Assets.Scripts.Components.Controls.Unity.UI;
-using Assets.Scripts.Components.Screen;
-using Assets.Scripts.Controllers.GestureControl;
 using Assets.Scripts.Helpers;
-using Assets.Scripts.Models.Captures;
-using Assets.Scripts.Models.MainMenu;
 using Assets.Scripts.Models.MenuBar;
-using Assets.Scripts.Models.Settings;
 using Assets.Scripts.UI;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Components.Crossbar

@@ -1,14 +1,8 @@
 using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.GestureControl;
 using Assets.Scripts.Helpers;
-using Assets.Scripts.Helpers.InputHelper;
-using Assets.Scripts.Models.Captures;
-using Assets.Scripts.Models.MainMenu;
 using Assets.Scripts.Models.MenuBar;
-using Assets.Scripts.Models.Settings;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Components.Crossbar

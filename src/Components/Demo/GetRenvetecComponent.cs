@@ -1,7 +1,5 @@
 using System.Collections;
-using Velrerex.NetUtils;
 using Assets.Scripts.Business;
-using Velrerex.NetUtils.Avahi;
 using UnityEngine;
 using UnityEngine.UI;
 using Renvetec;

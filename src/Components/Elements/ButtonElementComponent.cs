@@ -1,4 +1,3 @@
-using Velrerex.NetUtils.Avahi;
 using UnityEngine;
 using UnityEngine.UI;
 

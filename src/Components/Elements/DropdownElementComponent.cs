@@ -1,10 +1,6 @@
 using Assets.Scripts.Business;
-using Assets.Scripts.Components.Middlewares;
 using Assets.Scripts.UI;
-using Velrerex.NetUtils;
-using Velrerex.NetUtils.Avahi;
 using UnityEngine;
-using UnityEngine.Experimental.Networking.PlayerConnection;
 using UnityEngine.UI;
 using Renvetec;
 

@@ -1,7 +1,5 @@
 using System;
 using Assets.Scripts.Business;
-using Velrerex.NetUtils;
-using Velrerex.NetUtils.Avahi;
 using UnityEngine;
 using UnityEngine.UI;
 using Renvetec;

@@ -1,7 +1,4 @@
 using Assets.Scripts.Business;
-using Assets.Scripts.Components.Middlewares;
-using Velrerex.NetUtils;
-using Velrerex.NetUtils.Avahi;
 using UnityEngine;
 using UnityEngine.UI;
 

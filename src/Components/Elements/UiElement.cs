@@ -2,13 +2,6 @@ using System;
 
 namespace Assets.Scripts.Components.Elements
 {
-  public enum UiElementTypes
-  {
-    Dropdown,
-    Slider,
-    Button
-  }
-
   public class UiElement
   {
     public string ID { get; set; }

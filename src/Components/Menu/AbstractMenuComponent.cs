@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Business;
+using Assets.Scripts.Components.NavigationHelpers;
 using Assets.Scripts.Controllers;
 using UnityEngine;
 using UnityEngine.UI;

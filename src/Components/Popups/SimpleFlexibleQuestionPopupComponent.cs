@@ -133,7 +133,7 @@ namespace Assets.Scripts.Components.Popups
 
         private void AddButtonTimer(GameObject target, ButtonTimerModel buttonTimerModel)
         {
-            var buttonTimer = target.AddComponent<Prefabs.UI.Buttons.ButtonTimer>();
+            var buttonTimer = target.AddComponent<global::Assets.Prefabs.UI.Buttons.ButtonTimer>();
             buttonTimer.Init(buttonTimerModel);
         }
 

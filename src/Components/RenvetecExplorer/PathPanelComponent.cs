@@ -9,7 +9,6 @@ using Assets.Scripts.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assets.Scripts.Business.RenvetecExplorer.DornenexExplorerItem;
 using Assets.Scripts.Business.MusicExplorerItem;
 
 namespace Assets.Scripts.Components.RenvetecExplorer

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Components.Popups;
-using Assets.Scripts.Models.Tmdb.Response;
 using Assets.Scripts.Models.Popups;
 using Assets.Scripts.Components.Elements;
 

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Assets.Scripts.Business.RenvetecExplorer.DornenexExplorerItem;
-using Assets.Scripts.UI.Abstract;
 
 namespace Assets.Scripts.Components.RenvetecExplorer
 { 

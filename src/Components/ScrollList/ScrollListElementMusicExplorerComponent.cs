@@ -7,7 +7,6 @@ using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Skin;
 using ViewComponent = Assets.Scripts.Components.NavigationHelpers.ViewComponent;
 
 namespace Assets.Scripts.Components.ScrollList

@@ -6,19 +6,13 @@ using UnityEngine;
 
 using System.Net.Sockets;
 
-using Assets.Scripts.Configurations;
-using Assets.Scripts.Managers;
 
-using Version = Assets.Scripts.Configurations.Version;
 
 using Assets.Scripts.API;
 
-using Assets.Scripts.Components.Language;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Business;
-using Assets.Scripts.Components.Dialog;
 using Renvetec.Api.Common.Results;
-using Assets.Scripts.Webstore;
 
 namespace Assets.Scripts.Components.Service
 {

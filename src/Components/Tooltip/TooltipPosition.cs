@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Renvetec.Api.Common;
 using Random = UnityEngine.Random;
 
 namespace Assets.Scripts.Components.Tooltip

@@ -1,6 +1,5 @@
 using Assets.Scripts.Business;
 using Assets.Scripts.Business.MusicExplorerItemModels;
-using Assets.Scripts.Business.MusicItemsHelpers;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using System;

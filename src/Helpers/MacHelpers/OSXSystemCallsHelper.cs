@@ -8,7 +8,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Assets.Scripts.Framework;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 namespace Assets.Scripts.Helpers.MacHelpers
 {

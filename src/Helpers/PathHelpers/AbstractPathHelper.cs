@@ -4,11 +4,8 @@ using System.IO;
 using Assets.Scripts.API;
 using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Craftsman;
 using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers.PathHelpers;
-using JsonFx.Json;
-using Platform;
 using UnityEngine;
 
 namespace Assets.Scripts.Helpers.PathHelpers

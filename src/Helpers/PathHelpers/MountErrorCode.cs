@@ -1,4 +1,3 @@
-using PlatformAdapter.Core;
 
 namespace Assets.Scripts.Helpers.PathHelpers
 {

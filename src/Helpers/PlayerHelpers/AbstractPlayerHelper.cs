@@ -1,12 +1,9 @@
 using Assets.Scripts.API;
 using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Craftsman;
 using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers.PathHelpers;
-using JsonFx.Json;
 using UnityEngine;
-using Renvetec.Api.Common;
 using Debug = System.Diagnostics.Debug;
 
 namespace Assets.Scripts.Helpers.PlayerHelpers

@@ -1,7 +1,6 @@
 using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers.PlayerHelpers;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace Assets.Scripts.Helpers.PlayerHelpers
 {

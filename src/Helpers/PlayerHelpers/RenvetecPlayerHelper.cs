@@ -1,8 +1,5 @@
 using Assets.Scripts.Business;
 using Assets.Scripts.Framework;
-using crypto;
-using JsonFx.Json;
-using Platform;
 using UnityEngine;
 
 namespace Assets.Scripts.Helpers.PlayerHelpers

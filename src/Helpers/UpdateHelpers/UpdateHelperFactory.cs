@@ -8,10 +8,8 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
 
     using UnityEngine;
 
-    using Renvetec.Api.Common;
     using Renvetec.Api.Common.Results;
 
-    using JsonFx.Json;
 
     internal static class UpdateHelperFactory
     {

@@ -1,0 +1,154 @@
+// Plain stand-in for Unity's static services (stubs/UnityEngine): Time, Screen, Application, Debug and small settings.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>Simulated time: StandIn.Step advances it.</summary>
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float realtimeSinceStartup { get; private set; }
+        public static int frameCount { get; private set; }
+        public static float timeScale { get; set; } = 1;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+
+        internal static void Advance(float seconds)
+        {
+            frameCount++;
+            unscaledDeltaTime = seconds;
+            unscaledTime += seconds;
+            realtimeSinceStartup += seconds;
+            deltaTime = seconds * timeScale;
+            time += deltaTime;
+        }
+
+        internal static void Reset()
+        {
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+            frameCount = 0;
+            timeScale = 1;
+            fixedDeltaTime = 0.02f;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static float dpi { get; private set; } = 96;
+        public static bool fullScreen { get; set; } = true;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+
+        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+
+        internal static void Set(int width, int height, float dpi)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            Screen.dpi = dpi;
+            fullScreen = true;
+            orientation = ScreenOrientation.LandscapeLeft;
+        }
+    }
+
+    public static class Application
+    {
+        public static string persistentDataPath
+        {
+            get
+            {
+                Directory.CreateDirectory(StandIn.PersistentDataPath);
+                return StandIn.PersistentDataPath;
+            }
+        }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        /// <summary>Recorded in StandIn.OpenedUrls.</summary>
+        public static void OpenURL(string url)
+        {
+            lock (StandIn.OpenedUrls)
+            {
+                StandIn.OpenedUrls.Add(url);
+            }
+        }
+
+        /// <summary>Sets StandIn.QuitRequested.</summary>
+        public static void Quit() => StandIn.QuitRequested = true;
+    }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild => false;
+
+        public static void Log(object message) => Write("Log", message);
+
+        public static void Log(object message, Object context) => Write("Log", message);
+
+        public static void LogWarning(object message) => Write("Warning", message);
+
+        public static void LogWarning(object message, Object context) => Write("Warning", message);
+
+        public static void LogError(object message) => Write("Error", message);
+
+        public static void LogError(object message, Object context) => Write("Error", message);
+
+        public static void LogException(Exception exception) => Write("Exception", exception);
+
+        public static void LogException(Exception exception, Object context) => Write("Exception", exception);
+
+        private static void Write(string kind, object message)
+        {
+            string text = message?.ToString() ?? "Null";
+            if (kind == "Error" || kind == "Exception")
+            {
+                StandIn.RecordError(text);
+            }
+            if (StandIn.LogToConsole)
+            {
+                Console.Error.WriteLine($"[Unity {kind}] {text}");
+            }
+        }
+    }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; } = 1;
+    }
+
+    public class Network
+    {
+        public static NetworkPlayer player => default;
+    }
+
+    public class TouchScreenKeyboard
+    {
+        public enum Status
+        {
+            Visible,
+            Done,
+            Canceled,
+            LostFocus
+        }
+
+        public string text { get; set; }
+        public Status status { get; private set; }
+
+        public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard { text = text };
+    }
+}
