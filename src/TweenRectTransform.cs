@@ -51,7 +51,7 @@ public class TweenRectTransform : Tween
 
                 if (OnCompleted != null)
                 {
-                    OnCompleted();
+                    OnCompleted.Invoke();
                 }
 
                 if (SetParentPixelPerfect)

@@ -47,7 +47,7 @@ public class TweenScale : Tween
 
 	            if (OnCompleted != null)
 	            {
-	                OnCompleted();
+	                OnCompleted.Invoke();
 	            }
             }
 

@@ -17,6 +17,8 @@ namespace Assets.Scripts.API
         NotLogged = 8,
         FileNotFound = 9,
         FormatNotSupported = 10,
-        FolderNotFound = 11
+        FolderNotFound = 11,
+        NotAllowed = 12,
+        UnauthorizedApiKey = 13
     }
 }

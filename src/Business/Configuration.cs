@@ -31,6 +31,11 @@ namespace Assets.Scripts.Business
         public VersionChannel VersionChannel { get; set; }
 
         /// <summary>
+        /// Where the player search (ZMC and SSDP) is sent: the broadcast address unless set.
+        /// </summary>
+        public string DiscoveryAddress { get; set; } = "255.255.255.255";
+
+        /// <summary>
         /// An unknown key, or a null dictionary, counts as not done.
         /// </summary>
         public bool IsSequenceDone(string key)

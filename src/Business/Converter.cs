@@ -6,13 +6,13 @@ using Renvetec.Api.Common;
 
 namespace Assets.Scripts.Business
 {
-    public class Converter
+    public static class Converter
     {
         /// <summary>
         /// Normalizes for lookup: "DTS-HD MA/Core" becomes "dtshdma". Returns null for null or
         /// empty input.
         /// </summary>
-        public static string SplitAndCleanup(string name)
+        public static string SplitAndCleanup(this string name)
         {
             if (String.IsNullOrEmpty(name))
             {

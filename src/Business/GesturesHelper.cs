@@ -4,7 +4,7 @@ using UnityEngine.Events;
 namespace Assets.Scripts.Business
 {
     /// <summary>
-    /// Only SwipeBottomRight raises an event; other gestures are ignored.
+    /// Only On4AxisSwipeDown raises an event; other gestures are ignored.
     /// </summary>
     public class GesturesHelper
     {
@@ -14,7 +14,7 @@ namespace Assets.Scripts.Business
         {
             switch (gesture)
             {
-                case GestureEnum.SwipeBottomRight:
+                case GestureEnum.On4AxisSwipeDown:
 
                     // The field is public and can be set to null.
                     if (On4AxisSwipeDown != null)

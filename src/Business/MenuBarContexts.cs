@@ -676,7 +676,7 @@ namespace Assets.Scripts.Business
 
                                 // Only folder targets can be played as a whole. Tracks, playlists
                                 // and devices reached through a shortcut hide this item.
-                                if (realItemType == Enum.ModelEnum.Folder || realItemType == Enum.ModelEnum.NetworkFolder)
+                                if (realItemType == Enum.ModelEnum.LocalFolder || realItemType == Enum.ModelEnum.NetworkFolder)
                                 {
                                     return true;
                                 }
@@ -729,7 +729,7 @@ namespace Assets.Scripts.Business
                             // The whitelist of model types that can become shortcuts. A new
                             // ModelEnum value stays hidden until it is added here.
                             if (currentModel.Type == Enum.ModelEnum.HardDisk ||
-                                currentModel.Type == Enum.ModelEnum.Folder ||
+                                currentModel.Type == Enum.ModelEnum.LocalFolder ||
                                 currentModel.Type == Enum.ModelEnum.NetworkDevice ||
                                 currentModel.Type == Enum.ModelEnum.NetworkFolder ||
                                 currentModel.Type == Enum.ModelEnum.ShareFolder ||

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.Scripts.Business
+namespace Assets.Scripts.Business.Enum
 {
     /// <summary>
     /// Values are implicit from zero, so inserting a member renumbers every later entry; for

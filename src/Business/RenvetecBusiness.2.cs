@@ -65,7 +65,7 @@ namespace Assets.Scripts.Business
             var threadedMethod = new ThreadedMethod(() =>
                                                     {
                                                         var wwwRequestHelper = new WebRequestHelper();
-                                                        response = wwwRequestHelper.GetData(url, timeout: timeout*1000);
+                                                        response = wwwRequestHelper.GetData(url, null, timeout: timeout*1000);
                                                     });
 
             var waitThreadOver = threadedMethod.WaitThreadOver();

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Business
         private static readonly object Lock = new object();
 
         public bool HasFinishedInitialisation = false;
-        public UpdateStateEnum UpdateState = UpdateStateEnum.Unchecked;
+        public UpdateStateEnum UpdateState = UpdateStateEnum.NoUpdate;
         public bool IsAdminUser;
 
         private RenvetecBehaviourModeEnum? _currentBehaviour;

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Components
             switch (errorCode)
             {
                 case Renvetec.Api.Common.ErrorCode.NoError:
-                    SetErrorMessage(null);
+                    SetErrorMessage((string)null);
                     break;
                 case Renvetec.Api.Common.ErrorCode.MissingParameter:
                     SetErrorMessage("LogInPopup.MissingParameter");

@@ -3,16 +3,13 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Business;
-using Assets.Scripts.Business.Calls;
 using Assets.Scripts.Business.Enum;
-using Assets.Scripts.Business.PluginCommands;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Business.UDPMessages;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.ImageHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
-using Assets.Scripts.Services;
 using UnityEngine;
 
 namespace Assets.Scripts.Components
@@ -380,7 +377,7 @@ namespace Assets.Scripts.Components
                 k => { loadMusicResult = k; }));
 
             //Something went wrong when launching music
-            if (loadMusicResult == null || loadMusicResult.ErrorCode != MusicErrorCode.NoErrorCode)
+            if (loadMusicResult == null || loadMusicResult.ErrorCode != API.ErrorCode.None)
             {
                 AbstractMusicBusinessHelper.Instance.StopMusic();
                 OnTrackEnded();
@@ -404,7 +401,7 @@ namespace Assets.Scripts.Components
                 (int) (newValue * 15f), result => { setVolumeResult = result; }));
             // Local volume and listeners change only on success, but state is sent either way so
             // remote clients resync.
-            if (setVolumeResult.ErrorCode == MusicErrorCode.NoErrorCode)
+            if (setVolumeResult.ErrorCode == API.ErrorCode.None)
             {
                 _currentPlayerAppState.CurrentVolumeNormalized = newValue;
                 OnVolumeChanged(newValue);
@@ -468,7 +465,7 @@ namespace Assets.Scripts.Components
                     result => { setPositionResult = result; }));
 
             //Position has failed to be set
-            if (setPositionResult != null && setPositionResult.ErrorCode != MusicErrorCode.NoErrorCode)
+            if (setPositionResult != null && setPositionResult.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Failed to set position.");
             }

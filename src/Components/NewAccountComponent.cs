@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Renvetec.Api.Common;
+using Button = UnityEngine.UI.Button;
 
 namespace Assets.Scripts.Components
 {

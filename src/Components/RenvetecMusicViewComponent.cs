@@ -69,7 +69,7 @@ namespace Assets.Scripts.Components
                 }
                 var abtractItem = currentRealItem.Item;
                 var baseModel = abtractItem.ModelsContainer.GetCurrentModel<BaseModel>();
-                if (baseModel.Type == ModelEnum.HomeFolder || baseModel.Type == ModelEnum.NetworkFolder || baseModel.Type == ModelEnum.ShareFolder || baseModel.Type == ModelEnum.HardDisk)
+                if (baseModel.Type == ModelEnum.LocalFolder || baseModel.Type == ModelEnum.NetworkFolder || baseModel.Type == ModelEnum.ShareFolder || baseModel.Type == ModelEnum.HardDisk)
                 {
                     return abtractItem.ModelsContainer.GetPath();
                 }

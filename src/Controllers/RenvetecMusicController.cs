@@ -77,7 +77,7 @@ namespace Assets.Scripts.Controllers
             RenvetecHttpClient.selectedPlayer = null;
 
             MusicRemoteAuthSequenceComponent auth = null;
-            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<MusicRemoteAuthSequenceComponent>(
                     "ContextualViews/prefabs/auth/MusicRemoteAuthView",
                     Canvas,
                     result => auth = result
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Controllers
         public IEnumerator StartRenvetecMusic()
         {
             RenvetecMusicRef = null;
-            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<RenvetecMusicViewComponent>(
                 "ContextualViews/prefabs/renvetecexplorer/RenvetecMusic",
                 CanvasForGridElements,
                 result => RenvetecMusicRef = result
@@ -151,7 +151,7 @@ namespace Assets.Scripts.Controllers
             PopupFolderAdvancedSmbNfsComponent popupCredential = null;
             yield return
                 StartCoroutine(
-                    Prefabs.Instance.InstanciateAssetBundleView(
+                    Prefabs.Instance.InstanciateAssetBundleView<PopupFolderAdvancedSmbNfsComponent>(
                         "ContextualViews/prefabs/settings/FolderSelect/PopupAdvancedSmbNfs",
                         RootController.Instance.CurrentApplication.Canvas,
                         result => popupCredential = result
@@ -208,7 +208,7 @@ namespace Assets.Scripts.Controllers
 
         private IEnumerator PlayerDisconnectedCoroutine()
         {
-            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                 "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                 RootController.Instance.CurrentApplication.Canvas,
                 result => _disconnectPopup = result
@@ -249,7 +249,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -306,7 +306,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -361,7 +361,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -399,7 +399,7 @@ namespace Assets.Scripts.Controllers
         private IEnumerator SwitchPlayerCoroutine()
         {
             MusicRemoteAuthSequenceComponent auth = null;
-            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+            yield return StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<MusicRemoteAuthSequenceComponent>(
                     "ContextualViews/prefabs/auth/MusicRemoteAuthView",
                     Canvas,
                     result => auth = result));
@@ -415,7 +415,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -448,7 +448,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -476,7 +476,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -505,7 +505,7 @@ namespace Assets.Scripts.Controllers
             SimpleNamer simpleNamerComponent = null;
             yield return
                 StartCoroutine(
-                    Prefabs.Instance.InstanciateAssetBundleView(
+                    Prefabs.Instance.InstanciateAssetBundleView<SimpleNamer>(
                         "ContextualViews/prefabs/popupwindows/SimpleNamer",
                         Canvas,
                         result => simpleNamerComponent = result
@@ -586,7 +586,7 @@ namespace Assets.Scripts.Controllers
             SimpleNamer simpleNamerComponent = null;
             yield return
                 StartCoroutine(
-                    Prefabs.Instance.InstanciateAssetBundleView(
+                    Prefabs.Instance.InstanciateAssetBundleView<SimpleNamer>(
                         "ContextualViews/prefabs/popupwindows/SimpleNamer",
                         Canvas,
                         result => simpleNamerComponent = result
@@ -644,7 +644,7 @@ namespace Assets.Scripts.Controllers
             SimpleNamer simpleNamerComponent = null;
             yield return
                 StartCoroutine(
-                    Prefabs.Instance.InstanciateAssetBundleView(
+                    Prefabs.Instance.InstanciateAssetBundleView<SimpleNamer>(
                         "ContextualViews/prefabs/popupwindows/SimpleNamer",
                         Canvas,
                         result => simpleNamerComponent = result
@@ -701,7 +701,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -731,7 +731,7 @@ namespace Assets.Scripts.Controllers
         {
             SimpleFlexibleQuestionPopupComponent confirmPop = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleFlexibleQuestionPopupComponent>(
                     "ContextualViews/prefabs/popupwindows/SimpleFlexibleQuestionPopup",
                     Canvas,
                     result => confirmPop = result
@@ -920,7 +920,7 @@ namespace Assets.Scripts.Controllers
 
             SimpleNamer simpleNamerComponent = null;
             yield return
-                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView(
+                StartCoroutine(Prefabs.Instance.InstanciateAssetBundleView<SimpleNamer>(
                     "ContextualViews/prefabs/popupwindows/SimpleNamer", Instance.Canvas,
                     result => simpleNamerComponent = result));
 

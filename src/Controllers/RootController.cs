@@ -79,7 +79,7 @@ namespace Assets.Scripts.Controllers
                 yield break;
             }
 
-            if (result.ErrorCode == ErrorCode.OK)
+            if (result.ErrorCode == API.ErrorCode.None)
             {
                 RipAudioCodecHelperInitialized = result.Status;
 
@@ -316,18 +316,18 @@ namespace Assets.Scripts.Controllers
 
         public void SetCodecFLAC(bool status)
         {
-            StartCoroutine(this.MenuBar.SetCodecFLAC(status));
+            StartCoroutine(this.MenuBar.SetCodecFLAC(status, null));
         }
 
         public void SetCodecALAC(bool status)
         {
-            StartCoroutine(this.MenuBar.SetCodecALAC(status));
+            StartCoroutine(this.MenuBar.SetCodecALAC(status, null));
         }
 
 
         public void SetCodecMP3(bool status)
         {
-            StartCoroutine(this.MenuBar.SetCodecMP3(status));
+            StartCoroutine(this.MenuBar.SetCodecMP3(status, null));
         }
 
         public void StartApplication()
@@ -616,7 +616,7 @@ namespace Assets.Scripts.Controllers
             }
         }
 
-        public void DisplayMessage(string message, float lifetime, StatusMessageType type)
+        public void DisplayMessage(string message, float lifetime, StatusMessageType type = StatusMessageType.Info)
         {
             if (CurrentApplication != null)
             {

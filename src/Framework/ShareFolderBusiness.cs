@@ -80,7 +80,7 @@ namespace Assets.Scripts.Framework
                 if (share != null)
                 {
                     // An existing share that is not a disk share gives null.
-                    if(share.ShareType == ShareType.DiskDrive)
+                    if(share.ShareType == ShareType.Disk)
                         result = collection.PathToUnc(path);
                 }
                 else
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Framework
 
             // Returns false only when a disk share covers the path but no UNC can be built.
             // Returns true when no share covers it.
-            if (share != null && share.ShareType == ShareType.DiskDrive)
+            if (share != null && share.ShareType == ShareType.Disk)
             {
                 string unc = collection.PathToUnc(_folder.Path);
                 return (!string.IsNullOrEmpty(unc));

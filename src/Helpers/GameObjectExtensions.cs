@@ -5,6 +5,11 @@ namespace Assets.Scripts.Helpers
 {
     public static class GameObjectExtensions
     {
+        public static GameObject Instanciate(this GameObject prefab, GameObject parent)
+        {
+            return GUIHelper.Instanciate(prefab, parent);
+        }
+
         public static void ClearChilds(this GameObject container)
         {
             foreach (Transform child in container.transform)

@@ -95,7 +95,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // On a failed or missing result nothing is passed to onCompleted and the listing stays
             // as it was.
-            if (result == null || result.ErrorCode != Results.LocalFolderContentResult.LocalFolderContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving Hard disk content");
                 yield break;

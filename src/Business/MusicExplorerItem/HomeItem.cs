@@ -46,7 +46,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // On a failed or missing result onCompleted is never called, so the caller keeps its
             // current listing.
-            if (result == null || result.ErrorCode != Results.HomeContentResult.LocalHomeContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving Home Content");
                 yield break;

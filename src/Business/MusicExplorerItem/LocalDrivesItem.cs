@@ -38,7 +38,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // On error only a log is written; onCompleted is skipped and the view is left
             // unchanged.
-            if (result == null || result.ErrorCode != Results.LocalDrivesContentResult.LocalDrivesContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving Local Drives list");
                 yield break;

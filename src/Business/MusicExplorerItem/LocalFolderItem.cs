@@ -42,7 +42,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // Errors end the coroutine without calling onCompleted, so the view keeps the previous
             // content.
-            if (result == null || result.ErrorCode != Results.LocalFolderContentResult.LocalFolderContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving local folder content");
                 yield break;

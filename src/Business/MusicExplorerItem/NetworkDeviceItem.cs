@@ -44,7 +44,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // Any error, missing list or FileFound being false is treated as a credentials
             // problem, so the user is asked for them instead of seeing a listing.
-            if (result.ErrorCode != Results.NetworkDeviceContentResult.NetworkDeviceContentErrorCodeEnum.NoError
+            if (result.ErrorCode != API.ErrorCode.None
                 || result.ScrollContent == null
                 || !result.FileFound)
             {

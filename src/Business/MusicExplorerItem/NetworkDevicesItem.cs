@@ -38,7 +38,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             yield return RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetNetworkDevices(r => result = r));
 
             // A null result or any error code ends the coroutine with a log and no callback.
-            if (result == null || result.ErrorCode != Results.NetworkDevicesContentResult.NetworkDevicesContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving network devices list");
                 yield break;

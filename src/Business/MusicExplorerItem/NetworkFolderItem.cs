@@ -41,7 +41,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // Errors end here without calling onCompleted; the folder picture is then not
             // requested.
-            if (result == null || result.ErrorCode != Results.NetworkFolderContentResult.NetworkFolderContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving folders content");
                 yield break;

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
             // The logged text names recent tracks, though this loads a user playlist; on error no
             // content is returned.
-            if (result == null || result.ErrorCode != Results.PlaylistContentResult.LocalPlaylistContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving recent tracks Content");
                 yield break;

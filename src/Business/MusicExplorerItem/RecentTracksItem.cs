@@ -40,7 +40,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             yield return RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetPlaylistContent("lastPlayed", k => result = k));
 
             // On a null or failed result only a log is written and onCompleted is skipped.
-            if (result == null || result.ErrorCode != Results.PlaylistContentResult.LocalPlaylistContentErrorCodeEnum.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving recent tracks Content");
                 yield break;

@@ -50,7 +50,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             var result = new NetworkDeviceContentResult();
             yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetShareFoldersWithCredentials(ModelsContainer, (r) => { result = r; }));
             // Unlike the share folder entry, a failure here does not prompt for credentials.
-            if (result == null || result.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving Network Device Content");
                 yield break;

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             // Playlists are looked up by file name without the extension, the same key shown as a
             // user playlist's name.
             yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetPlaylistContent(Path.GetFileNameWithoutExtension(ModelsContainer.GetCurrentModel<RenvetecPlaylistModel>().FileName), (k) => result = k));
-            if (result == null || result.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error while retrieving playlist content");
                 yield break;

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
         {
             RenvetecPlaylistsContentResult result = null;
             yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetRenvetecPlaylists((k) => { result = k; }));
-            if (result == null || result.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error while retrieving Renvetec Playlists");
                 yield break;

@@ -36,7 +36,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
         {
             RenvetecSharesContentResult result = null;
             yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetRenvetecShareDevices((k) => { result = k; }));
-            if (result == null || result.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError)
+            if (result == null || result.ErrorCode != API.ErrorCode.None)
             {
                 Debug.LogError("Error retrieving Renvetec Shares");
                 yield break;

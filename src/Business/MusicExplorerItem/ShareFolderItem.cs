@@ -44,7 +44,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetNetworkFolder(ModelsContainer, (r) => { result = r; }));
             // A missing file or empty content counts as a failure too, and every failure is
             // handled as an access problem by prompting for credentials.
-            if (result == null || result.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError || result.ScrollContent == null || !result.FileFound)
+            if (result == null || result.ErrorCode != API.ErrorCode.None || result.ScrollContent == null || !result.FileFound)
             {
                 Debug.LogError("Error retrieving share folder content");
                 Controllers.RenvetecMusicController.Instance.AskCredentials();

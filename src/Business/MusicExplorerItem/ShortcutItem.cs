@@ -100,7 +100,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                         yield break;
                     }
                     // A failed or empty device listing is treated as a credentials problem.
-                    if (networkDeviceContentResult.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError || networkDeviceContentResult.ScrollContent == null)
+                    if (networkDeviceContentResult.ErrorCode != API.ErrorCode.None || networkDeviceContentResult.ScrollContent == null)
                     {
                         Controllers.RenvetecMusicController.Instance.AskCredentials();
                         yield break;
@@ -121,7 +121,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                         Debug.LogError("Error retrieving Netword Device Content");
                         yield break;
                     }
-                    if (networkDeviceResult.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError || networkDeviceResult.ScrollContent == null)
+                    if (networkDeviceResult.ErrorCode != API.ErrorCode.None || networkDeviceResult.ScrollContent == null)
                     {
                         Controllers.RenvetecMusicController.Instance.AskCredentials();
                         yield break;
@@ -130,7 +130,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                     // Content and folder picture are fetched in sequence, so a slow picture
                     // request delays the whole callback.
                     yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetShortcutContent(ModelsContainer, (k) => shortcutContentResult = k));
-                    if (shortcutContentResult == null || shortcutContentResult.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError)
+                    if (shortcutContentResult == null || shortcutContentResult.ErrorCode != API.ErrorCode.None)
                     {
                         Debug.LogError("Error retrieving Shortcut Content");
                         yield break;
@@ -149,7 +149,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                 case ModelEnum.RenvetecPlayer:
                 case ModelEnum.HardDisk:
                     yield return Controllers.RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetShortcutContent(ModelsContainer, (k) => shortcutContentResult = k));
-                    if (shortcutContentResult == null || shortcutContentResult.ErrorCode != EnumClass.BrowsingHelpersEnum.ResultCode.NoError)
+                    if (shortcutContentResult == null || shortcutContentResult.ErrorCode != API.ErrorCode.None)
                     {
                         Debug.LogError("Error retrieving Shortcut Content");
                         yield break;

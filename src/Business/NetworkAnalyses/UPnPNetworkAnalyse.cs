@@ -66,7 +66,7 @@ namespace Assets.Scripts.Business.NetworkAnalyses
                 _udpClient.EnableBroadcast = true;
                 _udpClient.JoinMulticastGroup(_address);
 
-                _ipBroadcastPoint = new IPEndPoint(IPAddress.Broadcast, Port);
+                _ipBroadcastPoint = new IPEndPoint(IPAddress.Parse(RenvetecBusiness.Instance.Configuration.DiscoveryAddress), Port);
                 // Receiving starts before the search goes out, so early replies are not lost.
                 _udpClient.BeginReceive(ServerLookup, null);
 

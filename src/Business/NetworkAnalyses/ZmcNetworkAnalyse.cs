@@ -62,7 +62,7 @@ namespace Assets.Scripts.Business.NetworkAnalyses
                 _udpClient.EnableBroadcast = true;
                 _udpClient.JoinMulticastGroup(_address);
 
-                _ipBroadcastPoint = new IPEndPoint(IPAddress.Broadcast, Port);
+                _ipBroadcastPoint = new IPEndPoint(IPAddress.Parse(RenvetecBusiness.Instance.Configuration.DiscoveryAddress), Port);
                 _udpClient.BeginReceive(ServerLookup, null);
 
                 // The probe is an empty datagram.

@@ -1,5 +1,6 @@
 using Assets.Scripts.API;
 using Renvetec.Api.Common;
+using ErrorCode = Assets.Scripts.API.ErrorCode;
 
 namespace Assets.Scripts.Business.Results
 {

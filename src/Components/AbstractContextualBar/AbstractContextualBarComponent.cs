@@ -553,7 +553,7 @@ namespace Assets.Scripts.Components.AbstractContextualBar
             // A null result is treated as failure and shows the error message.
             if (addToShortcutsResult != null &&
                 addToShortcutsResult.ErrorCode ==
-                MusicBusinessErrorCodeEnum.None)
+                API.ErrorCode.None)
             {
                 RootController.Instance.DisplayMessage(
                     "Messages.AddShortcut",
@@ -589,7 +589,7 @@ namespace Assets.Scripts.Components.AbstractContextualBar
             RemoveFromShortcutsResult removeFromShortcutsResult = null;
             yield return this.StartCoroutine(AbstractMusicBusinessHelper.Instance.RemoveFromShortcuts(id, k => { removeFromShortcutsResult = k; }));
 
-            if (removeFromShortcutsResult != null && removeFromShortcutsResult.ErrorCode == MusicBusinessErrorCodeEnum.None)
+            if (removeFromShortcutsResult != null && removeFromShortcutsResult.ErrorCode == API.ErrorCode.None)
             {
                 // Refreshes before showing the message so the removed shortcut disappears from the
                 // list right away.

@@ -92,7 +92,7 @@ namespace Assets.Scripts.Components.Crossbar
                         // picking a key in the popup sets the version channel on the helper
                         // created for this button.
                         popup = chooseUpdateSourceButtonComponent.gameObject.AddComponent<Popup>();
-                        UpdateHelpers.AbstractUpdateHelper updateHelper = UpdateHelpers.UpdateHelperFactory.Create();
+                        Helpers.UpdateHelpers.AbstractUpdateHelper updateHelper = Helpers.UpdateHelpers.UpdateHelperFactory.Create();
                         popup.SelectedValueChanged += (key) =>
                         {
                             updateHelper.SetVersionChannel(key);

@@ -10,6 +10,7 @@ namespace Assets.Scripts.Components.Elements
         Toggle,
         Button,
         Slider,
-        Label
+        Label,
+        Progress
     }
 }

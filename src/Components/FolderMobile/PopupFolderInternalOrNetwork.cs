@@ -46,7 +46,7 @@ namespace Assets.Scripts.Components.FolderMobile
         {
             // The network option depends on IsFromGtk, which callers must set before the button is
             // pressed.
-            FolderShareType = IsFromGtk ? FolderShareType.VideoGtk : FolderShareType.VideoLibVlc;
+            FolderShareType = IsFromGtk ? FolderShareType.SmbShare : FolderShareType.SmbShareViaUnity;
             OnConfirm?.Invoke();
             Destroy(gameObject);
         }

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Components.Popups
         /// <summary>
         /// Answers are created in array order, which is also the left-to-right navigation order.
         /// </summary>
-        public void Init(SimpleFlexibleAnswerModel[] answers, string title, string disclaimer, UnityAction onCancel)
+        public void Init(SimpleFlexibleAnswerModel[] answers, string title, string disclaimer, UnityAction onCancel = null)
         {
             var answerList = new System.Collections.Generic.List<SimpleFlexibleAnswerComponent>();
             foreach (var simpleFlexibleAnswerModel in answers)

@@ -16,12 +16,8 @@ using Assets.Scripts.Components.Popups;
 using UnityEngine.UI;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Models.Popups;
-using Assets.Scripts.Components.GUIHelpers;
-using Assets.Scripts.Models.Types;
-using Assets.Scripts.UI.Playback;
 using Assets.Scripts.Helpers;
 using Renvetec.Api.Common;
-using Renvetec.Common.NetLib;
 
 namespace Assets.Scripts.Components.RenvetecExplorer
 {
@@ -268,7 +264,7 @@ namespace Assets.Scripts.Components.RenvetecExplorer
             // Versions and channel are taken only from an OK reply; otherwise isAlive stays false.
             yield return StartCoroutine(RenvetecHttpClient.IsMusicAlive((isMusicAliveCompleted) =>
             {
-                if (isMusicAliveCompleted.ErrorCode == NetResult.Code.OK)
+                if (isMusicAliveCompleted.ErrorCode == API.ErrorCode.None)
                 {
                     playerVersion = isMusicAliveCompleted.ServerVersion;
                     remoteVersion = isMusicAliveCompleted.UnityVersionRequired;
@@ -383,7 +379,7 @@ namespace Assets.Scripts.Components.RenvetecExplorer
             RenvetecBusiness.Instance.IsLicenceValid = false;
             CheckTokenResult checkTokenResult = null;
             yield return StartCoroutine(RenvetecHttpClient.CheckToken((checkTokenComplete) => checkTokenResult = checkTokenComplete));
-            if(checkTokenResult != null && checkTokenResult.ErrorCode == NetResult.Code.OK)
+            if(checkTokenResult != null && checkTokenResult.ErrorCode == API.ErrorCode.None)
             {
                 RenvetecBusiness.Instance.IsLicenceValid = true;
             }

@@ -17,7 +17,7 @@ namespace Assets.Scripts.Components.ScrollList
         {
             // Each DynamicNavigation child gets these neighbours appended to its lists, so calling
             // this again adds to the existing entries.
-            var buttons = GetComponentsInChildren<UI.DynamicNavigation>();
+            var buttons = GetComponentsInChildren<Assets.Scripts.UI.DynamicNavigation>();
 
             if(buttons == null)
             {

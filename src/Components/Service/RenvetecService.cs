@@ -13,6 +13,7 @@ using Assets.Scripts.API;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Business;
 using Renvetec.Api.Common.Results;
+using IsAliveResult = Assets.Scripts.API.IsAliveResult;
 
 namespace Assets.Scripts.Components.Service
 {
@@ -65,7 +66,7 @@ namespace Assets.Scripts.Components.Service
             }
             // A key the registry knows but does not allow gives UnauthorizedApiKey, which is
             // distinct from the BadApiKey returned for an unknown or failed lookup.
-            return ThirdParties[apikey].IsAllowed ? ErrorCode.NoError : ErrorCode.UnauthorizedApiKey;
+            return ThirdParties[apikey].IsAllowed ? ErrorCode.None : ErrorCode.UnauthorizedApiKey;
         }
 
         // Test if service is running.
@@ -74,7 +75,7 @@ namespace Assets.Scripts.Components.Service
             IsAliveResult result = new IsAliveResult();
 
             result.ErrorCode = CheckApiKey(request.ApiKey);
-            if (result.ErrorCode != ErrorCode.NoError)
+            if (result.ErrorCode != ErrorCode.None)
             {
                 return result;
             }
@@ -87,7 +88,7 @@ namespace Assets.Scripts.Components.Service
             CheckRenvetecServiceResult result = new CheckRenvetecServiceResult();
 
             result.ErrorCode = CheckApiKey(request.ApiKey);
-            if (result.ErrorCode != ErrorCode.NoError)
+            if (result.ErrorCode != ErrorCode.None)
             {
                 return result;
             }
@@ -105,7 +106,7 @@ namespace Assets.Scripts.Components.Service
             InstallRenvetecServiceResult result = new InstallRenvetecServiceResult();
 
             result.ErrorCode = CheckApiKey(request.ApiKey);
-            if (result.ErrorCode != ErrorCode.NoError)
+            if (result.ErrorCode != ErrorCode.None)
             {
                 return result;
             }
@@ -122,7 +123,7 @@ namespace Assets.Scripts.Components.Service
             StartRenvetecServiceResult result = new StartRenvetecServiceResult();
 
             result.ErrorCode = CheckApiKey(request.ApiKey);
-            if (result.ErrorCode != ErrorCode.NoError)
+            if (result.ErrorCode != ErrorCode.None)
             {
                 return result;
             }

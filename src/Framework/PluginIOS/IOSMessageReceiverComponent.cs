@@ -53,7 +53,7 @@ namespace Assets.Scripts.Framework.PluginIOS
         /// <param name="result"> Le résultat renvoyé par le plugin IOS. </param>
         private void VolumeChangedOnPlayer(AdjustVolumeResult result)
         {
-            if (result.ErrorCode == Business.Common.ApiErrorCodeEnum.Success)
+            if (result.ErrorCode == API.ErrorCode.None)
                 StartCoroutine(MusicManager.Instance.ChangeVolume(result.CurrentVolume));
         }
     }

@@ -235,7 +235,7 @@ namespace Assets.Scripts.Helpers.MusicBusinessHelper
         /// </summary>
         void VolumeChangedOnPlayer(Business.Results.AdjustVolumeResult result)
         {
-            if (result.ErrorCode == Business.Enum.ErrorCodeEnum.Success)
+            if (result.ErrorCode == API.ErrorCode.None)
                 MusicManager.Instance.ChangeVolume(result.CurrentVolume);
         }
         public override IEnumerator GetVolume(Action<GetVolumeResult> onResult)

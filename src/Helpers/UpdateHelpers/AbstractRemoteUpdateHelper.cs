@@ -314,7 +314,7 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
             yield return RootController.Instance.StartCoroutine(RenvetecHttpClient.UpdateFromRemote(lastVersion, result => { update = result; }));
             // On error the dialog is shown and updateIsLaunch is not called; the outcome reaches
             // the caller only if the user chooses "back" in that dialog.
-            if (update.ErrorCode != ErrorCode.Ok)
+            if (update.ErrorCode != API.ErrorCode.None)
             {
                 yield return RootController.Instance.StartCoroutine(DealWithUpdateError(canvas, updateIsLaunch));
                 yield break;
@@ -341,7 +341,7 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
                 yield break;
             }
 
-            if (updateState.ErrorCode != ErrorCode.Ok)
+            if (updateState.ErrorCode != API.ErrorCode.None)
             {
                 if (popUpActive != null)
                 {
@@ -391,7 +391,7 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
                         yield break;
                     }
 
-                    if (updateState.ErrorCode != ErrorCode.Ok)
+                    if (updateState.ErrorCode != API.ErrorCode.None)
                     {
                         if (popUpActive != null)
                         {
@@ -657,13 +657,13 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
                         string remoteVersion = string.Empty;
                         var isAlive = false;
                         // Retries every two seconds with no limit until the player answers with
-                        // ErrorCode.Ok; a player that never comes back keeps this coroutine
+                        // ErrorCode.None; a player that never comes back keeps this coroutine
                         // running.
                         while (isAlive == false)
                         {
                             yield return RootController.Instance.StartCoroutine(RenvetecHttpClient.IsMusicAlive(isMusicAliveCompleted =>
                                 {
-                                    if (isMusicAliveCompleted.ErrorCode == ErrorCode.Ok)
+                                    if (isMusicAliveCompleted.ErrorCode == API.ErrorCode.None)
                                     {
                                         playerVersion = isMusicAliveCompleted.ServerVersion;
                                         remoteVersion = isMusicAliveCompleted.UnityVersionRequired;

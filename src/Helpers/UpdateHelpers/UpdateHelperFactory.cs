@@ -20,7 +20,7 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
 
         public static IEnumerator StartUpdate(VersionInfo lastVersion, Action<bool> updateLaunch)
         {
-            if (RenvetecBusiness.Instance.UpdateState != UpdateStateEnum.UpdateNone)
+            if (RenvetecBusiness.Instance.UpdateState != UpdateStateEnum.NoUpdate)
             {
                 updateLaunch.Invoke(true);
                 yield break;
