@@ -254,6 +254,7 @@ namespace Assets.Scripts.Controllers
         private void InitControls()
         {
             IsMouseEnabled = true;
+            StandaloneInputModule = EventSystem.GetComponent<StandaloneInputModule>();
             this.gameObject.AddComponent<TouchController>();
         }
 

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Business.NetworkAnalyses
         {
             try
             {
-                _udpClient = new UdpClient { DontFragment = true };
+                _udpClient = new UdpClient(new IPEndPoint(IPAddress.Any, 0)) { DontFragment = true };
                 _address = IPAddress.Parse("239.255.255.250");
             }
             catch (Exception ex)

@@ -79,6 +79,11 @@ namespace UnityEngine
                 {
                     Type type = ResolveType(c.GetProperty("type").GetString());
                     Component component = go._components.FirstOrDefault(x => x.GetType() == type) ?? go.AddComponent(type);
+                    // Unity's serializer never leaves a serialised event of a prefab null.
+                    foreach (FieldInfo f in Cloner.SerializedFields(type).Where(f => typeof(UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(component) == null))
+                    {
+                        f.SetValue(component, Cloner.New(f.FieldType));
+                    }
                     if (c.TryGetProperty("enabled", out JsonElement enabled) && component is Behaviour b)
                     {
                         b._enabled = enabled.GetBoolean();

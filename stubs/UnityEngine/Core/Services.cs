@@ -89,7 +89,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => false;
+        public static bool isDebugBuild => Environment.GetEnvironmentVariable("DEBUG_BUILD") == "1";
 
         public static void Log(object message) => Write("Log", message);
 

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Assets.Scripts.Business;
+using Assets.Scripts.Controllers;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The main scene as host/ builds it, for tests that run jobs from the start: frames are
+    /// stepped at the app's frame rate in real time, because the app waits on the network.
+    /// </summary>
+    public static class Scene
+    {
+        public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "remote-tests-" + Environment.ProcessId);
+
+        /// <summary>
+        /// Before any test: the app's data folder, and a proxy on this machine where nothing
+        /// listens, so the internet check and the cloud calls never leave it (the app is offline).
+        /// </summary>
+        [ModuleInitializer]
+        internal static void Setup()
+        {
+            StandIn.PersistentDataPath = Directory.CreateDirectory(DataPath).FullName;
+            StandIn.LogToConsole = false;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9", true, new[] { "127\\..*" });
+        }
+
+        /// <summary>A start of the app in English, searching this machine for players.</summary>
+        public static RootController Start(string discovery = "127.0.0.1")
+        {
+            RenvetecBusiness.Instance.Configuration.LastCultureUsed = "en-US";
+            RenvetecBusiness.Instance.Configuration.DiscoveryAddress = discovery;
+            return Restart();
+        }
+
+        /// <summary>A new start of the app with the configuration it has.</summary>
+        public static RootController Restart()
+        {
+            StandIn.Reset();
+            return MainScene.Build();
+        }
+
+        /// <summary>Steps frames until the condition holds; false after the time is out.</summary>
+        public static bool RunUntil(Func<bool> condition, float seconds = 20)
+        {
+            for (float elapsed = 0; elapsed < seconds; elapsed += 1 / 30f)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                StandIn.Step(1 / 30f);
+                Thread.Sleep(33);
+            }
+            return condition();
+        }
+
+        public static GameObject Find(string path) => Program.Find(path);
+
+        /// <summary>The active object whose Text shows exactly that text, or null.</summary>
+        public static GameObject FindText(string text) =>
+            StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Text>()).FirstOrDefault(t => t.text == text)?.gameObject;
+
+        /// <summary>The caption of the selected object (its own or its first child Text).</summary>
+        public static string Selected()
+        {
+            var selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+            return selected == null ? null : selected.GetComponentInChildren<Text>().text;
+        }
+
+        /// <summary>Presses a key, then lets the app react for a moment.</summary>
+        public static void Press(string key)
+        {
+            StandIn.Press(key);
+            RunUntil(() => false, 0.8f);
+        }
+
+        /// <summary>A click on the object that shows that text (its button reacts), once it shows.</summary>
+        public static void Click(string text)
+        {
+            Assert.True(RunUntil(() => FindText(text) != null, 2), "nothing shows " + text);
+            Program.Click(FindText(text));
+        }
+
+        public static string Screen() => Program.Screen();
+    }
+}
