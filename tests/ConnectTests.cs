@@ -28,10 +28,7 @@ namespace Tests
         [Fact]
         public void OnePlayerIsConnectedAtOnce()
         {
-            _salon.Start();
-            Scene.Start();
-
-            Assert.True(Scene.RunUntil(() => _salon.Requests.Any(r => r.Contains("CheckToken"))));
+            Assert.True(Scene.StartConnectedTo(_salon));
             Assert.Equal(new[] { "GET /remoteCmd?id=0&launch=com.elvenix.renvetecmusic", "POST /IsMusicAlive", "POST /UpdateState", "POST /CheckToken" },
                 _salon.Requests.Where(r => !r.StartsWith("UDP")).Select(r => r.Split(" -> ")[0]));
             Assert.Null(Scene.FindText("Refresh"));
@@ -40,8 +37,7 @@ namespace Tests
         [Fact]
         public void TheRefusedLicenceAsksToRetryOrCancelAndTheMusicViewStaysClosed()
         {
-            _salon.Start();
-            Scene.Start();
+            Assert.True(Scene.StartConnectedTo(_salon));
             Assert.True(Scene.RunUntil(() => Scene.FindText("Player setup required") != null));
 
             Scene.Click("Retry");
@@ -80,8 +76,7 @@ namespace Tests
         [Fact]
         public void ALostPlayerAsksToSearchAgain()
         {
-            _salon.Start();
-            Scene.Start();
+            Assert.True(Scene.StartConnectedTo(_salon));
             Assert.True(Scene.RunUntil(() => Scene.FindText("Player setup required") != null));
 
             _salon.Stop();

@@ -41,6 +41,18 @@ namespace Tests
             return Restart();
         }
 
+        /// <summary>
+        /// Starts the stand-in player and the app, and runs until the app has connected to the
+        /// player and asked its licence: tests of what lies behind the licence gate go on from there
+        /// by starting RenvetecMusicController.StartRenvetecMusic themselves.
+        /// </summary>
+        public static bool StartConnectedTo(Stubs.Player.PlayerStandIn player)
+        {
+            player.Start();
+            Start();
+            return RunUntil(() => player.Requests.Any(r => r.Contains("CheckToken")));
+        }
+
         /// <summary>A new start of the app with the configuration it has.</summary>
         public static RootController Restart()
         {
