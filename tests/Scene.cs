@@ -53,6 +53,26 @@ namespace Tests
             return RunUntil(() => player.Requests.Any(r => r.Contains("CheckToken")));
         }
 
+        /// <summary>
+        /// Connects to the stand-in player up to its licence check and its refusal, closes the connect
+        /// view and opens the music view as the remote does after a successful check, and runs until
+        /// the home list shows.
+        /// </summary>
+        public static bool StartMusicView(Stubs.Player.PlayerStandIn player)
+        {
+            if (!StartConnectedTo(player) || !RunUntil(() => FindText("Player setup required") != null))
+            {
+                return false;
+            }
+            // A successful check ends the connect view (MusicRemoteAuthSequenceComponent destroys itself).
+            foreach (Transform view in RenvetecMusicController.Instance.Canvas.transform)
+            {
+                UnityEngine.Object.Destroy(view.gameObject);
+            }
+            RenvetecMusicController.Instance.StartCoroutine(RenvetecMusicController.Instance.StartRenvetecMusic());
+            return RunUntil(() => FindText("Recent tracks") != null);
+        }
+
         /// <summary>A new start of the app with the configuration it has.</summary>
         public static RootController Restart()
         {

@@ -1,7 +1,7 @@
 // Plain stand-in for Unity's prefab assets (stubs/UnityEngine): builds a prefab from a plain JSON file under src/Resources.
 //
 // Format of <Resources path>.prefab (comments and trailing commas are allowed):
-// { "name": "Root", "active": true,                 // active defaults to true
+// { "name": "Root", "active": true,                 // active defaults to true; "tag": "Entrance" sets the tag
 //   "components": [                                 // Transform is implicit; list RectTransform to get one
 //     { "type": "UnityEngine.RectTransform" },
 //     { "type": "Assets.Scripts.Components.NavigationHelpers.ViewComponent",   // full or unique short name
@@ -72,6 +72,7 @@ namespace UnityEngine
         {
             var go = new GameObject(e.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject");
             go._activeSelf = !e.TryGetProperty("active", out JsonElement active) || active.GetBoolean();
+            go.tag = e.TryGetProperty("tag", out JsonElement tag) ? tag.GetString() : go.tag;
             go.transform.SetParent(parent, false);
             if (e.TryGetProperty("components", out JsonElement components))
             {
