@@ -18,7 +18,7 @@ namespace Host
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
             "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          select <path>, type <text>, screen, quit";
+            "          select <path>, type <text>, send <object> <method> [argument], screen, quit";
 
         public static int Main(string[] args)
         {
@@ -108,6 +108,22 @@ namespace Host
                     else
                     {
                         Click(target);
+                    }
+                    break;
+                case "send":
+                    var parts = rest.Split(' ', 3);
+                    var receiver = Find(parts[0]);
+                    if (parts.Length < 2)
+                    {
+                        Console.WriteLine("send <object> <method> [argument]");
+                    }
+                    else if (receiver == null)
+                    {
+                        Console.WriteLine("no active object at " + parts[0]);
+                    }
+                    else
+                    {
+                        receiver.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null);
                     }
                     break;
                 default:

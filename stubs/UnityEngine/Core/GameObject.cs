@@ -149,6 +149,44 @@ namespace UnityEngine
             return default;
         }
 
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+
+        /// <summary>
+        /// Calls the named method on every behaviour of this active object: one taking the value, or
+        /// one without parameters (a coroutine starts); an error is logged when none has it.
+        /// </summary>
+        public void SendMessage(string methodName, object value)
+        {
+            if (!_inScene || !activeInHierarchy)
+            {
+                return;
+            }
+            bool received = false;
+            foreach (MonoBehaviour mb in _components.OfType<MonoBehaviour>().ToArray())
+            {
+                for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    var method = t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
+                        .Where(m => m.Name == methodName && !m.IsAbstract)
+                        .FirstOrDefault(m => m.GetParameters().Length == 0
+                            || (value != null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(value)));
+                    if (method != null)
+                    {
+                        received = true;
+                        if (mb.Call(method, method.GetParameters().Length == 0 ? null : new[] { value }) is System.Collections.IEnumerator routine)
+                        {
+                            mb.StartCoroutine(routine);
+                        }
+                        break;
+                    }
+                }
+            }
+            if (!received)
+            {
+                Debug.LogError($"SendMessage {methodName} has no receiver!");
+            }
+        }
+
         /// <summary>This object and its descendants, depth first (skipping inactive ones unless asked).</summary>
         internal IEnumerable<GameObject> Walk(bool includeInactive)
         {

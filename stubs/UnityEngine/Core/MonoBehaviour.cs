@@ -62,7 +62,7 @@ namespace UnityEngine
 
         internal object Send(string message) => Call(FindMessage(GetType(), message));
 
-        internal object Call(MethodInfo method)
+        internal object Call(MethodInfo method, object[] arguments = null)
         {
             if (method == null)
             {
@@ -70,7 +70,7 @@ namespace UnityEngine
             }
             try
             {
-                return method.Invoke(this, null);
+                return method.Invoke(this, arguments);
             }
             catch (TargetInvocationException e)
             {
