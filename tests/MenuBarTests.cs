@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Controllers;
+using Stubs.Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The remote's menu bar and its settings items, behind the licence gate with the stand-in player.
+    /// </summary>
+    public class MenuBarTests : IDisposable
+    {
+        private static readonly string Music = Directory.CreateDirectory(Path.Combine(Scene.DataPath, "music")).FullName;
+        private readonly PlayerStandIn _player = new PlayerStandIn(Music);
+
+        public void Dispose()
+        {
+            _player.Dispose();
+        }
+
+        /// <summary>Connected up to the licence gate, then what the remote does after a successful check.</summary>
+        private static RootController BehindTheGate(PlayerStandIn player)
+        {
+            Assert.True(Scene.StartConnectedTo(player));
+            var root = RootController.Instance;
+            root.StartCoroutine(root.GetRipAudioCodecHelperStatus());
+            Assert.True(Scene.RunUntil(() => root.RipAudioCodecHelperInitialized && root.MenuBar != null));
+            return root;
+        }
+
+        private static Toggle CodecToggle(string label) =>
+            Scene.FindText(label).GetComponentInParent<Toggle>();
+
+        [Fact]
+        public void TheCodecTogglesShowThePlayersStateAndAChangeReachesThePlayer()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Assert.True(Scene.RunUntil(() => Scene.FindText("FLAC") != null));
+            Assert.True(CodecToggle("FLAC").isOn);
+
+            Scene.Click("FLAC");
+            Assert.True(Scene.RunUntil(() => !root.CodecStatusFLAC), "the player's new state comes back");
+            Assert.Contains(_player.Requests, r => r.Contains("SetCodecStatus"));
+
+            root.MenuBar.Toggle();
+            Assert.True(Scene.RunUntil(() => Scene.FindText("FLAC") == null));
+            root.MenuBar.Toggle();
+            Assert.True(Scene.RunUntil(() => Scene.FindText("FLAC") != null));
+            Assert.False(CodecToggle("FLAC").isOn);
+            Assert.True(CodecToggle("MP3").isOn);
+        }
+    }
+}
