@@ -18,7 +18,7 @@ namespace Host
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
             "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          select <path>, type <text>, screen, quit";
+            "          hold <path>, select <path>, type <text>, screen, quit";
 
         public static int Main(string[] args)
         {
@@ -95,6 +95,7 @@ namespace Host
                     StandIn.Type(rest);
                     break;
                 case "click":
+                case "hold":
                 case "select":
                     var target = Find(rest);
                     if (target == null)
@@ -104,6 +105,10 @@ namespace Host
                     else if (word == "select")
                     {
                         EventSystem.current.SetSelectedGameObject(target);
+                    }
+                    else if (word == "hold")
+                    {
+                        Hold(target);
                     }
                     else
                     {
@@ -122,6 +127,24 @@ namespace Host
         {
             var pointer = new PointerEventData(EventSystem.current);
             ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>
+        /// A pointer pressed on the object and released a second later, past the long-press time, as
+        /// a held mouse button gives it; the frames run meanwhile.
+        /// </summary>
+        public static void Hold(GameObject target)
+        {
+            var pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+            float frame = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+            for (float held = 0; held < 1; held += frame)
+            {
+                StandIn.Step(frame);
+                Thread.Sleep(TimeSpan.FromSeconds(frame));
+            }
             ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
         }

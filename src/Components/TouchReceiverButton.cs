@@ -1,12 +1,12 @@
 // A button for touches (a tap is a short press; holding calls OnDirectLongPress without waiting for the release),
-// that also answers a pointer click or a submit, so that it can be used without a touch screen.
+// that also answers a pointer click, a held pointer or a submit, so that it can be used without a touch screen.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace Assets.Scripts.Components
 {
-    public class TouchReceiverButton : TouchReceiver, IPointerClickHandler, ISubmitHandler
+    public class TouchReceiverButton : TouchReceiver, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, ISubmitHandler
     {
         public float LongPressDelay = 0.6f;
         /// <summary>A finger that moves further (pixels) is scrolling, not pressing.</summary>
@@ -58,6 +58,25 @@ namespace Assets.Scripts.Components
             {
                 _state = TouchButtonState.LongPressed;
                 OnDirectLongPress?.Invoke();
+            }
+        }
+
+        /// <summary>A pointer held down is pressed as a touch is; Update turns it into a long press.</summary>
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left)
+            {
+                _state = TouchButtonState.ShortPressed;
+                _pressTime = Time.unscaledTime;
+            }
+        }
+
+        /// <summary>A release before the long press leaves the click to OnPointerClick.</summary>
+        public void OnPointerUp(PointerEventData eventData)
+        {
+            if (_state == TouchButtonState.ShortPressed)
+            {
+                _state = TouchButtonState.Neutral;
             }
         }
 
