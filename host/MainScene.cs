@@ -4,6 +4,7 @@ using Assets.Scripts;
 using Assets.Scripts.Components;
 using Assets.Scripts.Components.StatusMessage;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -33,6 +34,10 @@ namespace Host
             themeObject.SetActive(false);
             themeObject.AddComponent<ThemeColorManager>();
 
+            var gestures = new GameObject("GesturesManager");
+            gestures.SetActive(false);
+            gestures.AddComponent<GesturesManager>();
+
             var eventSystem = new GameObject("EventSystem");
             eventSystem.SetActive(false);
             eventSystem.AddComponent<EventSystem>();
@@ -60,7 +65,7 @@ namespace Host
             root.LoadingBar = loadingBar;
             root.NoInternetWarnerComponent = warner;
 
-            foreach (var sceneObject in new[] { prefabsObject, themeObject, eventSystem, cameraObject, canvas, rootObject })
+            foreach (var sceneObject in new[] { prefabsObject, themeObject, gestures, eventSystem, cameraObject, canvas, rootObject })
             {
                 sceneObject.SetActive(true);
             }

@@ -18,7 +18,7 @@ namespace Host
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
             "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          hold <path>, select <path>, type <text>, send <object> <method> [argument], screen, quit";
+            "          hold <path>, select <path>, type <text>, send <object> <method> [argument], swipe <direction>, screen, quit";
 
         public static int Main(string[] args)
         {
@@ -129,6 +129,27 @@ namespace Host
                     else
                     {
                         receiver.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null);
+                    }
+                    break;
+                case "swipe":
+                    // A finger across a third of the screen from its middle (screen y grows upwards).
+                    var middle = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+                    var length = UnityEngine.Screen.height / 3f;
+                    var way = rest switch
+                    {
+                        "up" => new Vector2(0, length),
+                        "down" => new Vector2(0, -length),
+                        "left" => new Vector2(-length, 0),
+                        "right" => new Vector2(length, 0),
+                        _ => Vector2.zero
+                    };
+                    if (way == Vector2.zero)
+                    {
+                        Console.WriteLine("swipe up|down|left|right");
+                    }
+                    else
+                    {
+                        StandIn.Swipe(middle, middle + way);
                     }
                     break;
                 default:

@@ -46,10 +46,15 @@ namespace Tests
         /// player and asked its licence: tests of what lies behind the licence gate go on from there
         /// by starting RenvetecMusicController.StartRenvetecMusic themselves.
         /// </summary>
-        public static bool StartConnectedTo(Stubs.Player.PlayerStandIn player)
+        public static bool StartConnectedTo(Stubs.Player.PlayerStandIn player, bool phone = false)
         {
             player.Start();
             Start();
+            if (phone)
+            {
+                // A phone's screen (5.5 in), which the app measures as it starts.
+                StandIn.SetScreen(1080, 1920, 400);
+            }
             return RunUntil(() => player.Requests.Any(r => r.Contains("CheckToken")));
         }
 
@@ -58,9 +63,9 @@ namespace Tests
         /// view and opens the music view as the remote does after a successful check, and runs until
         /// the home list shows.
         /// </summary>
-        public static bool StartMusicView(Stubs.Player.PlayerStandIn player)
+        public static bool StartMusicView(Stubs.Player.PlayerStandIn player, bool phone = false)
         {
-            if (!StartConnectedTo(player) || !RunUntil(() => FindText("Player setup required") != null))
+            if (!StartConnectedTo(player, phone) || !RunUntil(() => FindText("Player setup required") != null))
             {
                 return false;
             }

@@ -474,8 +474,8 @@ namespace Assets.Scripts.Components
         public void PlayPauseMusic()
         {
             // From a stopped state there is nothing to toggle, so the playlist's current track is
-            // loaded instead.
-            if (_currentPlayerAppState.PlaybackMode == MusicPlaybackStateEnum.Stopped)
+            // loaded instead; a remote holds no playlist, so it asks the player to play its own.
+            if (_currentPlayerAppState.PlaybackMode == MusicPlaybackStateEnum.Stopped && PlaylistManager.GetCurrentMusic() != null)
             {
                 PlayMusic();
             }

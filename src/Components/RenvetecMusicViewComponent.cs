@@ -1023,11 +1023,11 @@ namespace Assets.Scripts.Components
         }
         public void OnNextMedia()
         {
-            MusicManager.Instance.SetNextTrack();
+            StartCoroutine(MusicManager.Instance.NextTrackRequest());
         }
         public void OnPreviousMedia()
         {
-            MusicManager.Instance.SetPreviousTrack();
+            StartCoroutine(MusicManager.Instance.PreviousTrackRequest());
         }
 
         #endregion

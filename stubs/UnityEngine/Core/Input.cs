@@ -1,4 +1,5 @@
-// Plain stand-in for Unity's Input (stubs/UnityEngine): keys and virtual buttons fed by StandIn.Press/Hold/Type.
+// Plain stand-in for Unity's Input (stubs/UnityEngine): keys and virtual buttons fed by StandIn.Press/Hold/Type,
+// touches by StandIn.Swipe.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +16,13 @@ namespace UnityEngine
         private static List<string> _pressQueue = new List<string>();
         private static readonly List<(string Name, bool Held)> _holdQueue = new List<(string, bool)>();
         private static string _pendingText = "";
+        private static readonly Queue<Touch[]> _touchQueue = new Queue<Touch[]>();
+        private static Touch[] _touches = Array.Empty<Touch>();
 
         public static bool anyKeyDown => _down.Count > 0;
         public static string inputString { get; private set; } = "";
-        public static int touchCount => 0;
-        public static Touch[] touches => Array.Empty<Touch>();
+        public static int touchCount => _touches.Length;
+        public static Touch[] touches => _touches;
 
         public static bool GetButton(string buttonName) => _held.Contains(buttonName);
 
@@ -77,10 +80,22 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>One finger down at from, moved to to on the next frame and lifted there on the one after.</summary>
+        internal static void QueueSwipe(Vector2 from, Vector2 to)
+        {
+            lock (_lock)
+            {
+                _touchQueue.Enqueue(new[] { new Touch { fingerId = 0, position = from, phase = TouchPhase.Began } });
+                _touchQueue.Enqueue(new[] { new Touch { fingerId = 0, position = to, phase = TouchPhase.Moved } });
+                _touchQueue.Enqueue(new[] { new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended } });
+            }
+        }
+
         internal static void BeginFrame()
         {
             lock (_lock)
             {
+                _touches = _touchQueue.Count > 0 ? _touchQueue.Dequeue() : Array.Empty<Touch>();
                 var released = new HashSet<string>(_pressed, StringComparer.OrdinalIgnoreCase);
                 foreach (string name in _pressed)
                 {
@@ -144,6 +159,8 @@ namespace UnityEngine
                 _pressQueue.Clear();
                 _holdQueue.Clear();
                 _pendingText = "";
+                _touchQueue.Clear();
+                _touches = Array.Empty<Touch>();
             }
             EndFrame();
         }

@@ -54,6 +54,9 @@ namespace UnityEngine
         /// <summary>Text that Input.inputString holds during the next Step.</summary>
         public static void Type(string text) => Input.QueueText(text);
 
+        /// <summary>A finger swiped across the screen from one point to another (pixels, y up), over three frames.</summary>
+        public static void Swipe(Vector2 from, Vector2 to) => Input.QueueSwipe(from, to);
+
         public static void SetScreen(int width, int height, float dpi = 96) => Screen.Set(width, height, dpi);
 
         /// <summary>One frame.</summary>
