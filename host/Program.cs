@@ -17,8 +17,8 @@ namespace Host
     {
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
-            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          select <path>, type <text>, screen, quit";
+            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,\n" +
+            "          select <path or text>, type <text>, screen, quit";
 
         public static int Main(string[] args)
         {
@@ -128,18 +128,18 @@ namespace Host
 
         /// <summary>
         /// The active object at that path from a scene root, or else the only active object whose
-        /// path ends with it.
+        /// path ends with it, or else the only active object whose text is exactly that (a list row).
         /// </summary>
         public static GameObject Find(string path)
         {
             var all = StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
             return all.FirstOrDefault(go => PathOf(go) == path)
-                ?? all.Where(go => PathOf(go).EndsWith("/" + path)).Take(2).Count() switch
-                {
-                    1 => all.First(go => PathOf(go).EndsWith("/" + path)),
-                    _ => null
-                };
+                ?? Only(all.Where(go => PathOf(go).EndsWith("/" + path)))
+                ?? Only(all.Where(go => go.GetComponent<Text>()?.text == path));
         }
+
+        private static GameObject Only(System.Collections.Generic.IEnumerable<GameObject> found) =>
+            found.Take(2).Count() == 1 ? found.First() : null;
 
         public static string PathOf(GameObject go)
         {

@@ -119,6 +119,8 @@ namespace Tests
         public static void Click(string text)
         {
             Assert.True(RunUntil(() => FindText(text) != null, 2), "nothing shows " + text);
+            // A user sees the object one frame later at the earliest: its Start has run.
+            RunUntil(() => false, 0.05f);
             Program.Click(FindText(text));
         }
 
