@@ -36,12 +36,17 @@ namespace Stubs.Player
 
         private string PlaylistFolder => Path.Combine(MusicFolder, ".playlists");
 
-        /// The full path when it lies in the music folder, otherwise null.
+        /// The full path when it lies in the music folder (or in the share that serves it), otherwise null.
         private string Real(string path)
         {
             if (string.IsNullOrEmpty(path) || !path.StartsWith("/"))
             {
                 return null;
+            }
+            var share = Regex.Match(path, "^//([^/]+)/([^/]+)(/.*)?$");
+            if (share.Success && (share.Groups[1].Value == NetworkDeviceName || share.Groups[1].Value == Address.ToString()) && share.Groups[2].Value == ShareName)
+            {
+                path = MusicFolder + share.Groups[3].Value;
             }
             var full = Path.GetFullPath(path).TrimEnd('/');
             return full == MusicFolder || full.StartsWith(MusicFolder + "/", StringComparison.Ordinal) ? full : null;
@@ -92,7 +97,7 @@ namespace Stubs.Player
             return items.Concat(_shortcuts).ToArray();
         }
 
-        private Tuple<ErrorCode, BaseModel[]> Folder(ModelsContainer container)
+        private Tuple<ErrorCode, BaseModel[]> Folder(ModelsContainer container, Func<string, BaseModel> folder = null)
         {
             var dir = Real(PathOf(container?.PathModels));
             if (dir == null || !Directory.Exists(dir))
@@ -100,7 +105,7 @@ namespace Stubs.Player
                 return Tuple.Create(ErrorCode.FolderNotFound, (BaseModel[])null);
             }
             var items = new List<BaseModel> { Back() };
-            items.AddRange(Sorted(Directory.GetDirectories(dir)).Select(d => new LocalFolderModel(Path.GetFileName(d))));
+            items.AddRange(Sorted(Directory.GetDirectories(dir)).Select(d => folder?.Invoke(Path.GetFileName(d)) ?? new LocalFolderModel(Path.GetFileName(d))));
             foreach (var file in Sorted(Directory.GetFiles(dir)))
             {
                 if (IsMusic(file))
@@ -130,6 +135,27 @@ namespace Stubs.Player
                 default:
                     return Tuple.Create(ErrorCode.FolderNotFound, (BaseModel[])null);
             }
+        }
+
+        /// The shares of the network device, or of this player (RenvetecPlayerModel, by its address).
+        private Tuple<ErrorCode, BaseModel[]> Shares(ModelsContainer container)
+        {
+            var device = container?.PathModels?.LastOrDefault();
+            var known = device is NetworkDeviceModel nas && nas.DeviceName == NetworkDeviceName
+                || device is RenvetecPlayerModel player && player.Ip == Address.ToString();
+            return known
+                ? Tuple.Create(ErrorCode.None, new[] { Back(), new ShareFolderModel(ShareName) })
+                : Tuple.Create(ErrorCode.FolderNotFound, (BaseModel[])null);
+        }
+
+        /// A folder of a share; the network device's share needs the last credentials to match.
+        private Tuple<ErrorCode, BaseModel[]> ShareFolder(ModelsContainer container)
+        {
+            if (container?.PathModels?.OfType<NetworkDeviceModel>().Any() == true && (_credential?.User != Login || _credential?.CryptedPassword != Password))
+            {
+                return Tuple.Create(ErrorCode.NotLogged, (BaseModel[])null);
+            }
+            return Folder(container, name => new NetworkFolderModel(name));
         }
 
         /// "01 Title.flac" gives TrackNumber "1" and Title "Title" ("01 Artist - Title" also sets Artist);

@@ -57,6 +57,16 @@ namespace Stubs.Player
 
         public string ModelName { get; set; } = "Renvetec";
 
+        /// The network device that it finds on its network; its share ShareName serves the music folder
+        /// too, behind Login and Password (the player's own share, under its address, asks no login).
+        public string NetworkDeviceName { get; set; } = "NAS";
+
+        public string ShareName { get; set; } = "Music";
+
+        public string Login { get; set; } = "renvetec";
+
+        public string Password { get; set; } = "music";
+
         public string MusicFolder { get; }
 
         /// Where the state datagrams go (port 8991).
@@ -377,10 +387,10 @@ namespace Stubs.Player
                 ["LocalDrivesContent"] = r => new LocalDrivesContentResult { ScrollContent = new BaseModel[] { Back(), new HardDiskModel(MusicFolder, Path.GetFileName(MusicFolder)) } },
                 ["LocalFolderContent"] = r => Listed(Folder(((LocalFolderContentRequest)r).ModelsContainer), (c, s) => new LocalFolderContentResult { ErrorCode = c, ScrollContent = s }),
                 ["ShortcutContent"] = r => Listed(ShortcutListing(((ShortcutContentRequest)r).ModelsContainer), (c, s) => new ShortcutContentResult { ErrorCode = c, ScrollContent = s }),
-                ["NetworkDevicesContent"] = r => new NetworkDevicesContentResult { ScrollContent = new[] { Back() } },
-                ["RenvetecSharesContent"] = r => new RenvetecSharesContentResult { ScrollContent = new[] { Back() } },
-                ["NetworkDeviceContent"] = r => new NetworkDeviceContentResult { ErrorCode = ErrorCode.FolderNotFound },
-                ["NetworkFolderContent"] = r => new NetworkFolderContentResult { ErrorCode = ErrorCode.FolderNotFound },
+                ["NetworkDevicesContent"] = r => new NetworkDevicesContentResult { ScrollContent = new BaseModel[] { Back(), new NetworkDeviceModel(NetworkDeviceName, "WORKGROUP") } },
+                ["RenvetecSharesContent"] = r => new RenvetecSharesContentResult { ScrollContent = new BaseModel[] { Back(), new RenvetecPlayerModel(Name, Address.ToString()) } },
+                ["NetworkDeviceContent"] = r => Listed(Shares(((NetworkDeviceContentRequest)r).ModelsContainer), (c, s) => new NetworkDeviceContentResult { ErrorCode = c, ScrollContent = s, FileFound = s != null }),
+                ["NetworkFolderContent"] = r => Listed(ShareFolder(((NetworkFolderContentRequest)r).ModelsContainer), (c, s) => new NetworkFolderContentResult { ErrorCode = c, ScrollContent = s, FileFound = s != null }),
                 ["SetLastCredentials"] = r => new SetLastCredentialsResult { ErrorCode = SetCredential(((SetLastCredentialsRequest)r).Credential) },
                 ["RenvetecPlaylistsContent"] = r => new RenvetecPlaylistsContentResult { ScrollContent = PlaylistsListing() },
                 ["PlaylistContent"] = r => Listed(PlaylistListing(((PlaylistContentRequest)r).Name), (c, s) => new PlaylistContentResult { ErrorCode = c, ScrollContent = s }),

@@ -1,6 +1,6 @@
 // Plain stand-in for the networked music player device: command line.
 // dotnet run --project stubs/Player -- <music folder> [--ip 127.0.0.1] [--name "Player"] [--remote 127.0.0.1]
-//     [--version 1.0.18] [--required 1.0.18]
+//     [--version 1.0.18] [--required 1.0.18] [--login renvetec] [--password music]
 using System;
 using System.Net;
 using System.Threading;
@@ -13,7 +13,7 @@ namespace Stubs.Player
         {
             if (args.Length == 0 || args.Length % 2 == 0)
             {
-                Console.Error.WriteLine("usage: Player <music folder> [--ip 127.0.0.1] [--name Player] [--remote 127.0.0.1] [--version 1.0.18] [--required 1.0.18]");
+                Console.Error.WriteLine("usage: Player <music folder> [--ip 127.0.0.1] [--name Player] [--remote 127.0.0.1] [--version 1.0.18] [--required 1.0.18] [--login renvetec] [--password music]");
                 return 2;
             }
             var player = new PlayerStandIn(args[0]) { Log = Console.WriteLine };
@@ -27,6 +27,8 @@ namespace Stubs.Player
                     case "--remote": player.RemoteAddress = IPAddress.Parse(value); break;
                     case "--version": player.ServerVersion = value; break;
                     case "--required": player.UnityVersionRequired = value; break;
+                    case "--login": player.Login = value; break;
+                    case "--password": player.Password = value; break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;
