@@ -271,7 +271,7 @@ namespace Stubs.Player
 
         private static PlaylistTypeEnum? SystemType(string name)
         {
-            var entry = SystemNames.FirstOrDefault(k => string.Equals(k.Value, name, StringComparison.OrdinalIgnoreCase));
+            var entry = SystemNames.FirstOrDefault(k => k.Value == name);
             return entry.Value == null ? (PlaylistTypeEnum?)null : entry.Key;
         }
 

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Assets.Scripts.Business.MusicExplorerItem
 {
     /// <summary>
-    /// Entry for the recently played tracks, read from the playlist named "lastPlayed".
+    /// Entry for the recently played tracks, read from the playlist named "lastplayed".
     /// </summary>
     public class RecentTracksItem : AbstractItem
     {
@@ -36,8 +36,8 @@ namespace Assets.Scripts.Business.MusicExplorerItem
         {
             // Retrieving the current content
             Results.PlaylistContentResult result = null;
-            // "lastPlayed" is a playlist name, not a path like the user playlists take.
-            yield return RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetPlaylistContent("lastPlayed", k => result = k));
+            // "lastplayed" is a playlist name, not a path like the user playlists take.
+            yield return RootController.Instance.StartCoroutine(AbstractMusicBrowsingHelper.Instance.GetPlaylistContent("lastplayed", k => result = k));
 
             // On a null or failed result only a log is written and onCompleted is skipped.
             if (result == null || result.ErrorCode != API.ErrorCode.None)
