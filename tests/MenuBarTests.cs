@@ -54,5 +54,18 @@ namespace Tests
             Assert.False(CodecToggle("FLAC").isOn);
             Assert.True(CodecToggle("MP3").isOn);
         }
+    
+        [Fact]
+        public void ThePickedLanguageTranslatesTheScreenAgainAndIsSaved()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Scene.Click("Language");
+            Scene.Click("français (France)");
+
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Réessayer") != null && Scene.FindText("Retry") == null));
+            Assert.Contains("fr-FR", File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat")));
+            Assert.False(root.MenuBar.IsVisible);
+        }
     }
 }
