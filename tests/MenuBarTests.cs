@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
+using Renvetec.Api.Common;
 using Stubs.Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,10 +18,12 @@ namespace Tests
     {
         private static readonly string Music = Directory.CreateDirectory(Path.Combine(Scene.DataPath, "music")).FullName;
         private readonly PlayerStandIn _player = new PlayerStandIn(Music);
+        private readonly VersionChannel _channel = RenvetecBusiness.Instance.Configuration.VersionChannel;
 
         public void Dispose()
         {
             _player.Dispose();
+            RenvetecBusiness.Instance.Configuration.VersionChannel = _channel;
         }
 
         /// <summary>Connected up to the licence gate, then what the remote does after a successful check.</summary>
@@ -66,6 +70,22 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Scene.FindText("Réessayer") != null && Scene.FindText("Retry") == null));
             Assert.Contains("fr-FR", File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat")));
             Assert.False(root.MenuBar.IsVisible);
+        }
+    
+        [Fact]
+        public void TheUpdateChannelPopupListsTheChannelsAndKeepsThePick()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Scene.Click("Stable");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Update channel") != null && Scene.FindText("Beta") != null));
+            Assert.Null(Scene.FindText("Development"));
+
+            Scene.Click("Beta");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Update channel") == null && Scene.FindText("Beta") != null));
+            Assert.Equal(VersionChannel.BetaPoc, RenvetecBusiness.Instance.Configuration.VersionChannel);
+            Assert.Equal(VersionChannel.BetaPoc, JsonFx.Json.JsonReader.Deserialize<Configuration>(
+                File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat"))).VersionChannel);
         }
     }
 }

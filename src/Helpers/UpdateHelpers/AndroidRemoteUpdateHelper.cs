@@ -38,9 +38,14 @@ namespace Assets.Scripts.Helpers.UpdateHelpers
             yield break;
         }
 
+        /// <summary>
+        /// Keeps the picked channel in the configuration, which the update check and the channel
+        /// popup read.
+        /// </summary>
         public override void SetVersionChannel(string versionChannel)
         {
-
+            Business.RenvetecBusiness.Instance.Configuration.VersionChannel = (Renvetec.Api.Common.VersionChannel)System.Enum.Parse(typeof(Renvetec.Api.Common.VersionChannel), versionChannel);
+            Business.RenvetecBusiness.Instance.SaveConfiguration();
         }
     }
 }
