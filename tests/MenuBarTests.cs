@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Framework;
+using Assets.Scripts.Models;
 using Renvetec.Api.Common;
 using Stubs.Player;
 using UnityEngine;
@@ -86,6 +88,25 @@ namespace Tests
             Assert.Equal(VersionChannel.BetaPoc, RenvetecBusiness.Instance.Configuration.VersionChannel);
             Assert.Equal(VersionChannel.BetaPoc, JsonFx.Json.JsonReader.Deserialize<Configuration>(
                 File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat"))).VersionChannel);
+        }
+    
+        [Fact]
+        public void TheTasksItemListsTheRunningClientTasks()
+        {
+            var root = BehindTheGate(_player);
+            using (new ClientTask(new TaskItemModel { Id = "Update", Info = "Downloading the update", ValueMax = 10, ValueActuel = 4 }))
+            {
+                root.MenuBar.Toggle();
+                Scene.Click("No tasks");
+                Assert.True(Scene.RunUntil(() => Scene.FindText("Downloading the update") != null));
+                Assert.Equal(4, Scene.FindText("Downloading the update").transform.parent.GetComponentInChildren<Slider>().value);
+                Assert.Null(Scene.FindText("No tasks"));
+            }
+            Assert.True(Scene.RunUntil(() => Scene.FindText("No tasks") != null && Scene.FindText("Downloading the update") == null));
+            // The navigation takes keys again a moment after a view takes the focus.
+            Scene.RunUntil(() => false, 0.7f);
+            Scene.Press("Cancel");
+            Assert.True(Scene.RunUntil(() => Scene.Find("TasksView(Clone)") == null));
         }
     }
 }

@@ -75,6 +75,10 @@ namespace Assets.Scripts.Components.AbstractContextualBar
         /// </summary>
         public void ShowCurrentTasks()
         {
+            Close();
+
+            // A null collection lists every running client task.
+            RootController.Instance.CurrentApplication.ShowTaskList(null);
         }
 
         /// <summary>
