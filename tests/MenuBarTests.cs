@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Scripts.Business;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Framework;
+using Assets.Scripts.Models;
+using Renvetec.Api.Common;
 using Stubs.Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,10 +20,12 @@ namespace Tests
     {
         private static readonly string Music = Directory.CreateDirectory(Path.Combine(Scene.DataPath, "music")).FullName;
         private readonly PlayerStandIn _player = new PlayerStandIn(Music);
+        private readonly VersionChannel _channel = RenvetecBusiness.Instance.Configuration.VersionChannel;
 
         public void Dispose()
         {
             _player.Dispose();
+            RenvetecBusiness.Instance.Configuration.VersionChannel = _channel;
         }
 
         /// <summary>Connected up to the licence gate, then what the remote does after a successful check.</summary>
@@ -53,6 +59,54 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Scene.FindText("FLAC") != null));
             Assert.False(CodecToggle("FLAC").isOn);
             Assert.True(CodecToggle("MP3").isOn);
+        }
+    
+        [Fact]
+        public void ThePickedLanguageTranslatesTheScreenAgainAndIsSaved()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Scene.Click("Language");
+            Scene.Click("français (France)");
+
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Réessayer") != null && Scene.FindText("Retry") == null));
+            Assert.Contains("fr-FR", File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat")));
+            Assert.False(root.MenuBar.IsVisible);
+        }
+    
+        [Fact]
+        public void TheUpdateChannelPopupListsTheChannelsAndKeepsThePick()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Scene.Click("Stable");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Update channel") != null && Scene.FindText("Beta") != null));
+            Assert.Null(Scene.FindText("Development"));
+
+            Scene.Click("Beta");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Update channel") == null && Scene.FindText("Beta") != null));
+            Assert.Equal(VersionChannel.BetaPoc, RenvetecBusiness.Instance.Configuration.VersionChannel);
+            Assert.Equal(VersionChannel.BetaPoc, JsonFx.Json.JsonReader.Deserialize<Configuration>(
+                File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat"))).VersionChannel);
+        }
+    
+        [Fact]
+        public void TheTasksItemListsTheRunningClientTasks()
+        {
+            var root = BehindTheGate(_player);
+            using (new ClientTask(new TaskItemModel { Id = "Update", Info = "Downloading the update", ValueMax = 10, ValueActuel = 4 }))
+            {
+                root.MenuBar.Toggle();
+                Scene.Click("No tasks");
+                Assert.True(Scene.RunUntil(() => Scene.FindText("Downloading the update") != null));
+                Assert.Equal(4, Scene.FindText("Downloading the update").transform.parent.GetComponentInChildren<Slider>().value);
+                Assert.Null(Scene.FindText("No tasks"));
+            }
+            Assert.True(Scene.RunUntil(() => Scene.FindText("No tasks") != null && Scene.FindText("Downloading the update") == null));
+            // The navigation takes keys again a moment after a view takes the focus.
+            Scene.RunUntil(() => false, 0.7f);
+            Scene.Press("Cancel");
+            Assert.True(Scene.RunUntil(() => Scene.Find("TasksView(Clone)") == null));
         }
     }
 }
