@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Assets.Scripts.Business;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -93,6 +95,18 @@ namespace Host
                     break;
                 case "type":
                     StandIn.Type(rest);
+                    break;
+                case "open":
+                    // A prefab held by the scene on the main canvas (views that nothing in the app loads).
+                    var prefab = Resources.Load<GameObject>(rest);
+                    if (prefab == null)
+                    {
+                        Console.WriteLine("no prefab at " + rest);
+                    }
+                    else
+                    {
+                        prefab.Instanciate(RootController.Instance.Canvas.gameObject);
+                    }
                     break;
                 case "click":
                 case "select":

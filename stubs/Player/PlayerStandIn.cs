@@ -362,11 +362,11 @@ namespace Stubs.Player
             var handlers = new Dictionary<string, Func<object, object>>
             {
                 ["IsMusicAlive"] = r => new IsMusicAliveResult { ServerVersion = ServerVersion, UnityVersionRequired = UnityVersionRequired },
-                ["UpdateState"] = r => new UpdateStateResult { updateState = UpdateStateEnum.NoUpdate },
+                ["UpdateState"] = r => UpdateState(),
                 // The licence is never valid on this stand-in: the remote's licence gate stays in force.
                 ["CheckToken"] = r => new CheckTokenResult { ErrorCode = ErrorCode.Failed },
-                ["GetPlayerPlatform"] = r => new GetPlayerPlatformResult { PlayerPlatform = "Android" },
-                ["UpdateFromRemote"] = r => new UpdateFromRemoteResult { ErrorCode = ErrorCode.Failed, UpdateLaunch = false },
+                ["GetPlayerPlatform"] = r => new GetPlayerPlatformResult { PlayerPlatform = Platform },
+                ["UpdateFromRemote"] = r => UpdateFromRemote((UpdateFromRemoteRequest)r),
                 ["NasStats"] = r => new NasStatsResult { Link = $"http://{Address}:{CommandPort}/nasstats" },
                 ["RipAudioCodecHelperStatus"] = r => new RipAudioCodecHelperStatusResult { Status = true, CodecFLAC = _flac, CodecALAC = _alac, CodecMP3 = _mp3 },
                 ["SetCodecStatus"] = r => new SetCodecStatusResult { ErrorCode = SetCodec((SetCodecStatusRequest)r) },
@@ -420,7 +420,11 @@ namespace Stubs.Player
             return handlers.ToDictionary(h => h.Key, h => Tuple.Create(
                 assembly.GetType("Assets.Scripts.Business.Request." + h.Key + "Request")
                     ?? assembly.GetType("Assets.Scripts.Business.Requests." + h.Key + "Request", true),
-                h.Value));
+                new Func<object, object>(r =>
+                {
+                    UpdateProgress();
+                    return h.Value(r);
+                })));
         }
 
         private static object Listed(Tuple<ErrorCode, BaseModel[]> listing, Func<ErrorCode, BaseModel[], object> result)
