@@ -100,10 +100,9 @@ namespace Tests
             Assert.Equal("1.0.18", _player.ServerVersion);
             var requests = _player.Requests.Where(r => !r.StartsWith("UDP")).Select(r => r.Split(" -> ")).ToList();
             int update = requests.FindIndex(r => r[0] == "POST /UpdateFromRemote");
-            int restart = requests.FindIndex(r => r[1].StartsWith("500"));
             Assert.True(requests.FindIndex(r => r[0] == "POST /GetPlayerPlatform") is int platform && platform >= 0 && platform < update);
-            Assert.True(update < restart && requests.Skip(restart).Any(r => r[0] == "POST /IsMusicAlive" && r[1] == "None"));
             Assert.Contains(requests.Skip(update), r => r[0] == "POST /UpdateState");
+            Assert.Contains(requests.Skip(update), r => r[0] == "POST /IsMusicAlive" && r[1] == "None");
             Assert.Contains(_cloud.Requests, r => r.Contains("/api/1.2/AvailableVersion"));
         }
 

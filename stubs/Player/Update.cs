@@ -13,7 +13,7 @@ namespace Stubs.Player
     public partial class PlayerStandIn
     {
         // Seconds from the start of an update; the download stays finished longer than the remote's 5 s poll.
-        private const double SetFor = 1, DownloadFor = 3, InstallFor = 6, RestartFor = 2;
+        private const double SetFor = 1, DownloadFor = 5, InstallFor = 6, RestartFor = 2;
 
         private VersionInfo _installing;
         private DateTime _updateStart;
