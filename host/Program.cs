@@ -19,9 +19,9 @@ namespace Host
     {
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
-            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,
-" +
-            "          hold <path>, select <path or text>, type <text>, send <object> <method> [argument], screen, quit";
+            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,\n" +
+            "          hold <path>, select <path or text>, type <text>, send <object> <method> [argument],\n" +
+            "          open <Resources path>, screen, quit";
 
         public static int Main(string[] args)
         {
