@@ -132,15 +132,20 @@ namespace Stubs.Player
                     return PlaylistListing(PathOf(inner.PathModels));
                 case RenvetecPlaylistModel playlist:
                     return PlaylistListing(Path.GetFileNameWithoutExtension(playlist.FileName));
+                case ShareFolderModel _:
+                case NetworkFolderModel _:
+                    return ShareFolder(inner);
                 default:
                     return Tuple.Create(ErrorCode.FolderNotFound, (BaseModel[])null);
             }
         }
 
-        /// The shares of the network device, or of this player (RenvetecPlayerModel, by its address).
+        /// The shares of the network device, or of this player (RenvetecPlayerModel, by its address), in
+        /// the path or in the shortcut that ends it.
         private Tuple<ErrorCode, BaseModel[]> Shares(ModelsContainer container)
         {
-            var device = container?.PathModels?.LastOrDefault();
+            var models = container?.PathModels?.LastOrDefault() is ShortcutModel shortcut ? shortcut.ModelsContainer?.PathModels : container?.PathModels;
+            var device = models?.LastOrDefault(m => m is NetworkDeviceModel || m is RenvetecPlayerModel);
             var known = device is NetworkDeviceModel nas && nas.DeviceName == NetworkDeviceName
                 || device is RenvetecPlayerModel player && player.Ip == Address.ToString();
             return known
