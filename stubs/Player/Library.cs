@@ -104,7 +104,7 @@ namespace Stubs.Player
             {
                 return Tuple.Create(ErrorCode.FolderNotFound, (BaseModel[])null);
             }
-            var items = new List<BaseModel> { Back() };
+            var items = new List<BaseModel> { Back(), new BaseModel(ModelEnum.Search) };
             items.AddRange(Sorted(Directory.GetDirectories(dir)).Select(d => folder?.Invoke(Path.GetFileName(d)) ?? new LocalFolderModel(Path.GetFileName(d))));
             foreach (var file in Sorted(Directory.GetFiles(dir)))
             {

@@ -146,9 +146,28 @@ namespace UnityEngine
             LostFocus
         }
 
+        /// <summary>The keyboard on screen, which takes the host's typed text.</summary>
+        private static TouchScreenKeyboard _open;
+
         public string text { get; set; }
         public Status status { get; private set; }
 
-        public static TouchScreenKeyboard Open(string text) => new TouchScreenKeyboard { text = text };
+        public static TouchScreenKeyboard Open(string text) => _open = new TouchScreenKeyboard { text = text };
+
+        /// <summary>A typed line goes to the open keyboard and ends with its Done key; false when none is open.</summary>
+        internal static bool Type(string line)
+        {
+            var keyboard = _open;
+            if (keyboard == null)
+            {
+                return false;
+            }
+            _open = null;
+            keyboard.text += line;
+            keyboard.status = Status.Done;
+            return true;
+        }
+
+        internal static void Close() => _open = null;
     }
 }

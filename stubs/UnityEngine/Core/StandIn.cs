@@ -51,8 +51,17 @@ namespace UnityEngine
         /// <summary>A key or virtual button held down (from the next Step) until Hold(name, false).</summary>
         public static void Hold(string name, bool held) => Input.QueueHold(name, held);
 
-        /// <summary>Text that Input.inputString holds during the next Step.</summary>
-        public static void Type(string text) => Input.QueueText(text);
+        /// <summary>
+        /// Text that Input.inputString holds during the next Step; while a TouchScreenKeyboard is open,
+        /// the keyboard takes it instead and is done.
+        /// </summary>
+        public static void Type(string text)
+        {
+            if (!TouchScreenKeyboard.Type(text))
+            {
+                Input.QueueText(text);
+            }
+        }
 
         public static void SetScreen(int width, int height, float dpi = 96) => Screen.Set(width, height, dpi);
 
@@ -124,6 +133,7 @@ namespace UnityEngine
             }
             _fixedTime = 0;
             QuitRequested = false;
+            TouchScreenKeyboard.Close();
             Time.Reset();
             Input.Reset();
             Screen.Set(1920, 1080, 96);
