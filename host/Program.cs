@@ -167,7 +167,7 @@ namespace Host
 
         /// <summary>
         /// The active object at that path from a scene root, or else the only active object whose
-        /// path ends with it.
+        /// path ends with it, or else the first active object whose text shows it (a row's caption).
         /// </summary>
         public static GameObject Find(string path)
         {
@@ -177,7 +177,8 @@ namespace Host
                 {
                     1 => all.First(go => PathOf(go).EndsWith("/" + path)),
                     _ => null
-                };
+                }
+                ?? all.FirstOrDefault(go => go.GetComponent<Text>() != null && go.GetComponent<Text>().text == path);
         }
 
         public static string PathOf(GameObject go)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Business;
+using Assets.Scripts.Components.Crossbar;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Framework;
 using Assets.Scripts.Models;
@@ -18,7 +19,7 @@ namespace Tests
     /// </summary>
     public class MenuBarTests : IDisposable
     {
-        private static readonly string Music = Directory.CreateDirectory(Path.Combine(Scene.DataPath, "music")).FullName;
+        private static readonly string Music = Directory.CreateDirectory(Path.Combine(Scene.DataPath, "menu-music", "Rock")).Parent.FullName;
         private readonly PlayerStandIn _player = new PlayerStandIn(Music);
         private readonly VersionChannel _channel = RenvetecBusiness.Instance.Configuration.VersionChannel;
 
@@ -38,8 +39,39 @@ namespace Tests
             return root;
         }
 
+        private static string[] PanelTitles(RootController root) =>
+            root.MenuBar.GetComponentsInChildren<CrossPanelComponent>().Select(p => p.Title.text).ToArray();
+
         private static Toggle CodecToggle(string label) =>
             Scene.FindText(label).GetComponentInParent<Toggle>();
+
+        [Fact]
+        public void TheMenuOpensFromTheOptionsRowAndFromALongPressOnARow()
+        {
+            Assert.True(Scene.StartMusicView(_player));
+            var root = RootController.Instance;
+            Scene.RunUntil(() => false, 1);
+            Scene.Click("Options");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Language") != null));
+            Assert.Equal(new[] { "Actions", "Settings", "Renvetec NAS" }, PanelTitles(root));
+            Scene.RunUntil(() => false, 0.7f);
+            Scene.Press("Cancel");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Language") == null));
+
+            Scene.Click("Local drives");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("menu-music") != null));
+            // A new row takes a tap from its first frame on.
+            Scene.RunUntil(() => false, 0.5f);
+            Scene.Click("menu-music");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Rock") != null));
+            Scene.RunUntil(() => false, 0.5f);
+            Host.Program.Hold(Scene.FindText("Rock"));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Play all") != null));
+            Assert.Equal(new[] { "File operations", "Settings", "Renvetec NAS" }, PanelTitles(root));
+            Assert.Equal("Play all", Scene.Selected());
+            // The long press opened no folder: Rock is still a row, not the breadcrumb's last part.
+            Assert.Equal("MainLine", Scene.FindText("Rock").name);
+        }
 
         [Fact]
         public void TheCodecTogglesShowThePlayersStateAndAChangeReachesThePlayer()
