@@ -56,6 +56,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             int urlsShown = 0;
+            int androidCallsShown = 0;
             while (!StandIn.QuitRequested)
             {
                 while (lines.TryTake(out var line))
@@ -70,6 +71,10 @@ namespace Host
                 for (; urlsShown < StandIn.OpenedUrls.Count; urlsShown++)
                 {
                     Console.WriteLine("opened URL: " + StandIn.OpenedUrls[urlsShown]);
+                }
+                for (; androidCallsShown < StandIn.AndroidCalls.Count; androidCallsShown++)
+                {
+                    Console.WriteLine("Android call: " + StandIn.AndroidCalls[androidCallsShown]);
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(frame));
             }

@@ -140,5 +140,18 @@ namespace Tests
             Scene.Press("Cancel");
             Assert.True(Scene.RunUntil(() => Scene.Find("TasksView(Clone)") == null));
         }
+    
+        [Fact]
+        public void TheNasStatisticsLinkGoesToTheAndroidSide()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Scene.Click("NAS statistics");
+
+            Assert.True(Scene.RunUntil(() => StandIn.AndroidCalls.Any(c => c.Contains("StartChangeLog"))));
+            Assert.Contains("com.elvenix.zmc4k.pluginandroid.Bridge.StartChangeLog(com.unity3d.player.UnityPlayer.currentActivity, http://127.0.0.1:8080/nasstats)", StandIn.AndroidCalls);
+            Assert.Contains(_player.Requests, r => r.Contains("NasStats"));
+            Assert.False(root.MenuBar.IsVisible);
+        }
     }
 }

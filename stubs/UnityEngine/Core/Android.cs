@@ -1,4 +1,5 @@
-// Plain stand-in for Unity's Android bridge (stubs/UnityEngine): calls are recorded in StandIn.AndroidCalls and return default.
+// Plain stand-in for Unity's Android bridge (stubs/UnityEngine): calls are recorded in StandIn.AndroidCalls and return
+// default (a Java object field: an object named after it).
 using System;
 using System.Linq;
 
@@ -18,10 +19,11 @@ namespace UnityEngine
             return default;
         }
 
+        /// <summary>A Java object field (such as the current activity) is an object named after it.</summary>
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             Record(fieldName, null);
-            return default;
+            return typeof(FieldType) == typeof(AndroidJavaObject) ? (FieldType)(object)new AndroidJavaObject($"{_className}.{fieldName}") : default;
         }
 
         public void Dispose()
