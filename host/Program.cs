@@ -59,6 +59,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             int urlsShown = 0;
+            int androidCallsShown = 0;
             while (!StandIn.QuitRequested)
             {
                 while (lines.TryTake(out var line))
@@ -73,6 +74,10 @@ namespace Host
                 for (; urlsShown < StandIn.OpenedUrls.Count; urlsShown++)
                 {
                     Console.WriteLine("opened URL: " + StandIn.OpenedUrls[urlsShown]);
+                }
+                for (; androidCallsShown < StandIn.AndroidCalls.Count; androidCallsShown++)
+                {
+                    Console.WriteLine("Android call: " + StandIn.AndroidCalls[androidCallsShown]);
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(frame));
             }
@@ -182,14 +187,14 @@ namespace Host
 
         /// <summary>
         /// The active object at that path from a scene root, or else the only active object whose
-        /// path ends with it, or else the only active object whose text is exactly that (a list row).
+        /// path ends with it, or else the first active object whose text shows it (a row's caption).
         /// </summary>
         public static GameObject Find(string path)
         {
             var all = StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
             return all.FirstOrDefault(go => PathOf(go) == path)
                 ?? Only(all.Where(go => PathOf(go).EndsWith("/" + path)))
-                ?? Only(all.Where(go => go.GetComponent<Text>()?.text == path));
+                ?? all.FirstOrDefault(go => go.GetComponent<Text>()?.text == path);
         }
 
         private static GameObject Only(System.Collections.Generic.IEnumerable<GameObject> found) =>
