@@ -163,6 +163,12 @@ namespace Tests
             StandIn.Step(5);
             Assert.True(Scene.RunUntil(() => Scene.FindText("An email has been sent to reset your password") != null, 5));
             Assert.Equal(new[] { "known@example.com" }, _cloud.SentMails);
+            // The cloud gone: no answer counts as not sent.
+            _cloud.Stop();
+            Program.Click(Scene.Find("ResetPasswordPopup(Clone)/Send"));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("The request timed out.") != null, 5));
+            StandIn.Step(5);
+            Assert.True(Scene.RunUntil(() => Scene.FindText("The email could not be sent") != null, 2));
             Program.Click(Scene.Find("ResetPasswordPopup(Clone)/Back"));
             Assert.True(Scene.RunUntil(() => Scene.Find("LogInPopup(Clone)/Popup/LogIn") != null && Scene.Find("ResetPasswordPopup(Clone)") == null, 2));
 

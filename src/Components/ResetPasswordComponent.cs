@@ -35,9 +35,9 @@ namespace Assets.Scripts.Components
                 resetPasswordResult = result;
             }));
 
-            // Waits until the request coroutine has finished, so the callback has already assigned
-            // the result.
-            if (resetPasswordResult.ErrorCode != Renvetec.Api.Common.ErrorCode.Ok)
+            // Waits until the request coroutine has finished; the callback has assigned the result,
+            // or none when the cloud was not reached, which counts as not sent.
+            if (resetPasswordResult == null || resetPasswordResult.ErrorCode != Renvetec.Api.Common.ErrorCode.Ok)
             {
                 RootController.Instance.DisplayMessage("SignIn.EmailNotSent", 5f, StatusMessageType.Error);
             }

@@ -365,7 +365,7 @@ namespace Stubs.Player
                 ["UpdateState"] = r => UpdateState(),
                 // The licence is never valid on this stand-in: the remote's licence gate stays in force.
                 ["CheckToken"] = r => new CheckTokenResult { ErrorCode = ErrorCode.Failed },
-                ["GetPlayerPlatform"] = r => new GetPlayerPlatformResult { PlayerPlatform = Platform },
+                ["GetPlayerPlatform"] = r => new GetPlayerPlatformResult { PlayerPlatform = "Android" },
                 ["UpdateFromRemote"] = r => UpdateFromRemote((UpdateFromRemoteRequest)r),
                 ["NasStats"] = r => new NasStatsResult { Link = $"http://{Address}:{CommandPort}/nasstats" },
                 ["RipAudioCodecHelperStatus"] = r => new RipAudioCodecHelperStatusResult { Status = true, CodecFLAC = _flac, CodecALAC = _alac, CodecMP3 = _mp3 },

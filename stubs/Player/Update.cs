@@ -18,9 +18,6 @@ namespace Stubs.Player
         private VersionInfo _installing;
         private DateTime _updateStart;
 
-        /// The platform whose builds the remote looks up on the cloud.
-        public string Platform { get; set; } = "Android";
-
         /// Starts installing the version asked, if it is newer than the one installed; an update under way goes on.
         private UpdateFromRemoteResult UpdateFromRemote(UpdateFromRemoteRequest request)
         {
