@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Assets.Scripts.Business;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,8 +19,9 @@ namespace Host
     {
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
-            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          hold <path>, select <path>, type <text>, send <object> <method> [argument], swipe <direction>, screen, quit";
+            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,\n" +
+            "          hold <path>, select <path or text>, type <text>, send <object> <method> [argument],\n" +
+            "          open <Resources path>, swipe <direction>, screen, quit";
 
         public static int Main(string[] args)
         {
@@ -56,6 +59,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             int urlsShown = 0;
+            int androidCallsShown = 0;
             while (!StandIn.QuitRequested)
             {
                 while (lines.TryTake(out var line))
@@ -70,6 +74,10 @@ namespace Host
                 for (; urlsShown < StandIn.OpenedUrls.Count; urlsShown++)
                 {
                     Console.WriteLine("opened URL: " + StandIn.OpenedUrls[urlsShown]);
+                }
+                for (; androidCallsShown < StandIn.AndroidCalls.Count; androidCallsShown++)
+                {
+                    Console.WriteLine("Android call: " + StandIn.AndroidCalls[androidCallsShown]);
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(frame));
             }
@@ -93,6 +101,18 @@ namespace Host
                     break;
                 case "type":
                     StandIn.Type(rest);
+                    break;
+                case "open":
+                    // A prefab held by the scene on the main canvas (views that nothing in the app loads).
+                    var prefab = Resources.Load<GameObject>(rest);
+                    if (prefab == null)
+                    {
+                        Console.WriteLine("no prefab at " + rest);
+                    }
+                    else
+                    {
+                        prefab.Instanciate(RootController.Instance.Canvas.gameObject);
+                    }
                     break;
                 case "click":
                 case "hold":
@@ -188,18 +208,18 @@ namespace Host
 
         /// <summary>
         /// The active object at that path from a scene root, or else the only active object whose
-        /// path ends with it.
+        /// path ends with it, or else the first active object whose text shows it (a row's caption).
         /// </summary>
         public static GameObject Find(string path)
         {
             var all = StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
             return all.FirstOrDefault(go => PathOf(go) == path)
-                ?? all.Where(go => PathOf(go).EndsWith("/" + path)).Take(2).Count() switch
-                {
-                    1 => all.First(go => PathOf(go).EndsWith("/" + path)),
-                    _ => null
-                };
+                ?? Only(all.Where(go => PathOf(go).EndsWith("/" + path)))
+                ?? all.FirstOrDefault(go => go.GetComponent<Text>()?.text == path);
         }
+
+        private static GameObject Only(System.Collections.Generic.IEnumerable<GameObject> found) =>
+            found.Take(2).Count() == 1 ? found.First() : null;
 
         public static string PathOf(GameObject go)
         {
