@@ -95,13 +95,32 @@ namespace Tests
         /// <summary>The player panel's playlist button, then a pick in its list.</summary>
         private void PlayPlaylist(string caption, string firstTrack)
         {
-            Click("PlayerControl/Playlists");
+            Click("PlayerControl/ChoosePlaylist");
             Scene.Click(caption);
             Assert.True(PlayerPlays(firstTrack));
         }
 
         private bool PlayerPlays(string file, MusicPlaybackStateEnum mode = MusicPlaybackStateEnum.Playing) =>
             Scene.RunUntil(() => _player.PlaybackMode == mode && _player.CurrentTrack?.EndsWith(file) == true, 5);
+
+        [Fact]
+        public void ATapOnAPlaylistsTrackOrAFoldersTrackPlaysIt()
+        {
+            Assert.True(Scene.StartMusicView(_player));
+            Scene.Click("Playlists");
+            Scene.Click("Evening");
+            Scene.Click("Blue in Green");
+            Assert.True(PlayerPlays("03 Blue in Green.flac"));
+
+            Scene.Click("Home");
+            Scene.Click("Local drives");
+            Scene.Click("playback-music");
+            Scene.Click("Miles Davis");
+            Scene.Click("Kind of Blue");
+            Scene.Click("So What");
+            Assert.True(PlayerPlays("01 So What.flac"));
+            Assert.True(Scene.RunUntil(() => Label("PlayerControl/TrackName") == "So What"));
+        }
 
         [Fact]
         public void APlaylistPickedOnThePlayerPanelPlaysAndThePanelsShowItsTrack()
