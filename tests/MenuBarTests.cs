@@ -153,5 +153,18 @@ namespace Tests
             Assert.Contains(_player.Requests, r => r.Contains("NasStats"));
             Assert.False(root.MenuBar.IsVisible);
         }
+    
+        [Fact]
+        public void AboutShowsTheVersionLineAndBackClosesIt()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.gameObject.SendMessage("ShowAbout");
+
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Unity 3D") != null && Scene.FindText("Alex MORIN") != null));
+            Assert.NotNull(Scene.FindText($"Version {DeviceVersion.Version} \n(c) 2015 GROUPE ELVENIX, Inc."));
+            Scene.RunUntil(() => false, 0.7f);
+            Scene.Press("Cancel");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Alex MORIN") == null));
+        }
     }
 }
