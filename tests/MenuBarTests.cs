@@ -27,6 +27,7 @@ namespace Tests
         {
             _player.Dispose();
             RenvetecBusiness.Instance.Configuration.VersionChannel = _channel;
+            RenvetecBusiness.Instance.Configuration.IgnoreVersion = null;
         }
 
         /// <summary>Connected up to the licence gate, then what the remote does after a successful check.</summary>
@@ -165,6 +166,22 @@ namespace Tests
             Scene.RunUntil(() => false, 0.7f);
             Scene.Press("Cancel");
             Assert.True(Scene.RunUntil(() => Scene.FindText("Alex MORIN") == null));
+        }
+    
+        [Fact]
+        public void TheUpdateItemShowsOnlyWhenAnUpdateIsKnown()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.Toggle();
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Language") != null));
+            Assert.Null(Scene.FindText("Update Renvetec Music"));
+            root.MenuBar.Toggle();
+
+            // A version skipped earlier that is newer than this one.
+            RenvetecBusiness.Instance.Configuration.IgnoreVersion = "99.0.0";
+            root.MenuBar.Toggle();
+            Scene.Click("Update Renvetec Music");
+            Assert.True(Scene.RunUntil(() => !root.MenuBar.IsVisible));
         }
     }
 }
