@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Assets.Scripts.Business;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,8 +19,9 @@ namespace Host
     {
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
-            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          hold <path>, select <path>, type <text>, send <object> <method> [argument], screen, quit";
+            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,\n" +
+            "          hold <path>, select <path or text>, type <text>, send <object> <method> [argument],\n" +
+            "          open <Resources path>, screen, quit";
 
         public static int Main(string[] args)
         {
@@ -99,6 +102,18 @@ namespace Host
                 case "type":
                     StandIn.Type(rest);
                     break;
+                case "open":
+                    // A prefab held by the scene on the main canvas (views that nothing in the app loads).
+                    var prefab = Resources.Load<GameObject>(rest);
+                    if (prefab == null)
+                    {
+                        Console.WriteLine("no prefab at " + rest);
+                    }
+                    else
+                    {
+                        prefab.Instanciate(RootController.Instance.Canvas.gameObject);
+                    }
+                    break;
                 case "click":
                 case "hold":
                 case "select":
@@ -178,13 +193,12 @@ namespace Host
         {
             var all = StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
             return all.FirstOrDefault(go => PathOf(go) == path)
-                ?? all.Where(go => PathOf(go).EndsWith("/" + path)).Take(2).Count() switch
-                {
-                    1 => all.First(go => PathOf(go).EndsWith("/" + path)),
-                    _ => null
-                }
-                ?? all.FirstOrDefault(go => go.GetComponent<Text>() != null && go.GetComponent<Text>().text == path);
+                ?? Only(all.Where(go => PathOf(go).EndsWith("/" + path)))
+                ?? all.FirstOrDefault(go => go.GetComponent<Text>()?.text == path);
         }
+
+        private static GameObject Only(System.Collections.Generic.IEnumerable<GameObject> found) =>
+            found.Take(2).Count() == 1 ? found.First() : null;
 
         public static string PathOf(GameObject go)
         {

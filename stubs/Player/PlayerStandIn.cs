@@ -57,6 +57,16 @@ namespace Stubs.Player
 
         public string ModelName { get; set; } = "Renvetec";
 
+        /// The network device that it finds on its network; its share ShareName serves the music folder
+        /// too, behind Login and Password (the player's own share, under its address, asks no login).
+        public string NetworkDeviceName { get; set; } = "NAS";
+
+        public string ShareName { get; set; } = "Music";
+
+        public string Login { get; set; } = "renvetec";
+
+        public string Password { get; set; } = "music";
+
         public string MusicFolder { get; }
 
         /// Where the state datagrams go (port 8991).
@@ -362,11 +372,11 @@ namespace Stubs.Player
             var handlers = new Dictionary<string, Func<object, object>>
             {
                 ["IsMusicAlive"] = r => new IsMusicAliveResult { ServerVersion = ServerVersion, UnityVersionRequired = UnityVersionRequired },
-                ["UpdateState"] = r => new UpdateStateResult { updateState = UpdateStateEnum.NoUpdate },
+                ["UpdateState"] = r => UpdateState(),
                 // The licence is never valid on this stand-in: the remote's licence gate stays in force.
                 ["CheckToken"] = r => new CheckTokenResult { ErrorCode = ErrorCode.Failed },
                 ["GetPlayerPlatform"] = r => new GetPlayerPlatformResult { PlayerPlatform = "Android" },
-                ["UpdateFromRemote"] = r => new UpdateFromRemoteResult { ErrorCode = ErrorCode.Failed, UpdateLaunch = false },
+                ["UpdateFromRemote"] = r => UpdateFromRemote((UpdateFromRemoteRequest)r),
                 ["NasStats"] = r => new NasStatsResult { Link = $"http://{Address}:{CommandPort}/nasstats" },
                 ["RipAudioCodecHelperStatus"] = r => new RipAudioCodecHelperStatusResult { Status = true, CodecFLAC = _flac, CodecALAC = _alac, CodecMP3 = _mp3 },
                 ["SetCodecStatus"] = r => new SetCodecStatusResult { ErrorCode = SetCodec((SetCodecStatusRequest)r) },
@@ -377,10 +387,10 @@ namespace Stubs.Player
                 ["LocalDrivesContent"] = r => new LocalDrivesContentResult { ScrollContent = new BaseModel[] { Back(), new HardDiskModel(MusicFolder, Path.GetFileName(MusicFolder)) } },
                 ["LocalFolderContent"] = r => Listed(Folder(((LocalFolderContentRequest)r).ModelsContainer), (c, s) => new LocalFolderContentResult { ErrorCode = c, ScrollContent = s }),
                 ["ShortcutContent"] = r => Listed(ShortcutListing(((ShortcutContentRequest)r).ModelsContainer), (c, s) => new ShortcutContentResult { ErrorCode = c, ScrollContent = s }),
-                ["NetworkDevicesContent"] = r => new NetworkDevicesContentResult { ScrollContent = new[] { Back() } },
-                ["RenvetecSharesContent"] = r => new RenvetecSharesContentResult { ScrollContent = new[] { Back() } },
-                ["NetworkDeviceContent"] = r => new NetworkDeviceContentResult { ErrorCode = ErrorCode.FolderNotFound },
-                ["NetworkFolderContent"] = r => new NetworkFolderContentResult { ErrorCode = ErrorCode.FolderNotFound },
+                ["NetworkDevicesContent"] = r => new NetworkDevicesContentResult { ScrollContent = new BaseModel[] { Back(), new NetworkDeviceModel(NetworkDeviceName, "WORKGROUP") } },
+                ["RenvetecSharesContent"] = r => new RenvetecSharesContentResult { ScrollContent = new BaseModel[] { Back(), new RenvetecPlayerModel(Name, Address.ToString()) } },
+                ["NetworkDeviceContent"] = r => Listed(Shares(((NetworkDeviceContentRequest)r).ModelsContainer), (c, s) => new NetworkDeviceContentResult { ErrorCode = c, ScrollContent = s, FileFound = s != null }),
+                ["NetworkFolderContent"] = r => Listed(ShareFolder(((NetworkFolderContentRequest)r).ModelsContainer), (c, s) => new NetworkFolderContentResult { ErrorCode = c, ScrollContent = s, FileFound = s != null }),
                 ["SetLastCredentials"] = r => new SetLastCredentialsResult { ErrorCode = SetCredential(((SetLastCredentialsRequest)r).Credential) },
                 ["RenvetecPlaylistsContent"] = r => new RenvetecPlaylistsContentResult { ScrollContent = PlaylistsListing() },
                 ["PlaylistContent"] = r => Listed(PlaylistListing(((PlaylistContentRequest)r).Name), (c, s) => new PlaylistContentResult { ErrorCode = c, ScrollContent = s }),
@@ -420,7 +430,11 @@ namespace Stubs.Player
             return handlers.ToDictionary(h => h.Key, h => Tuple.Create(
                 assembly.GetType("Assets.Scripts.Business.Request." + h.Key + "Request")
                     ?? assembly.GetType("Assets.Scripts.Business.Requests." + h.Key + "Request", true),
-                h.Value));
+                new Func<object, object>(r =>
+                {
+                    UpdateProgress();
+                    return h.Value(r);
+                })));
         }
 
         private static object Listed(Tuple<ErrorCode, BaseModel[]> listing, Func<ErrorCode, BaseModel[], object> result)
