@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Assets.Scripts.Business;
 using Assets.Scripts.Components.Crossbar;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Framework;
 using Assets.Scripts.Models;
 using Renvetec.Api.Common;
+using Stubs.Cloud;
 using Stubs.Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -169,19 +171,34 @@ namespace Tests
         }
     
         [Fact]
-        public void TheUpdateItemShowsOnlyWhenAnUpdateIsKnown()
+        public void TheUpdateItemShowsOnlyWhenAnUpdateIsKnownAndAsksTheUpdateQuestion()
         {
-            var root = BehindTheGate(_player);
-            root.MenuBar.Toggle();
-            Assert.True(Scene.RunUntil(() => Scene.FindText("Language") != null));
-            Assert.Null(Scene.FindText("Update Renvetec Music"));
-            root.MenuBar.Toggle();
+            var previousProxy = WebRequest.DefaultWebProxy;
+            using var cloud = new CloudStandIn();
+            cloud.AddVersion("RenvetecMusicControl", "Android", "1.0.19", VersionChannel.Release);
+            cloud.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + cloud.Port, true, new[] { "127\\..*" });
+            try
+            {
+                // 1.0.19 was skipped earlier, so the start asks nothing.
+                RenvetecBusiness.Instance.Configuration.IgnoreVersion = "1.0.19";
+                var root = BehindTheGate(_player);
+                RenvetecBusiness.Instance.Configuration.IgnoreVersion = null;
+                root.MenuBar.Toggle();
+                Assert.True(Scene.RunUntil(() => Scene.FindText("Language") != null));
+                Assert.Null(Scene.FindText("Update Renvetec Music"));
+                root.MenuBar.Toggle();
 
-            // A version skipped earlier that is newer than this one.
-            RenvetecBusiness.Instance.Configuration.IgnoreVersion = "99.0.0";
-            root.MenuBar.Toggle();
-            Scene.Click("Update Renvetec Music");
-            Assert.True(Scene.RunUntil(() => !root.MenuBar.IsVisible));
+                RenvetecBusiness.Instance.Configuration.IgnoreVersion = "1.0.19";
+                root.MenuBar.Toggle();
+                Scene.Click("Update Renvetec Music");
+                Assert.True(Scene.RunUntil(() => Scene.FindText("New version available") != null && Scene.FindText("Skip this version") != null));
+                Assert.False(root.MenuBar.IsVisible);
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = previousProxy;
+            }
         }
     }
 }
