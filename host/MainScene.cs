@@ -4,6 +4,7 @@ using Assets.Scripts;
 using Assets.Scripts.Components;
 using Assets.Scripts.Components.StatusMessage;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -60,7 +61,30 @@ namespace Host
             root.LoadingBar = loadingBar;
             root.NoInternetWarnerComponent = warner;
 
-            foreach (var sceneObject in new[] { prefabsObject, themeObject, eventSystem, cameraObject, canvas, rootObject })
+            // Scene helpers nothing in the code creates: quitting on Escape, the hidden key sequences
+            // (what they trigger was wired in the scene, and no code says it) and the log viewer,
+            // woken early to list the start's log lines.
+            var quitObject = new GameObject("QuitOnEscape");
+            quitObject.SetActive(false);
+            quitObject.AddComponent<QuitOnEscape>();
+
+            var kceeObject = new GameObject("KceeHelper");
+            kceeObject.SetActive(false);
+            foreach (var code in new[] { KceeHelper.GetReadOnlyCode(), KceeHelper.GetIntegratorCode(), KceeHelper.GetStandardCode() })
+            {
+                var kcee = kceeObject.AddComponent<KceeHelper>();
+                kcee.keycodes = code;
+                kcee.timeKey = 2;
+                kcee.timeCode = 5;
+                kcee.onKc = new UnityEngine.Events.UnityEvent();
+            }
+
+            var reporterObject = new GameObject("Reporter");
+            reporterObject.SetActive(false);
+            reporterObject.AddComponent<Reporter>();
+            reporterObject.AddComponent<ReporterGUI>();
+
+            foreach (var sceneObject in new[] { prefabsObject, reporterObject, themeObject, eventSystem, cameraObject, canvas, rootObject, quitObject, kceeObject })
             {
                 sceneObject.SetActive(true);
             }

@@ -56,6 +56,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             int urlsShown = 0;
+            bool fullScreen = UnityEngine.Screen.fullScreen;
             while (!StandIn.QuitRequested)
             {
                 while (lines.TryTake(out var line))
@@ -70,6 +71,11 @@ namespace Host
                 for (; urlsShown < StandIn.OpenedUrls.Count; urlsShown++)
                 {
                     Console.WriteLine("opened URL: " + StandIn.OpenedUrls[urlsShown]);
+                }
+                if (fullScreen != UnityEngine.Screen.fullScreen)
+                {
+                    fullScreen = UnityEngine.Screen.fullScreen;
+                    Console.WriteLine(fullScreen ? "full screen" : "windowed");
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(frame));
             }

@@ -85,6 +85,22 @@ namespace UnityEngine
 
         /// <summary>Sets StandIn.QuitRequested.</summary>
         public static void Quit() => StandIn.QuitRequested = true;
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Every Debug log line, on the thread that logs it.</summary>
+        public static event LogCallback logMessageReceivedThreaded;
+
+        internal static void OnLog(string condition, string stackTrace, LogType type) => logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+    }
+
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
     }
 
     public static class Debug
@@ -110,6 +126,7 @@ namespace UnityEngine
         private static void Write(string kind, object message)
         {
             string text = message?.ToString() ?? "Null";
+            Application.OnLog(text, message is Exception e ? e.StackTrace ?? "" : "", (LogType)System.Enum.Parse(typeof(LogType), kind));
             if (kind == "Error" || kind == "Exception")
             {
                 StandIn.RecordError(text);

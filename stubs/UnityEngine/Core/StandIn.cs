@@ -85,6 +85,7 @@ namespace UnityEngine
             }
             SendAll("LateUpdate");
             Canvas.SendWillRenderCanvases();
+            SendAll("OnGUI");
             foreach (Coroutine c in Coroutines())
             {
                 if (!c.Done && c.WaitsForEndOfFrame)
