@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Assets.Scripts.Business;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,8 +19,9 @@ namespace Host
     {
         private const string Usage =
             "usage: Host [--data <folder>] [--discovery <address>]\n" +
-            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path>,\n" +
-            "          select <path>, type <text>, send <object> <method> [argument], screen, quit";
+            "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,\n" +
+            "          hold <path>, select <path or text>, type <text>, send <object> <method> [argument],\n" +
+            "          open <Resources path>, screen, quit";
 
         public static int Main(string[] args)
         {
@@ -56,6 +59,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             int urlsShown = 0;
+            int androidCallsShown = 0;
             bool fullScreen = UnityEngine.Screen.fullScreen;
             while (!StandIn.QuitRequested)
             {
@@ -71,6 +75,10 @@ namespace Host
                 for (; urlsShown < StandIn.OpenedUrls.Count; urlsShown++)
                 {
                     Console.WriteLine("opened URL: " + StandIn.OpenedUrls[urlsShown]);
+                }
+                for (; androidCallsShown < StandIn.AndroidCalls.Count; androidCallsShown++)
+                {
+                    Console.WriteLine("Android call: " + StandIn.AndroidCalls[androidCallsShown]);
                 }
                 if (fullScreen != UnityEngine.Screen.fullScreen)
                 {
@@ -100,7 +108,20 @@ namespace Host
                 case "type":
                     StandIn.Type(rest);
                     break;
+                case "open":
+                    // A prefab held by the scene on the main canvas (views that nothing in the app loads).
+                    var prefab = Resources.Load<GameObject>(rest);
+                    if (prefab == null)
+                    {
+                        Console.WriteLine("no prefab at " + rest);
+                    }
+                    else
+                    {
+                        prefab.Instanciate(RootController.Instance.Canvas.gameObject);
+                    }
+                    break;
                 case "click":
+                case "hold":
                 case "select":
                     var target = Find(rest);
                     if (target == null)
@@ -110,6 +131,10 @@ namespace Host
                     else if (word == "select")
                     {
                         EventSystem.current.SetSelectedGameObject(target);
+                    }
+                    else if (word == "hold")
+                    {
+                        Hold(target);
                     }
                     else
                     {
@@ -149,19 +174,37 @@ namespace Host
         }
 
         /// <summary>
+        /// A pointer pressed on the object and released a second later, past the long-press time, as
+        /// a held mouse button gives it; the frames run meanwhile.
+        /// </summary>
+        public static void Hold(GameObject target)
+        {
+            var pointer = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+            float frame = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+            for (float held = 0; held < 1; held += frame)
+            {
+                StandIn.Step(frame);
+                Thread.Sleep(TimeSpan.FromSeconds(frame));
+            }
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>
         /// The active object at that path from a scene root, or else the only active object whose
-        /// path ends with it.
+        /// path ends with it, or else the first active object whose text shows it (a row's caption).
         /// </summary>
         public static GameObject Find(string path)
         {
             var all = StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
             return all.FirstOrDefault(go => PathOf(go) == path)
-                ?? all.Where(go => PathOf(go).EndsWith("/" + path)).Take(2).Count() switch
-                {
-                    1 => all.First(go => PathOf(go).EndsWith("/" + path)),
-                    _ => null
-                };
+                ?? Only(all.Where(go => PathOf(go).EndsWith("/" + path)))
+                ?? all.FirstOrDefault(go => go.GetComponent<Text>()?.text == path);
         }
+
+        private static GameObject Only(System.Collections.Generic.IEnumerable<GameObject> found) =>
+            found.Take(2).Count() == 1 ? found.First() : null;
 
         public static string PathOf(GameObject go)
         {
