@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Assets.Scripts.Business;
+using Assets.Scripts.Components.Tooltip;
+using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using Host;
 using UnityEngine;
@@ -8,7 +13,7 @@ namespace Tests
 {
     /// <summary>
     /// The helpers the main scene holds beside the views: hidden key sequences, full screen and the
-    /// log viewer, quitting on Escape. Frames are stepped faster than real time where only time counts.
+    /// log viewer, tooltips, quitting on Escape. Frames are stepped faster than real time where only time counts.
     /// </summary>
     public class SceneHelperTests
     {
@@ -46,6 +51,31 @@ namespace Tests
                     return reporter.logs.Any(l => l.logType == LogType.Log && l.condition == "StartThread");
                 }
             }));
+        }
+
+        [Fact]
+        public void ATooltipSequenceShowsItsTooltipsInTurnAndIsSavedAsDone()
+        {
+            RenvetecBusiness.Instance.Configuration.UpdateSequenceState(TooltipSequences.FirstLogin.ToString(), false);
+            Scene.Start();
+            Assert.True(Scene.RunUntil(() => TooltipController.Instance != null && Scene.FindText("Refresh") != null));
+            var elements = new List<SequenceElement>
+            {
+                new SequenceElement { TooltipId = Tooltips.ChooseServer, Target = Scene.FindText("Refresh"), Position = TooltipPosition.DOWN },
+                new SequenceElement { TooltipId = Tooltips.PageButtonHelper, Target = Scene.Find("Canvas/NoInternetWarner"), Position = TooltipPosition.UP }
+            };
+            TooltipController.Instance.RegisterTooltipSequence(TooltipSequences.FirstLogin, Scene.Find("Canvas"), elements);
+
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Choose the player to control") != null, 2));
+            Assert.Null(Scene.FindText("Press left or right to change page"));
+            Program.Click(Scene.FindText("Choose the player to control"));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Press left or right to change page") != null, 2));
+            Assert.Null(Scene.FindText("Choose the player to control"));
+            Program.Click(Scene.FindText("Press left or right to change page"));
+            Assert.True(Scene.RunUntil(() => File.ReadAllText(Path.Combine(Scene.DataPath, "configuration.dat")).Contains("\"FirstLogin\":true"), 2));
+
+            TooltipController.Instance.RegisterTooltipSequence(TooltipSequences.FirstLogin, Scene.Find("Canvas"), elements);
+            Assert.False(Scene.RunUntil(() => Scene.FindText("Choose the player to control") != null, 1));
         }
 
         [Fact]
