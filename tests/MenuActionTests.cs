@@ -55,6 +55,66 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => _player.CurrentTrack == Path.Combine(_album, "1 First.flac")), _player.CurrentTrack + string.Join("\n", UnityEngine.StandIn.Errors));
         }
 
+        [Fact]
+        public void AddToPlaylistAddsTheTrackToAPickedPlaylistOrToANewOneButNotToANamelessOne()
+        {
+            Directory.CreateDirectory(Path.Combine(_music, ".playlists"));
+            File.WriteAllText(Path.Combine(_music, ".playlists", "Road.zplaylist"), "[]");
+            OpenMusicFolder();
+            Scene.Click("Album 9");
+
+            Menu("First", "Add to playlist");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Choose a playlist") != null));
+            foreach (var entry in new[] { "New playlist", "Favorites (0 tracks)", "Excluded (0 tracks)" })
+            {
+                Assert.NotNull(Scene.FindText(entry));
+            }
+            Scene.Click("Road (0 tracks)");
+            Assert.True(Scene.RunUntil(() => File.ReadAllText(Path.Combine(_music, ".playlists", "Road.zplaylist")).Contains("First.flac")));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Choose a playlist") == null));
+
+            Menu("Second", "Add to playlist");
+            Scene.Click("New playlist");
+            Name("Mix");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Playlist created") != null));
+            Assert.Contains("Second.flac", File.ReadAllText(Path.Combine(_music, ".playlists", "Mix.zplaylist")));
+
+            Menu("Second", "Add to playlist");
+            Scene.Click("New playlist");
+            Name("");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Unable to create the playlist") != null));
+            Assert.Equal(new[] { "Mix.zplaylist", "Road.zplaylist" }, Directory.GetFiles(Path.Combine(_music, ".playlists")).Select(Path.GetFileName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void ThePlayerPanelsButtonAddsThePlayingTrackToThePickedPlaylist()
+        {
+            OpenMusicFolder();
+            Menu("Album 9", "Play all");
+            Assert.True(Scene.RunUntil(() => _player.CurrentTrack != null && Scene.FindText("First") != null && Scene.Find("PlayerControl/TrackName").GetComponent<UnityEngine.UI.Text>().text == "First"));
+
+            Host.Program.Click(Scene.Find("PlayerControl/AddToPlaylist"));
+            Scene.Click("Favorites (0 tracks)");
+            Assert.True(Scene.RunUntil(() => _player.Requests.Any(r => r.Contains("SwitchFavorite")) && Scene.FindText("Choose a playlist") == null));
+
+            // The chooser offers Favorites only for a track that is not in it yet.
+            Host.Program.Click(Scene.Find("PlayerControl/AddToPlaylist"));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Excluded (0 tracks)") != null));
+            Assert.DoesNotContain("\"Favorites (", Scene.Screen());
+        }
+
+        /// <summary>Types the name into the naming popup, once it shows, and confirms it.</summary>
+        private static void Name(string name)
+        {
+            Assert.True(Scene.RunUntil(() => Scene.Find("SimpleNamer(Clone)/Input") != null));
+            Scene.RunUntil(() => false, 0.1f);
+            Host.Program.Run("select SimpleNamer(Clone)/Input");
+            Scene.Find("SimpleNamer(Clone)/Input").GetComponent<UnityEngine.UI.InputField>().text = string.Empty;
+            Host.Program.Run("type " + name);
+            Scene.RunUntil(() => false, 0.1f);
+            Host.Program.Click(Scene.Find("SimpleNamer(Clone)/Ok"));
+        }
+
         /// <summary>A long press on the row that shows that text, then a click on the menu item.</summary>
         private static void Menu(string row, string item)
         {
