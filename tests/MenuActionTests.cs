@@ -103,6 +103,42 @@ namespace Tests
             Assert.DoesNotContain("\"Favorites (", Scene.Screen());
         }
 
+        [Fact]
+        public void RenamingAPlaylistRenamesItOnThePlayerAndInTheList()
+        {
+            OpenPlaylists("Road", "Trip");
+
+            Menu("Road", "Rename");
+            Name("Holiday");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("Holiday") && !Rows().Contains("Road")), string.Join(",", Rows()));
+            Assert.True(File.Exists(Path.Combine(_music, ".playlists", "Holiday.zplaylist")));
+        }
+
+        [Fact]
+        public void DeletingAPlaylistAsksFirstThenDeletesItOnThePlayerAndInTheList()
+        {
+            OpenPlaylists("Road", "Trip");
+
+            Menu("Road", "Delete");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Confirm deletion") != null));
+            Scene.Click("Delete");
+            Assert.True(Scene.RunUntil(() => !Rows().Contains("Road") && Rows().Contains("Trip")), string.Join(",", Rows()));
+            Assert.False(File.Exists(Path.Combine(_music, ".playlists", "Road.zplaylist")));
+        }
+
+        /// <summary>The playlists list, with these custom playlists (empty) on the player.</summary>
+        private void OpenPlaylists(params string[] names)
+        {
+            Directory.CreateDirectory(Path.Combine(_music, ".playlists"));
+            foreach (var name in names)
+            {
+                File.WriteAllText(Path.Combine(_music, ".playlists", name + ".zplaylist"), "[]");
+            }
+            Assert.True(Scene.StartMusicView(_player));
+            Scene.Click("Playlists");
+            Assert.True(Scene.RunUntil(() => Rows().Contains(names[0])));
+        }
+
         /// <summary>Types the name into the naming popup, once it shows, and confirms it.</summary>
         private static void Name(string name)
         {
