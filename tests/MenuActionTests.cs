@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Scripts.Business;
 using Assets.Scripts.Components.ScrollList;
 using Stubs.Player;
 using Xunit;
@@ -126,11 +127,37 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(_music, ".playlists", "Road.zplaylist")));
         }
 
-        /// <summary>The playlists list, with these custom playlists (empty) on the player.</summary>
+        [Fact]
+        public void AnEditablePlaylistsItemsMoveAndGoOnThePlayerAndOnScreen()
+        {
+            var tracks = new[] { "1 One.flac", "2 Two.flac", "3 Three.flac", "4 Four.flac" }.Select(t => new MusicTrack(Path.Combine(_album, t))).ToArray();
+            Directory.CreateDirectory(Path.Combine(_music, ".playlists"));
+            File.WriteAllText(Path.Combine(_music, ".playlists", "Road.zplaylist"), JsonFx.Json.JsonWriter.Serialize(tracks));
+            OpenPlaylists("Road");
+            Scene.Click("Road");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("Four")));
+
+            foreach (var (row, item, order) in new[]
+            {
+                ("Two", "Move up", "Two,One,Three,Four"),
+                ("One", "Move down", "Two,Three,One,Four"),
+                ("Four", "Move to top", "Four,Two,Three,One"),
+                ("Two", "Move to bottom", "Four,Three,One,Two"),
+                ("Three", "Remove from playlist", "Four,One,Two")
+            })
+            {
+                Menu(row, item);
+                Assert.True(Scene.RunUntil(() => string.Join(",", Rows().Skip(1)) == order), item + ": " + string.Join(",", Rows()));
+            }
+            var stored = JsonFx.Json.JsonReader.Deserialize<MusicTrack[]>(File.ReadAllText(Path.Combine(_music, ".playlists", "Road.zplaylist")));
+            Assert.Equal(new[] { "4 Four.flac", "1 One.flac", "2 Two.flac" }, stored.Select(t => Path.GetFileName(t.Path)));
+        }
+
+        /// <summary>The playlists list, with these custom playlists on the player (empty unless written).</summary>
         private void OpenPlaylists(params string[] names)
         {
             Directory.CreateDirectory(Path.Combine(_music, ".playlists"));
-            foreach (var name in names)
+            foreach (var name in names.Where(n => !File.Exists(Path.Combine(_music, ".playlists", n + ".zplaylist"))))
             {
                 File.WriteAllText(Path.Combine(_music, ".playlists", name + ".zplaylist"), "[]");
             }
