@@ -128,25 +128,25 @@ namespace Host
 
         /// <summary>
         /// The active object at that path from a scene root, or else the only active object whose
-        /// path ends with it, or else the only active object whose text is exactly that (a list row).
+        /// path ends with it, or else the first active object whose text is exactly that (a list row).
         /// </summary>
         public static GameObject Find(string path)
         {
             var all = StandIn.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
             return all.FirstOrDefault(go => PathOf(go) == path)
-                ?? Only(all.Where(go => PathOf(go).EndsWith("/" + path)))
-                ?? Only(all.Where(go => go.GetComponent<Text>()?.text == path));
+                ?? all.Where(go => PathOf(go).EndsWith("/" + path)).Take(2).Count() switch
+                {
+                    1 => all.First(go => PathOf(go).EndsWith("/" + path)),
+                    _ => all.FirstOrDefault(go => go.GetComponent<Text>()?.text == path)
+                };
         }
-
-        private static GameObject Only(System.Collections.Generic.IEnumerable<GameObject> found) =>
-            found.Take(2).Count() == 1 ? found.First() : null;
 
         public static string PathOf(GameObject go)
         {
             return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
         }
 
-        /// <summary>The active UI objects with their texts and values; the selected one is marked.</summary>
+        /// <summary>The active UI objects with their texts, values and pictures; the selected one is marked.</summary>
         public static string Screen()
         {
             var text = new StringBuilder();
@@ -171,6 +171,12 @@ namespace Host
                     if (toggle != null)
                     {
                         line.Append(toggle.isOn ? " [on]" : " [off]");
+                    }
+                    var image = go.GetComponent<Image>();
+                    if (image != null && image.enabled && image.sprite != null)
+                    {
+                        var sprite = image.sprite;
+                        line.Append(" [picture " + (string.IsNullOrEmpty(sprite.name) ? sprite.texture.width + "x" + sprite.texture.height : sprite.name) + "]");
                     }
                     var slider = go.GetComponent<Slider>();
                     if (slider != null)

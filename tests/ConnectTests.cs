@@ -44,7 +44,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => _salon.Requests.Count(r => r.Contains("CheckToken")) == 2 && Scene.FindText("Player setup required") != null));
             Scene.Click("Cancel");
             Assert.True(Scene.RunUntil(() => Scene.FindText("Salon - 127.0.0.1") != null && Scene.FindText("Refresh") != null));
-            Assert.Null(RenvetecMusicViewComponent.Instance);
+            Assert.True(RenvetecMusicViewComponent.Instance == null);
         }
 
         [Fact]
