@@ -232,7 +232,7 @@ namespace Host
             return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
         }
 
-        /// <summary>The active UI objects with their texts and values; the selected one is marked.</summary>
+        /// <summary>The active UI objects with their texts, values and pictures; the selected one is marked.</summary>
         public static string Screen()
         {
             var text = new StringBuilder();
@@ -257,6 +257,12 @@ namespace Host
                     if (toggle != null)
                     {
                         line.Append(toggle.isOn ? " [on]" : " [off]");
+                    }
+                    var image = go.GetComponent<Image>();
+                    if (image != null && image.enabled && image.sprite != null)
+                    {
+                        var sprite = image.sprite;
+                        line.Append(" [picture " + (string.IsNullOrEmpty(sprite.name) ? sprite.texture.width + "x" + sprite.texture.height : sprite.name) + "]");
                     }
                     var slider = go.GetComponent<Slider>();
                     if (slider != null)
