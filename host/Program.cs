@@ -60,6 +60,7 @@ namespace Host
 
             int urlsShown = 0;
             int androidCallsShown = 0;
+            bool fullScreen = UnityEngine.Screen.fullScreen;
             while (!StandIn.QuitRequested)
             {
                 while (lines.TryTake(out var line))
@@ -78,6 +79,11 @@ namespace Host
                 for (; androidCallsShown < StandIn.AndroidCalls.Count; androidCallsShown++)
                 {
                     Console.WriteLine("Android call: " + StandIn.AndroidCalls[androidCallsShown]);
+                }
+                if (fullScreen != UnityEngine.Screen.fullScreen)
+                {
+                    fullScreen = UnityEngine.Screen.fullScreen;
+                    Console.WriteLine(fullScreen ? "full screen" : "windowed");
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(frame));
             }
