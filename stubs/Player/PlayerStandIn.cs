@@ -226,6 +226,22 @@ namespace Stubs.Player
                 byte[] data;
                 if (request.Url.Port == CommandPort)
                 {
+                    // The remote's keys that act on playback; other commands (and launch) are only recorded.
+                    lock (_lock)
+                    {
+                        switch (request.QueryString["command"])
+                        {
+                            case "Play":
+                                PlayPause();
+                                break;
+                            case "Next":
+                                Skip(1);
+                                break;
+                            case "Prev":
+                                Skip(-1);
+                                break;
+                        }
+                    }
                     data = Encoding.ASCII.GetBytes("OK");
                     line += " -> 200";
                 }
