@@ -4,6 +4,7 @@ using Assets.Scripts;
 using Assets.Scripts.Components;
 using Assets.Scripts.Components.StatusMessage;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -33,6 +34,10 @@ namespace Host
             var themeObject = new GameObject("ThemeColorManager");
             themeObject.SetActive(false);
             themeObject.AddComponent<ThemeColorManager>();
+
+            var gestures = new GameObject("GesturesManager");
+            gestures.SetActive(false);
+            gestures.AddComponent<GesturesManager>();
 
             var eventSystem = new GameObject("EventSystem");
             eventSystem.SetActive(false);
@@ -84,7 +89,7 @@ namespace Host
             reporterObject.AddComponent<Reporter>();
             reporterObject.AddComponent<ReporterGUI>();
 
-            foreach (var sceneObject in new[] { prefabsObject, reporterObject, themeObject, eventSystem, cameraObject, canvas, rootObject, quitObject, kceeObject })
+            foreach (var sceneObject in new[] { prefabsObject, reporterObject, themeObject, gestures, eventSystem, cameraObject, canvas, rootObject, quitObject, kceeObject })
             {
                 sceneObject.SetActive(true);
             }

@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Assets.Scripts.Business;
 using Assets.Scripts.Components.Crossbar;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Framework;
 using Assets.Scripts.Models;
 using Renvetec.Api.Common;
+using Stubs.Cloud;
 using Stubs.Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,6 +29,7 @@ namespace Tests
         {
             _player.Dispose();
             RenvetecBusiness.Instance.Configuration.VersionChannel = _channel;
+            RenvetecBusiness.Instance.Configuration.IgnoreVersion = null;
         }
 
         /// <summary>Connected up to the licence gate, then what the remote does after a successful check.</summary>
@@ -152,6 +155,50 @@ namespace Tests
             Assert.Contains("com.elvenix.zmc4k.pluginandroid.Bridge.StartChangeLog(com.unity3d.player.UnityPlayer.currentActivity, http://127.0.0.1:8080/nasstats)", StandIn.AndroidCalls);
             Assert.Contains(_player.Requests, r => r.Contains("NasStats"));
             Assert.False(root.MenuBar.IsVisible);
+        }
+    
+        [Fact]
+        public void AboutShowsTheVersionLineAndBackClosesIt()
+        {
+            var root = BehindTheGate(_player);
+            root.MenuBar.gameObject.SendMessage("ShowAbout");
+
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Unity 3D") != null && Scene.FindText("Alex MORIN") != null));
+            Assert.NotNull(Scene.FindText($"Version {DeviceVersion.Version} \n(c) 2015 GROUPE ELVENIX, Inc."));
+            Scene.RunUntil(() => false, 0.7f);
+            Scene.Press("Cancel");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Alex MORIN") == null));
+        }
+    
+        [Fact]
+        public void TheUpdateItemShowsOnlyWhenAnUpdateIsKnownAndAsksTheUpdateQuestion()
+        {
+            var previousProxy = WebRequest.DefaultWebProxy;
+            using var cloud = new CloudStandIn();
+            cloud.AddVersion("RenvetecMusicControl", "Android", "1.0.19", VersionChannel.Release);
+            cloud.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + cloud.Port, true, new[] { "127\\..*" });
+            try
+            {
+                // 1.0.19 was skipped earlier, so the start asks nothing.
+                RenvetecBusiness.Instance.Configuration.IgnoreVersion = "1.0.19";
+                var root = BehindTheGate(_player);
+                RenvetecBusiness.Instance.Configuration.IgnoreVersion = null;
+                root.MenuBar.Toggle();
+                Assert.True(Scene.RunUntil(() => Scene.FindText("Language") != null));
+                Assert.Null(Scene.FindText("Update Renvetec Music"));
+                root.MenuBar.Toggle();
+
+                RenvetecBusiness.Instance.Configuration.IgnoreVersion = "1.0.19";
+                root.MenuBar.Toggle();
+                Scene.Click("Update Renvetec Music");
+                Assert.True(Scene.RunUntil(() => Scene.FindText("New version available") != null && Scene.FindText("Skip this version") != null));
+                Assert.False(root.MenuBar.IsVisible);
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = previousProxy;
+            }
         }
     }
 }
