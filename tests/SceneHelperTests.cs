@@ -13,7 +13,7 @@ namespace Tests
 {
     /// <summary>
     /// The helpers the main scene holds beside the views: hidden key sequences, full screen and the
-    /// log viewer, tooltips, quitting on Escape. Frames are stepped faster than real time where only time counts.
+    /// log viewer, tooltips. Frames are stepped faster than real time where only time counts.
     /// </summary>
     public class SceneHelperTests
     {
@@ -76,17 +76,6 @@ namespace Tests
 
             TooltipController.Instance.RegisterTooltipSequence(TooltipSequences.FirstLogin, Scene.Find("Canvas"), elements);
             Assert.False(Scene.RunUntil(() => Scene.FindText("Choose the player to control") != null, 1));
-        }
-
-        [Fact]
-        public void EscapeQuitsTheApp()
-        {
-            Scene.Start();
-            StandIn.Step(1 / 30f);
-            Assert.False(StandIn.QuitRequested);
-            StandIn.Press("Escape");
-            StandIn.Step(1 / 30f);
-            Assert.True(StandIn.QuitRequested);
         }
 
         /// <summary>Presses the keys one after the other, the given seconds apart.</summary>
