@@ -153,6 +153,45 @@ namespace Tests
             Assert.Equal(new[] { "4 Four.flac", "1 One.flac", "2 Two.flac" }, stored.Select(t => Path.GetFileName(t.Path)));
         }
 
+        [Fact]
+        public void AFolderATrackAndAShareGoToTheShortcutsOnTheHomeList()
+        {
+            OpenMusicFolder();
+            Menu("Album 9", "Add to shortcuts");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Added to shortcuts") != null));
+            Scene.Click("Album 9");
+            Menu("First", "Add to shortcuts");
+            Scene.Click("Home");
+            Scene.Click("Network devices");
+            Scene.Click("NAS");
+            Menu("Music", "Add to shortcuts");
+            Scene.Click("Home");
+
+            Assert.True(Scene.RunUntil(() => Rows().Contains("Music") && Rows().Contains("Filter")), string.Join(",", Rows()));
+            Assert.Equal(new[] { "Album 9", "First", "Music" }, Rows().Skip(7));
+        }
+
+        [Fact]
+        public void AShortcutIsRemovedAloneOrAllAfterTheConfirmationAndAFolderShortcutPlaysAll()
+        {
+            Directory.CreateDirectory(Path.Combine(_music, "Album 10"));
+            OpenMusicFolder();
+            Menu("Album 9", "Add to shortcuts");
+            Menu("Album 10", "Add to shortcuts");
+            Scene.Click("Home");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("Album 10")));
+
+            Menu("Album 9", "Play all");
+            Assert.True(Scene.RunUntil(() => _player.CurrentTrack == Path.Combine(_album, "1 First.flac")), _player.CurrentTrack);
+            Menu("Album 9", "Remove from shortcuts");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Removed from shortcuts") != null && !Rows().Contains("Album 9")));
+            Menu("Album 10", "Remove all shortcuts");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Remove shortcuts") != null));
+            Scene.Click("Remove all");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("All shortcuts removed") != null && !Rows().Contains("Album 10")));
+            Assert.Equal(7, Rows().Length);
+        }
+
         /// <summary>The playlists list, with these custom playlists on the player (empty unless written).</summary>
         private void OpenPlaylists(params string[] names)
         {
