@@ -98,7 +98,15 @@ namespace Tests
             Click("PlayerControl/ChoosePlaylist");
             Scene.Click(caption);
             Assert.True(PlayerPlays(firstTrack));
+            Assert.True(RemoteShows("h"));
         }
+
+        /// <summary>
+        /// The remote has taken the player's last state: its datagrams are read on another thread, and a
+        /// second one arriving while the first is applied is taken as applied.
+        /// </summary>
+        private static bool RemoteShows(string playPauseGlyph) =>
+            Scene.RunUntil(() => Label("AltPlayerControl/PlayPause/Glyph") == playPauseGlyph && Label("PlayerControl/PlayPause/Glyph") == playPauseGlyph, 5);
 
         private bool PlayerPlays(string file, MusicPlaybackStateEnum mode = MusicPlaybackStateEnum.Playing) =>
             Scene.RunUntil(() => _player.PlaybackMode == mode && _player.CurrentTrack?.EndsWith(file) == true, 5);
@@ -164,11 +172,13 @@ namespace Tests
 
             Click("PlayerControl/PlayPause");
             Assert.True(PlayerPlays("01 One.wav", MusicPlaybackStateEnum.Paused));
-            Assert.True(Scene.RunUntil(() => Label("AltPlayerControl/PlayPause/Glyph") == "g"));
+            Assert.True(RemoteShows("g"));
             Click("AltPlayerControl/PlayPause");
             Assert.True(PlayerPlays("01 One.wav"));
+            Assert.True(RemoteShows("h"));
             Scene.Press("Play");
             Assert.True(PlayerPlays("01 One.wav", MusicPlaybackStateEnum.Paused));
+            Assert.True(RemoteShows("g"));
             Scene.Press("Play");
             Assert.True(PlayerPlays("01 One.wav"));
 
