@@ -192,6 +192,86 @@ namespace Tests
             Assert.Equal(7, Rows().Length);
         }
 
+        [Fact]
+        public void APasteAsksWhetherToReplaceThenCopiesOrMovesTheFiles()
+        {
+            var other = Directory.CreateDirectory(Path.Combine(_music, "Album 10")).FullName;
+            File.WriteAllText(Path.Combine(other, "1 First.flac"), "old");
+            OpenMusicFolder();
+
+            Scene.Click("Album 9");
+            Menu("First", "Copy");
+            Paste("Skip");
+            Assert.True(Scene.RunUntil(() => _player.Requests.Any(r => r.StartsWith("POST /PasteFiles"))));
+            Scene.RunUntil(() => false, 0.5f);
+            Assert.Equal("old", File.ReadAllText(Path.Combine(other, "1 First.flac")));
+            Assert.True(File.Exists(Path.Combine(_album, "1 First.flac")));
+
+            Scene.Click("action-music");
+            Scene.Click("Album 9");
+            Menu("First", "Cut");
+            Paste("Replace");
+            Assert.True(Scene.RunUntil(() => !File.Exists(Path.Combine(_album, "1 First.flac"))));
+            Assert.Equal("", File.ReadAllText(Path.Combine(other, "1 First.flac")));
+        }
+
+        /// <summary>From a folder of the music folder to Album 10: the paste, and that answer to the question.</summary>
+        private static void Paste(string answer)
+        {
+            Scene.Click("action-music");
+            Scene.Click("Album 10");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("First")));
+            Menu("Previous folder", "Paste");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("File already exists") != null));
+            Scene.Click(answer);
+        }
+
+        [Fact]
+        public void RenamingAFolderRenamesItUnlessTheNameExists()
+        {
+            Directory.CreateDirectory(Path.Combine(_music, "Album 10"));
+            OpenMusicFolder();
+
+            Menu("Album 9", "Rename");
+            Name("Album 10");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("A file with this name already exists") != null));
+            Menu("Album 9", "Rename");
+            Name("Album 8");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("Album 8") && !Rows().Contains("Album 9")), string.Join(",", Rows()));
+            Assert.True(File.Exists(Path.Combine(_music, "Album 8", "1 First.flac")));
+        }
+
+        [Fact]
+        public void DeletingTheSelectedFilesAsksFirst()
+        {
+            File.WriteAllText(Path.Combine(_album, "3 Third.flac"), "");
+            OpenMusicFolder();
+            Scene.Click("Album 9");
+
+            Menu("First", "Select");
+            Menu("Third", "Select");
+            Menu("First", "Delete");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Confirm deletion") != null));
+            Scene.Click("Delete");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("Second") && !Rows().Contains("First") && !Rows().Contains("Third")), string.Join(",", Rows()));
+            Assert.Equal(new[] { "2 Second.flac" }, Directory.GetFiles(_album).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void ANewFolderIsCreatedInTheCurrentFolderUnlessItExists()
+        {
+            OpenMusicFolder();
+            Scene.Click("Album 9");
+
+            Menu("Previous folder", "New folder");
+            Name("CD 1");
+            Assert.True(Scene.RunUntil(() => Rows().Contains("CD 1")));
+            Assert.True(Directory.Exists(Path.Combine(_album, "CD 1")));
+            Menu("Previous folder", "New folder");
+            Name("CD 1");
+            Assert.True(Scene.RunUntil(() => Scene.FindText("A folder with this name already exists") != null));
+        }
+
         /// <summary>The playlists list, with these custom playlists on the player (empty unless written).</summary>
         private void OpenPlaylists(params string[] names)
         {
