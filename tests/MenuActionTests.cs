@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Business;
+using Assets.Scripts.Components;
 using Assets.Scripts.Components.ScrollList;
 using Stubs.Player;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -14,6 +16,7 @@ namespace Tests
     /// </summary>
     public class MenuActionTests : IDisposable
     {
+        private static readonly Color Red = new Color(1, 0, 0, 1);
         private readonly string _music;
         private readonly string _album;
         private readonly PlayerStandIn _player;
@@ -191,6 +194,28 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Scene.FindText("All shortcuts removed") != null && !Rows().Contains("Album 10")));
             Assert.Equal(7, Rows().Length);
         }
+
+        [Fact]
+        public void SelectedRowsShowTheSelectionColourUntilTheyAreDeselected()
+        {
+            OpenMusicFolder();
+            Scene.Click("Album 9");
+            // The scene's theme is blank: the test's theme gives the selection a colour of its own.
+            ThemeColorManager.Instance.ThemesColor.ScrolllistElementMainlineSelected = Red;
+
+            Menu("First", "Select");
+            Assert.True(Scene.RunUntil(() => Selected().SequenceEqual(new[] { "First" })), string.Join(",", Selected()));
+            Menu("First", "Select all");
+            Assert.True(Scene.RunUntil(() => Selected().SequenceEqual(new[] { "First", "Second" })), string.Join(",", Selected()));
+            Menu("First", "Deselect");
+            Assert.True(Scene.RunUntil(() => Selected().SequenceEqual(new[] { "Second" })), string.Join(",", Selected()));
+            Menu("Second", "Deselect all");
+            Assert.True(Scene.RunUntil(() => !Selected().Any()), string.Join(",", Selected()));
+        }
+
+        /// <summary>The main lines of the rows shown in the selection colour, in order.</summary>
+        private static string[] Selected() => Scene.Find("Explorer/Results/Content").GetComponentsInChildren<ScrollListElementMusicExplorerComponent>()
+            .Where(r => r.MainLine.color.Equals(Red)).OrderBy(r => r.Index).Select(r => r.MainLine.text).ToArray();
 
         [Fact]
         public void APasteAsksWhetherToReplaceThenCopiesOrMovesTheFiles()

@@ -39,6 +39,8 @@ namespace Tests
             Assert.True(Scene.StartMusicView(_player));
             using (new ClientTask(new TaskItemModel { Id = "paste", Info = "Paste" }))
             {
+                // The navigation ignores keys for 20 frames after a view takes the focus.
+                Scene.RunUntil(() => false, 1);
                 Scene.Press("Cancel");
                 Assert.True(Scene.RunUntil(() => Scene.FindText("Press Back again to exit Renvetec Music") != null));
                 Scene.Press("Cancel");
