@@ -300,7 +300,7 @@ namespace Tests
         {
             using var kitchen = new PlayerStandIn(_music) { Name = "Cuisine", Address = IPAddress.Parse("127.0.0.2") };
             Assert.True(Scene.StartMusicView(_player));
-            Assert.Equal("Salon", Label("SwitchPlayer/Text"));
+            Assert.True(Scene.RunUntil(() => Label("SwitchPlayer/Text") == "Salon"), Label("SwitchPlayer/Text"));
             kitchen.Start();
             RenvetecBusiness.Instance.Configuration.DiscoveryAddress = "127.255.255.255";
 
