@@ -232,12 +232,17 @@ namespace Tests
             var slider = Scene.Find("PlayerControl/Volume").GetComponent<Slider>();
             Assert.True(Scene.RunUntil(() => Math.Abs(slider.normalizedValue - 8 / 15f) < 0.001f));
 
+            // A press on the slider; the value it shows then comes back from the player's datagrams.
             slider.normalizedValue = 12 / 15f;
+            Program.Click(slider.gameObject);
             Assert.True(Scene.RunUntil(() => _player.Volume == 12));
+            Scene.RunUntil(() => false, 1f);
 
             // The Android plug-in's key, sent to the helper object the view names.
             Program.Run("send MusicBusinessHelper VolumeChangeFromAndroid Up");
             Assert.True(Scene.RunUntil(() => _player.Volume == 13 && Math.Abs(slider.normalizedValue - 13 / 15f) < 0.001f));
+            Scene.RunUntil(() => false, 1f);
+            Assert.Equal(13, _player.Volume);
 
             // The iOS plug-in's receiver; its Start starts the native plug-in, which only an iOS build holds.
             var ios = new GameObject("IOSMessageReceiver").AddComponent<IOSMessageReceiverComponent>();
