@@ -232,7 +232,8 @@ namespace Tests
             var slider = Scene.Find("PlayerControl/Volume").GetComponent<Slider>();
             Assert.True(Scene.RunUntil(() => Math.Abs(slider.normalizedValue - 8 / 15f) < 0.001f));
 
-            // A press on the slider; the value it shows then comes back from the player's datagrams.
+            // A press on the slider, then a second of the player's datagrams, which set the slider and must not
+            // send the volume back (here and after the key).
             slider.normalizedValue = 12 / 15f;
             Program.Click(slider.gameObject);
             Assert.True(Scene.RunUntil(() => _player.Volume == 12));
