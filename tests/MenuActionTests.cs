@@ -329,6 +329,11 @@ namespace Tests
             // A new row takes a touch from its first frame on.
             Scene.RunUntil(() => false, 0.5f);
             Host.Program.Hold(Scene.FindText(row));
+            if (!Scene.RunUntil(() => Scene.FindText(item) != null, 1))
+            {
+                // The list was refreshed (its rows replaced) while the row was held: a user holds the new row.
+                Host.Program.Hold(Scene.FindText(row));
+            }
             Scene.Click(item);
         }
 
