@@ -21,7 +21,6 @@ namespace Stubs.Player
         /// Starts installing the version asked, if it is newer than the one installed; an update under way goes on.
         private UpdateFromRemoteResult UpdateFromRemote(UpdateFromRemoteRequest request)
         {
-            UpdateProgress();
             if (_installing != null)
             {
                 return new UpdateFromRemoteResult { UpdateLaunch = true };
