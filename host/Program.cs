@@ -18,7 +18,7 @@ namespace Host
     public static class Program
     {
         private const string Usage =
-            "usage: Host [--data <folder>] [--discovery <address>]\n" +
+            "usage: Host [--data <folder>] [--discovery <address>] [--screen <width>x<height>@<dpi>]\n" +
             "commands: <key or button> (Submit, Cancel, Play, NextMedia, UpArrow ...), click <path or text>,\n" +
             "          hold <path>, select <path or text>, type <text>, send <object> <method> [argument],\n" +
             "          open <Resources path>, swipe <direction>, screen, quit";
@@ -27,6 +27,7 @@ namespace Host
         {
             string data = Path.Combine(Environment.CurrentDirectory, "remote-data");
             string discovery = "127.0.0.1";
+            int[] screen = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data" && i + 1 < args.Length)
@@ -37,6 +38,10 @@ namespace Host
                 {
                     discovery = args[++i];
                 }
+                else if (args[i] == "--screen" && i + 1 < args.Length && ParseScreen(args[i + 1]) != null)
+                {
+                    screen = ParseScreen(args[++i]);
+                }
                 else
                 {
                     Console.WriteLine(Usage);
@@ -45,6 +50,11 @@ namespace Host
             }
             StandIn.PersistentDataPath = Path.GetFullPath(data);
             RenvetecBusiness.Instance.Configuration.DiscoveryAddress = discovery;
+            if (screen != null)
+            {
+                // The device's screen, which the app measures as it starts.
+                StandIn.SetScreen(screen[0], screen[1], screen[2]);
+            }
             MainScene.Build();
 
             var lines = new BlockingCollection<string>();
@@ -89,6 +99,13 @@ namespace Host
             }
             Console.WriteLine("the app quit");
             return 0;
+        }
+
+        /// <summary>A screen given as width x height @ dpi (e.g. 1080x1920@400), or null.</summary>
+        private static int[] ParseScreen(string text)
+        {
+            var parts = text.Split('x', '@');
+            return parts.Length == 3 && parts.All(p => int.TryParse(p, out var n) && n > 0) ? parts.Select(int.Parse).ToArray() : null;
         }
 
         /// <summary>Runs one command; false ends the program.</summary>

@@ -305,7 +305,8 @@ namespace Tests
         public void TheSwitchPlayerEntryShowsTheChooserAndThePickedPlayerIsConnected()
         {
             using var kitchen = new PlayerStandIn(_music) { Name = "Cuisine", Address = IPAddress.Parse("127.0.0.2") };
-            Assert.True(Scene.StartMusicView(_player));
+            // The entry shows on a phone's layout only: the tablet's hides it as the view opens.
+            Assert.True(Scene.StartMusicView(_player, phone: true));
             Assert.True(Scene.RunUntil(() => Label("SwitchPlayer/Text") == "Salon"), Label("SwitchPlayer/Text"));
             kitchen.Start();
             RenvetecBusiness.Instance.Configuration.DiscoveryAddress = "127.255.255.255";

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Assets.Scripts.API;
@@ -26,6 +27,8 @@ namespace Tests
             var service = new GameObject("RenvetecHttpService").AddComponent<RenvetecHttpService>();
             try
             {
+                // The service listens once its Start has run on a thread: a remote asks a running player only.
+                Assert.True(Scene.RunUntil(Listens), "the service does not listen on 8991");
                 RenvetecHttpClient.SelectPlayer(new Player4KInfoResult { Ip = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0) });
                 CheckTokenResult token = null;
                 root.StartCoroutine(RenvetecHttpClient.CheckToken(r => token = r));
@@ -49,6 +52,19 @@ namespace Tests
                     .GetField("_httpServer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(service);
                 server?.Stop();
                 UnityEngine.Object.DestroyImmediate(service.gameObject);
+            }
+        }
+
+        private static bool Listens()
+        {
+            try
+            {
+                using var client = new TcpClient("127.0.0.1", 8991);
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
             }
         }
 
