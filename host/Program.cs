@@ -38,9 +38,9 @@ namespace Host
                 {
                     discovery = args[++i];
                 }
-                else if (args[i] == "--screen" && i + 1 < args.Length && ParseScreen(args[i + 1]) != null)
+                else if (args[i] == "--screen" && i + 1 < args.Length && (screen = ParseScreen(args[i + 1])) != null)
                 {
-                    screen = ParseScreen(args[++i]);
+                    i++;
                 }
                 else
                 {
