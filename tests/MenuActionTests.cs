@@ -64,6 +64,8 @@ namespace Tests
         {
             Directory.CreateDirectory(Path.Combine(_music, ".playlists"));
             File.WriteAllText(Path.Combine(_music, ".playlists", "Road.zplaylist"), "[]");
+            // A custom playlist named as the Favorites playlist shows: both are offered.
+            File.WriteAllText(Path.Combine(_music, ".playlists", "Favorites.zplaylist"), "[]");
             OpenMusicFolder();
             Scene.Click("Album 9");
 
@@ -73,6 +75,7 @@ namespace Tests
             {
                 Assert.NotNull(Scene.FindText(entry));
             }
+            Assert.Equal(2, Scene.Screen().Split("\"Favorites (0 tracks)\"").Length - 1);
             Scene.Click("Road (0 tracks)");
             Assert.True(Scene.RunUntil(() => File.ReadAllText(Path.Combine(_music, ".playlists", "Road.zplaylist")).Contains("First.flac")));
             Assert.True(Scene.RunUntil(() => Scene.FindText("Choose a playlist") == null));
@@ -87,7 +90,12 @@ namespace Tests
             Scene.Click("New playlist");
             Name("");
             Assert.True(Scene.RunUntil(() => Scene.FindText("Unable to create the playlist") != null));
-            Assert.Equal(new[] { "Mix.zplaylist", "Road.zplaylist" }, Directory.GetFiles(Path.Combine(_music, ".playlists")).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new[] { "Favorites.zplaylist", "Mix.zplaylist", "Road.zplaylist" }, Directory.GetFiles(Path.Combine(_music, ".playlists")).Select(Path.GetFileName).OrderBy(n => n));
+
+            // The player panel's list of playlists offers both too.
+            Host.Program.Click(Scene.Find("PlayerControl/ChoosePlaylist"));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Recently played (0 tracks)") != null));
+            Assert.Equal(2, Scene.Screen().Split("\"Favorites (0 tracks)\"").Length - 1);
         }
 
         [Fact]

@@ -839,18 +839,18 @@ namespace Assets.Scripts.Controllers
                 result.SystemPlaylists.Where(k => k.Type == PlaylistTypeEnum.Favorite).FirstOrDefault();
 
             if (favoriteSystemPlaylist.Musics.Find(x => x.Path == musicTrack.Path) == null)
-                comboPopupValues.Add(favoriteSystemPlaylist.DisplayName, favoriteSystemPlaylist);
+                comboPopupValues.Add(favoriteSystemPlaylist.Name, favoriteSystemPlaylist);
 
             var excludedSystemPlaylist =
                 result.SystemPlaylists.Where(k => k.Type == PlaylistTypeEnum.Excluded).FirstOrDefault();
 
             if (excludedSystemPlaylist.Musics.Find(x => x.Path == musicTrack.Path) == null)
-                comboPopupValues.Add(excludedSystemPlaylist.DisplayName, excludedSystemPlaylist);
+                comboPopupValues.Add(excludedSystemPlaylist.Name, excludedSystemPlaylist);
 
             foreach (Playlist customPlaylist in result.CustomPlaylists)
             {
-                // Dictionary.Add throws if two entries share a key, so every display name and
-                // custom playlist name must be unique.
+                // Every playlist is keyed by its name, its file name on the player, which the
+                // player keeps unique; a custom playlist may show a system playlist's display name.
                 comboPopupValues.Add(customPlaylist.Name, customPlaylist);
             }
 
@@ -978,12 +978,12 @@ namespace Assets.Scripts.Controllers
 
             Dictionary<string, Playlist> comboPopupValues = new Dictionary<string, Playlist>();
 
-            // System playlists are keyed by display name and custom ones by name. As above, all
-            // keys must be distinct.
+            // All playlists are keyed by name, as above, so the keys are distinct even where a
+            // custom playlist shows a system playlist's display name.
             foreach (Playlist systemPlaylist in result.SystemPlaylists)
             {
                 Playlist playlist = systemPlaylist;
-                comboPopupValues.Add(playlist.DisplayName, playlist);
+                comboPopupValues.Add(playlist.Name, playlist);
             }
 
             foreach (Playlist customPlaylist in result.CustomPlaylists)
