@@ -55,6 +55,31 @@ namespace Tests
         }
 
         [Fact]
+        public void TheInternetCheckGoesOnAfterTheUpdateScreenStoppedOneMidway()
+        {
+            _cloud.Stop();
+            Scene.Start();
+            Assert.True(Scene.RunUntil(() => Scene.FindText(NoInternet) != null && Scene.FindText("Searching for players…") != null));
+
+            // A proxy that takes the next check's connection and never answers, so the check is running
+            // when the update screen opens (nothing in the remote opens it yet: the test does).
+            var silent = new System.Net.Sockets.TcpListener(IPAddress.Loopback, _cloud.Port);
+            silent.Start();
+            try
+            {
+                Assert.True(Scene.RunUntil(silent.Pending, 7));
+                Assert.True(RootController.Instance.InstanciateUpdateController(new Renvetec.Api.Common.Results.VersionInfo { Version = "1.0.19" }, null));
+            }
+            finally
+            {
+                silent.Stop();
+            }
+
+            _cloud.Start();
+            Assert.True(Scene.RunUntil(() => _cloud.Requests.Any(r => r.StartsWith("HEAD http://google.com/")), 7));
+        }
+
+        [Fact]
         public void ANewerRemoteOnItsChannelIsOfferedAndAnIgnoredOneIsNotAskedAgain()
         {
             _cloud.AddVersion("RenvetecMusicControl", "Android", "1.0.19", VersionChannel.Release);

@@ -486,8 +486,9 @@ namespace Assets.Scripts.Controllers
                 yield break;
             }
 
-            // Release happens in finally so a check that throws or is stopped with its coroutine
-            // still frees the slot; the 5-second throttle counts from when the check ends.
+            // Release happens in finally so a check that throws still frees the slot; a check stopped
+            // with its coroutine runs no finally, so InstanciateUpdateController frees the slot
+            // itself. The 5-second throttle counts from when the check ends.
             try
             {
                 yield return StartCoroutine(RenvetecBusiness.Instance.CheckForInternetConnection());
@@ -628,8 +629,11 @@ namespace Assets.Scripts.Controllers
         internal bool InstanciateUpdateController(VersionInfo version, AbstractUpdateHelper updateHelper)
         {
             // Stops every coroutine on this object, including queued ones and checks in progress,
-            // before the update screen replaces the current application.
+            // before the update screen replaces the current application. A stopped check cannot
+            // release its slot, so the slot is taken if free and released: it is free either way.
             StopAllCoroutines();
+            _isCheckingInternet.WaitOne(TimeSpan.Zero);
+            _isCheckingInternet.Release();
             FastRates = new[] { 10 };
             if (CurrentApplication != null)
             {
