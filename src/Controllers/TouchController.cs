@@ -48,7 +48,9 @@ namespace Assets.Scripts.Controllers
             _currentReceivers = new Dictionary<TouchReceiver, Touch>();
         }
 
-        private void FixedUpdate()
+        // Input.touches changes once a rendered frame, so the touches are read once a frame: each
+        // phase is seen once, whatever the number of physics steps in that frame.
+        private void Update()
         {
             if (Input.touchCount > 0)
             {

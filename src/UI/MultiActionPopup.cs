@@ -155,6 +155,13 @@ namespace Assets.Scripts.UI
                 yield break;
             }
 
+            // Opened twice while loading: the view that came first is kept.
+            if (_popupView != null)
+            {
+                Destroy(popupComponent.gameObject);
+                yield break;
+            }
+
             _popupView = popupComponent.gameObject;
 
             popupComponent.Parent = this;
@@ -226,8 +233,8 @@ namespace Assets.Scripts.UI
 
         /// <summary>
         /// Converts a highlighted button to a choice-relative index. Example: with 2 action
-        /// elements, the button at _buttons[3] gives 1. The subtraction counts all action elements,
-        /// including invisible ones.
+        /// buttons, the button at _buttons[3] gives 1. The subtraction counts only the visible
+        /// Button elements, the ones InstanciatePopupActions draws.
         /// </summary>
         private int SetCurrentlySelectedIndex(Selectable curr)
         {
@@ -236,7 +243,7 @@ namespace Assets.Scripts.UI
                 if (_buttons[i] == curr)
                 {
                     return i - (CurrentActiveTab.TabData.ActionElements != null
-                               ? CurrentActiveTab.TabData.ActionElements.Length
+                               ? CurrentActiveTab.TabData.ActionElements.Count(x => x.Type == UiElementTypes.Button && x.IsVisible())
                                : 0);
                 }
             }
@@ -250,10 +257,10 @@ namespace Assets.Scripts.UI
         /// </summary>
         private GameObject GetCurrentSelection(int index = -1)
         {
-            // Example: index 1 with 2 action elements selects _buttons[3]. The default -1 with no
-            // action elements falls through to _buttons[0].
+            // Example: index 1 with 2 action buttons selects _buttons[3]. The default -1 with no
+            // action buttons falls through to _buttons[0].
             index += CurrentActiveTab.TabData.ActionElements != null
-                ? CurrentActiveTab.TabData.ActionElements.Length
+                ? CurrentActiveTab.TabData.ActionElements.Count(x => x.Type == UiElementTypes.Button && x.IsVisible())
                 : 0;
 
             if (index < _currentlyUsedButtonsCount && index >= 0)
@@ -294,7 +301,8 @@ namespace Assets.Scripts.UI
                 if (curr.IsDefaultTab)
                 {
                     // Uses the filtered list count so the index matches _currentTabs. If several
-                    // tabs are default, the last one wins; if none, the previous value is kept.
+                    // tabs are default, the last one wins; if none, the previous value is kept, as
+                    // far as the tabs shown now reach.
                     _currentActiveTab = tabsList.Count;
                 }
 
@@ -335,6 +343,7 @@ namespace Assets.Scripts.UI
                 lastTabButton = tabComponent.OnClickButton;
             }
             _currentTabs = tabsList.ToArray();
+            _currentActiveTab = Math.Max(0, Math.Min(_currentActiveTab, _currentTabs.Length - 1));
         }
         
         private void InstanciatePopupChoices(MultiActionPopupComponent popupComponent)

@@ -174,6 +174,7 @@ namespace Assets.Scripts.UI
             {
                 Destroy(_popupView);
                 _popupView = null;
+                _buttons.Clear();
                 OnClick();
             }
         }
@@ -227,6 +228,13 @@ namespace Assets.Scripts.UI
 
                 if (popup == null)
                 {
+                    yield break;
+                }
+
+                // Clicked again while loading: the view that came first is kept.
+                if (_popupView != null)
+                {
+                    Destroy(popup.gameObject);
                     yield break;
                 }
 

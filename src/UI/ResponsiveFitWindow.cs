@@ -51,8 +51,9 @@ namespace Assets.Scripts.UI
                 return;
             }
 
+            // The screen's pixels are compared in canvas units, as the panel's size is.
             if (ScreenHelper.CurrentDevice.Diagonal < 9.1  ||
-                (Screen.width < SelectionPanel.sizeDelta.x || Screen.height < SelectionPanel.sizeDelta.y) ) // Computed height is bigger than screen size  OR device size is less than 9.1 inches
+                (Screen.width / ScreenDensityCanvasScaler.CanvasZoomFactor < SelectionPanel.sizeDelta.x || Screen.height / ScreenDensityCanvasScaler.CanvasZoomFactor < SelectionPanel.sizeDelta.y) ) // Computed height is bigger than screen size  OR device size is less than 9.1 inches
             {
                 SelectionPanel.sizeDelta = new Vector2(Screen.width, Screen.height) / ScreenDensityCanvasScaler.CanvasZoomFactor;
             }

@@ -35,7 +35,7 @@ namespace Assets.Scripts.UI
             {
                 var child = transform.GetChild(i) as RectTransform;
 
-                // Skipped children keep 0 in both arrays.
+                // Skipped children keep 0 in both arrays and are not placed below.
                 if (child == null)
                 {
                     continue;
@@ -46,16 +46,17 @@ namespace Assets.Scripts.UI
                     continue;
                 }
 
+                // An unset minimum (-1) counts as zero.
                 if (Direction == DirectionEnum.Horizontal)
                 {
-                    total += layoutElement.minWidth;
-                    positions[i] = layoutElement.minWidth;
+                    positions[i] = Mathf.Max(0f, layoutElement.minWidth);
+                    total += positions[i];
 
                 }
                 else
                 {
-                    total += layoutElement.minHeight;
-                    positions[i] = layoutElement.minHeight;
+                    positions[i] = Mathf.Max(0f, layoutElement.minHeight);
+                    total += positions[i];
                 }
 
                 sizes[i] = total;
@@ -68,21 +69,32 @@ namespace Assets.Scripts.UI
             if (Direction == DirectionEnum.Horizontal)
             {
                 // The panel's own preferred size becomes the sum of its children's minimums, so a
-                // parent layout can size it.
+                // parent layout can size it; a panel without a LayoutElement has none to set.
                 var layoutElement = rectTransform.GetComponent<LayoutElement>();
-                layoutElement.preferredWidth = total;
+                if (layoutElement != null)
+                    layoutElement.preferredWidth = total;
              
             }
             else
             {
                 var layoutElement = rectTransform.GetComponent<LayoutElement>();
-                layoutElement.preferredHeight = total;
+                if (layoutElement != null)
+                    layoutElement.preferredHeight = total;
             }
+
+            // With no size to share, the children get empty spans rather than NaN anchors.
+            var share = total > 0f ? total : 1f;
          
             for (int i = 0; i < transform.childCount; i++)
             {
                 var child = transform.GetChild(i).transform as RectTransform;
                 if (child == null)
+                {
+                    continue;
+                }
+                // Children left out of the sizes above keep their own anchors.
+                var childLayout = child.GetComponent<LayoutElement>();
+                if (childLayout == null || childLayout.ignoreLayout)
                 {
                     continue;
                 }
@@ -94,13 +106,13 @@ namespace Assets.Scripts.UI
                 // hence 1 minus the fraction.
                 if (Direction == DirectionEnum.Horizontal)
                 {
-                    child.anchorMin = new Vector2((sizes[i] - positions[i]) / total, 0f);
-                    child.anchorMax = new Vector2(sizes[i] / total, 1);
+                    child.anchorMin = new Vector2((sizes[i] - positions[i]) / share, 0f);
+                    child.anchorMax = new Vector2(sizes[i] / share, 1);
                 }
                 else
                 {
-                    child.anchorMin = new Vector2(0f, 1f - (sizes[i]/ total));
-                    child.anchorMax = new Vector2(1f, 1f - (sizes[i] - positions[i]) / total);
+                    child.anchorMin = new Vector2(0f, 1f - (sizes[i]/ share));
+                    child.anchorMax = new Vector2(1f, 1f - (sizes[i] - positions[i]) / share);
                 }
                 // Zero offsets make each child fill exactly its anchor span.
                 child.offsetMin = new Vector2();

@@ -50,10 +50,13 @@ namespace Assets.Scripts.UI
         public void Refresh()
         {
             // If the label still shows the last shortened output, the stored full text is kept.
-            // Otherwise the shortened text would be shortened again each frame.
+            // Otherwise the shortened text would be shortened again each frame. A new text scrolls
+            // from its start, as the old position may lie past its end.
             if (Target != null && !Target.text.Equals(_bufferedValue))
             {
                 _initialValue = Target.text;
+                _currpos = 0;
+                dir = 1;
             }
             _bufferedValue = _initialValue;
             if (_initialValue.Length > SizeInChars && Separator.Length < _initialValue.Length)
