@@ -251,6 +251,13 @@ namespace Tests
             ios.gameObject.SendMessage("VolumeChangeFromIos", "Down");
             Assert.True(Scene.RunUntil(() => _player.Volume == 12 && Math.Abs(slider.normalizedValue - 12 / 15f) < 0.001f));
             Assert.Empty(StandIn.Errors);
+
+            // A key while the player is gone: the call fails and the receiver has no volume to pass on.
+            _player.Stop();
+            ios.gameObject.SendMessage("VolumeChangeFromIos", "Down");
+            Assert.True(Scene.RunUntil(() => StandIn.Errors.Exists(e => e.Contains("AdjustVolume"))));
+            Scene.RunUntil(() => false, 1f);
+            Assert.DoesNotContain(StandIn.Errors, e => e.Contains(nameof(NullReferenceException)));
         }
 
         [Fact]

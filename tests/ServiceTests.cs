@@ -44,6 +44,13 @@ namespace Tests
                 Assert.True(Scene.RunUntil(() => unknownName.IsCompleted));
                 Assert.Equal(HttpStatusCode.NotFound, unknownName.Result.StatusCode);
                 Assert.Equal("API call not found", unknownName.Result.ReasonPhrase);
+
+                // The other calls refuse an unknown key too: here the NAS statistics, with no player selected to ask.
+                RenvetecHttpClient.SelectPlayer(null);
+                var unknownKeyStats = Post("NasStats", "{\"ApiKey\":\"" + Guid.NewGuid() + "\"}");
+                Assert.True(Scene.RunUntil(() => unknownKeyStats.IsCompleted));
+                var stats = new JsonFx.Json.JsonReader(unknownKeyStats.Result.Content.ReadAsStringAsync().Result, new JsonFx.Json.JsonReaderSettings { TypeHintName = "__type" });
+                Assert.Equal(ErrorCode.BadApiKey, stats.Deserialize<NasStatsResult>().ErrorCode);
             }
             finally
             {

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using Assets.Scripts.Components;
 using Assets.Scripts.Framework;
@@ -36,6 +37,17 @@ namespace Tests
 
             Assert.Equal("Messages.Unknown", label.text);
             Assert.Equal("La demande a expiré.", known.text);
+        }
+
+        [Fact]
+        public void TheCultureReadBeforeItIsSetTakesItsDictionaryWhenSet()
+        {
+            // A context as at a start: a text is translated (the culture read) before the loader sets that culture.
+            var context = (LanguageContext)Activator.CreateInstance(typeof(LanguageContext), true);
+            var culture = context.Culture;
+            context.Culture = culture;
+
+            Assert.Same(LanguageDictionary.GetDictionary(culture), context.Dictionary);
         }
     }
 }

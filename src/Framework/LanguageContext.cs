@@ -21,7 +21,7 @@ namespace Assets.Scripts.Framework
 		{
 			get
 			{
-				return this._cultureInfo ?? (this._cultureInfo = CultureInfo.CurrentUICulture);
+				return this._cultureInfo ?? CultureInfo.CurrentUICulture;
 			}
 			set
 			{

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Framework
                 return null;
             SHA1 sha1 = new SHA1Managed();
 
-            byte[] bytemdp = UTF8Encoding.Default.GetBytes(text);
+            byte[] bytemdp = Encoding.UTF8.GetBytes(text);
 
             byte[] ret = sha1.ComputeHash(bytemdp);
 

@@ -128,7 +128,7 @@ namespace Assets.Scripts.Framework
         {
             try
             {
-                string path = GetType().Assembly.CodeBase;
+                string path = GetType().Assembly.Location;
                 // Removes the assembly file name and two more folders. Externals is looked up in
                 // the folder left.
                 for (int i = 0; i < 3; i++)

@@ -83,6 +83,9 @@ namespace Assets.Scripts.Components.Service
 
         public HttpResult On(global::Assets.Scripts.Business.Request.MetadataPictureRequest request) {
             var result = new HttpResult();
+            if (CheckApiKey(request.ApiKey) != global::Assets.Scripts.API.ErrorCode.None) {
+                return result;
+            }
             string hash = null;
             StartCoroutineAndWait(global::Assets.Scripts.Helpers.MusicBusinessHelper.AbstractMusicBusinessHelper.Instance.GetPictureFromMedata(request.Path, (d, h) => {
                 result.Data = d;
@@ -94,6 +97,9 @@ namespace Assets.Scripts.Components.Service
 
         public HttpResult On(global::Assets.Scripts.Business.Request.DefaultFolderPictureRequest request) {
             var result = new HttpResult();
+            if (CheckApiKey(request.ApiKey) != global::Assets.Scripts.API.ErrorCode.None) {
+                return result;
+            }
             string hash = null;
             StartCoroutineAndWait(global::Assets.Scripts.Helpers.MusicBusinessHelper.AbstractMusicBusinessHelper.Instance.GetDefaultFolderImage(request.Path, (d, h) => {
                 result.Data = d;
@@ -105,6 +111,10 @@ namespace Assets.Scripts.Components.Service
 
         public global::Assets.Scripts.Business.Results.NasStatsResult On(global::Assets.Scripts.Business.Request.NasStatsRequest request) {
             var result = new global::Assets.Scripts.Business.Results.NasStatsResult();
+            result.ErrorCode = CheckApiKey(request.ApiKey);
+            if (result.ErrorCode != global::Assets.Scripts.API.ErrorCode.None) {
+                return result;
+            }
             StartCoroutineAndWait(global::Assets.Scripts.Business.RenvetecBusiness.Instance.ShowNasStats(r => result = r));
             return result;
         }

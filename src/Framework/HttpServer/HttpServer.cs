@@ -56,6 +56,7 @@ namespace Assets.Scripts.Framework.HttpServer
 		private void Receive(IAsyncResult asyncResult)
 		{
 			HttpListener listener = (HttpListener)asyncResult.AsyncState;
+			if (!listener.IsListening) return;
 			HttpListenerContext context = listener.EndGetContext(asyncResult);
 			listener.BeginGetContext(Receive, listener);
 			string body = new StreamReader(context.Request.InputStream, context.Request.ContentEncoding).ReadToEnd();
@@ -84,7 +85,6 @@ namespace Assets.Scripts.Framework.HttpServer
 			}
 			finally
 			{
-				context.Response.OutputStream.Flush();
 				context.Response.Close();
 			}
 		}

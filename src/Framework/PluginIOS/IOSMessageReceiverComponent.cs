@@ -43,8 +43,9 @@ namespace Assets.Scripts.Framework.PluginIOS
             }));
 
             // Listeners get the volume the server reports back, not the raw message from the
-            // plugin.
-            MusicManager.Instance.OnVolumeChanged.Invoke(result.CurrentVolume);
+            // plugin; a failed call or an error result passes nothing on.
+            if (result != null && result.ErrorCode == API.ErrorCode.None)
+                MusicManager.Instance.OnVolumeChanged.Invoke(result.CurrentVolume);
         }
 
         /// <summary>
