@@ -16,7 +16,7 @@ public static class Debug
 		if (IsDebugBuild)
 		{
 			UnityEngine.Debug.Log(message);
-			Write(message.ToString());
+			Write(Convert.ToString(message));
 		}
 	}
 
@@ -25,7 +25,7 @@ public static class Debug
 		if (IsDebugBuild)
 		{
 			UnityEngine.Debug.Log(message, context);
-			Write(message.ToString(), context);
+			Write(Convert.ToString(message), context);
 		}
 	}
 
@@ -34,7 +34,7 @@ public static class Debug
 		if (IsDebugBuild)
 		{
 			UnityEngine.Debug.LogError(message);
-			Write(message.ToString());
+			Write(Convert.ToString(message));
 		}
 	}
 
@@ -43,7 +43,7 @@ public static class Debug
 		if (IsDebugBuild)
 		{
 			UnityEngine.Debug.LogError(message, context);
-			Write(message.ToString(), context);
+			Write(Convert.ToString(message), context);
 		}
 	}
 
@@ -51,8 +51,8 @@ public static class Debug
 	{
 		if (IsDebugBuild)
 		{
-			UnityEngine.Debug.LogWarning(message.ToString());
-			Write(message.ToString());
+			UnityEngine.Debug.LogWarning(Convert.ToString(message));
+			Write(Convert.ToString(message));
 		}
 	}
 
@@ -60,8 +60,8 @@ public static class Debug
 	{
 		if (IsDebugBuild)
 		{
-			UnityEngine.Debug.LogWarning(message.ToString(), context);
-			Write(message.ToString(), context);
+			UnityEngine.Debug.LogWarning(Convert.ToString(message), context);
+			Write(Convert.ToString(message), context);
 		}
 	}
 

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Framework
                 return GetFolderName(path);
 
             var index = path.LastIndexOfAny(new[] { '/', '\\' });
-            if (index > 0)
+            if (index >= 0)
             {
                 return path.Substring(index + 1);
             }

@@ -132,9 +132,11 @@ namespace Assets.Scripts.Components.Service
 
     protected void StartCoroutineAndWait(IEnumerator action)
     {
-      var evt = new System.Threading.AutoResetEvent(false);
-      AddCoroutine(RunAction(evt, action));
-      evt.WaitOne();
+      using (var evt = new System.Threading.AutoResetEvent(false))
+      {
+        AddCoroutine(RunAction(evt, action));
+        evt.WaitOne();
+      }
     }
 
     IEnumerator RunAction(System.Threading.AutoResetEvent evt, IEnumerator action)
