@@ -251,6 +251,15 @@ namespace Tests
             ios.gameObject.SendMessage("VolumeChangeFromIos", "Down");
             Assert.True(Scene.RunUntil(() => _player.Volume == 12 && Math.Abs(slider.normalizedValue - 12 / 15f) < 0.001f));
             Assert.Empty(StandIn.Errors);
+
+            // A key while the player does not answer: the request fails after its attempts, and the
+            // volume stays as it was.
+            _player.Stop();
+            Program.Run("send MusicBusinessHelper VolumeChangeFromAndroid Up");
+            Assert.True(Scene.RunUntil(() => StandIn.Errors.Any(e => e.Contains("AdjustVolume] failed"))));
+            Scene.RunUntil(() => false, 0.5f);
+            Assert.DoesNotContain(StandIn.Errors, e => e.Contains("NullReferenceException"));
+            Assert.Equal(12 / 15f, slider.normalizedValue, 3);
         }
 
         [Fact]

@@ -1,11 +1,13 @@
 using Assets.Scripts.Business;
 using Assets.Scripts.Helpers;
+using Assets.Scripts.Helpers.MacHelpers;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>
-    /// Rules the listing jobs rest on: the order of list rows and the file kinds by extension.
+    /// Rules the listing jobs rest on: the order of list rows, the file kinds by extension, and a
+    /// share's URL and stored password.
     /// </summary>
     public class RulesTests
     {
@@ -28,6 +30,16 @@ namespace Tests
             Assert.True(ScanConst.IsPlaylistFile(".M3U8"));
             Assert.True(ScanConst.IsPictureFile(".Png"));
             Assert.False(ScanConst.IsPictureFile(".m3u"));
+        }
+
+        [Fact]
+        public void ShareUrlPartsEscapeEveryByteAndAStoredPasswordDecryptsWhole()
+        {
+            Assert.Equal("%C3%A9t%C3%A9", OSXSystemCallsHelper.PathToHexa("été"));
+            Assert.Equal("5%E2%82%AC%20cd", OSXSystemCallsHelper.PathToHexa("5€ cd"));
+
+            var password = "a long share password, 40 characters ok";
+            Assert.Equal(password, CryptoHelper.Decrypt(CryptoHelper.Encrypt(password)));
         }
     }
 }

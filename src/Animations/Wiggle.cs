@@ -53,16 +53,13 @@ namespace Assets.Scripts.Animations
         {
             if (wiggleX)
             {
-                // The X range is rounded to whole numbers, and Random.Range on ints excludes the
-                // maximum. With the default wiggleDist of 0.1 the range can collapse to a single
-                // value.
-                _target = new Vector3(Random.Range(Mathf.RoundToInt(_init.x - wiggleDist), Mathf.RoundToInt(_init.x + wiggleDist)), _init.y, _init.z);
+                _target = new Vector3(Random.Range(_init.x - wiggleDist, _init.x + wiggleDist), _init.y, _init.z);
             }
             if (wiggleY)
             {
                 // When several axes are enabled, the last one set wins, because each branch
                 // rebuilds the target from _init.
-                _target = new Vector3(_init.x, Mathf.Round(Random.Range(_init.y - wiggleDist, _init.y + wiggleDist)), _init.z);
+                _target = new Vector3(_init.x, Random.Range(_init.y - wiggleDist, _init.y + wiggleDist), _init.z);
             }
             if (wiggleZ)
             {

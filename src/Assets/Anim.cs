@@ -64,7 +64,7 @@ namespace Assets
             }
             else
             {
-                if (passedTime >= Duration + Delay)
+                if (passedTime >= Duration)
                 {
                     if (OnFinish != null)
                     {

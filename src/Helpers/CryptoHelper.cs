@@ -75,8 +75,8 @@ namespace Assets.Scripts.Helpers
                                     CryptoStreamMode.Read))
                                 {
                                     var plainTextBytes = new byte[cipherTextBytes.Length];
-                                    var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0,
-                                        plainTextBytes.Length);
+                                    var decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes,
+                                        plainTextBytes.Length, false);
                                     var plainText = Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
                                     result = plainText;
                                 }

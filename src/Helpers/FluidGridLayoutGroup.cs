@@ -65,12 +65,12 @@ namespace Assets.Scripts.Helpers
 
         public override void CalculateLayoutInputVertical()
         {
-            // Columns = floor((width - padding + spacing + 0.001) / (cell + spacing)). One more
-            // spacing is added because there is one gap fewer than columns, and 0.001 absorbs
-            // float error on an exact fit. Example: width 430, padding 10, cell 100, spacing 10
-            // gives 430/110 = 3.9, so 3 columns and 7 children need 3 rows.
+            // Columns = floor((width - padding + spacing + 0.001) / (cell + spacing)), at least one,
+            // as in SetCellsAlongAxis. One more spacing is added because there is one gap fewer than
+            // columns, and 0.001 absorbs float error on an exact fit. Example: width 430, padding
+            // 10, cell 100, spacing 10 gives 430/110 = 3.9, so 3 columns and 7 children need 3 rows.
             var nHCount = Mathf.CeilToInt(rectChildren.Count / 
-                (float)Mathf.FloorToInt((rectTransform.rect.size.x - padding.horizontal+spacing.x+0.001f) / (cellSize.x + spacing.x)));
+                (float)Mathf.Max(1, Mathf.FloorToInt((rectTransform.rect.size.x - padding.horizontal+spacing.x+0.001f) / (cellSize.x + spacing.x))));
             
             // Height = padding + rows * (cell + spacing) - spacing. Three rows of 100 with spacing
             // 10 gives 320 plus padding.
@@ -161,7 +161,7 @@ namespace Assets.Scripts.Helpers
                 // SetChildAlongAxis is used only to learn the target position. The child is put
                 // back on the next lines, so the visible move happens only through UpdateChild's
                 // interpolation.
-                SetChildAlongAxis(rectChildren[i], axis, (offset + (cellSize[axis] + spacing[axis]) * fixPosition) * progress, cellSize[axis]);
+                SetChildAlongAxis(rectChildren[i], axis, offset + (cellSize[axis] + spacing[axis]) * fixPosition, cellSize[axis]);
                 newPosition[i][axis] = rectChildren[i].anchoredPosition[axis];
                 rectChildren[i].anchoredPosition = oldPosition[i];
             }

@@ -88,7 +88,7 @@ namespace Assets.Scripts.Helpers
             {
                 path = string.Format("Themes/{0}/ThemeSettings", RenvetecBusiness.Instance.Settings.Theme);
                 var values = Resources.LoadAll<TextAsset>(path);
-                if (values == null)
+                if (values == null || values.Length == 0)
                 {
                     path = string.Format("Themes/{0}/ThemeSettings", Default);
                     values = Resources.LoadAll<TextAsset>(path);

@@ -148,10 +148,11 @@ namespace Assets.Scripts.Helpers
                     else
                     {
                         curSelectable.interactable = false;
-                        // It is added to the restore list without checking whether it was
-                        // interactable before, so it ends up interactable after navigation is
-                        // computed.
-                        _wasInteractibles.Add(curSelectable);
+                        // One inside the set is restored after navigation is computed (to
+                        // non-interactable if it was so); one outside it was recorded above only
+                        // if it was interactable.
+                        if (_selectables.Contains(curSelectable))
+                            _wasInteractibles.Add(curSelectable);
                     }
                 }
             }

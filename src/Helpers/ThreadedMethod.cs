@@ -18,13 +18,6 @@ namespace Assets.Scripts.Helpers
 
         public ThreadedMethod(Action methodToThread, TimeSpan? timeout = null)
         {
-            if (timeout != null)
-            {
-                // The due time is in milliseconds and the period of -1 makes the timer fire only
-                // once, so a zero timeout fires almost at once.
-                this._timer = new Timer(this.TimeOut, null, (int)timeout.Value.TotalMilliseconds, -1);
-            }
-
             this._thread = null;
 
             try
@@ -55,6 +48,13 @@ namespace Assets.Scripts.Helpers
                 });
                 UnityEngine.Debug.Log("StartThread");
                 this._thread.Start();
+                if (timeout != null)
+                {
+                    // Set once the thread is started, so the callback always finds it. The due
+                    // time is in milliseconds and the period of -1 makes the timer fire only once,
+                    // so a zero timeout fires almost at once.
+                    this._timer = new Timer(this.TimeOut, null, (int)timeout.Value.TotalMilliseconds, -1);
+                }
             }
             catch (Exception ex)
             {
@@ -79,6 +79,11 @@ namespace Assets.Scripts.Helpers
 
         private void TimeOut(object state)
         {
+            // A thread that has already ended has not timed out.
+            if (!this._isThreadRunning)
+            {
+                return;
+            }
             this._thread.Abort();
             this.HasTimedOut = true;
             // The flag is cleared here so that waiters are released even if the thread does not
@@ -108,14 +113,19 @@ namespace Assets.Scripts.Helpers
         {
             try
             {
-                // The callback runs before the thread is aborted, and any exception from either
-                // step is swallowed.
-                if (this.OnAbort != null)
+                // The callback runs before the thread is aborted, the thread is aborted even if the
+                // callback throws, and any exception from either step is swallowed.
+                try
                 {
-                    this.OnAbort();
+                    if (this.OnAbort != null)
+                    {
+                        this.OnAbort();
+                    }
                 }
-
-                this._thread.Abort();
+                finally
+                {
+                    this._thread.Abort();
+                }
             }
             catch
             {

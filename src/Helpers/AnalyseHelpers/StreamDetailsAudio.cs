@@ -21,7 +21,7 @@ namespace Assets.Scripts.Helpers.AnalyseHelpers
         [XmlElement("format")]
         public string Format;
 
-        [XmlElement("format_profile ")]
+        [XmlElement("format_profile")]
         public string FormatProfile;
 
         [XmlElement("language")]

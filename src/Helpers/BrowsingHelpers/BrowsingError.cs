@@ -17,8 +17,8 @@ namespace Assets.Scripts.Helpers.BrowsingHelpers
         /// <summary>
         /// Unchecked casts make these values negative ints.
         /// </summary>
-        AccessDenied = unchecked((int)0xC00000CC),
-        NetworkNameNotFound = unchecked((int)0xC0000022),
+        AccessDenied = unchecked((int)0xC0000022),
+        NetworkNameNotFound = unchecked((int)0xC00000CC),
         ConnectionRefused = unchecked((int)0xC0000236),
         AccountDisabled = unchecked((int)0xC0000072),
 

@@ -44,6 +44,7 @@ namespace Assets.Scripts.Helpers.ImageHelpers
             // An existing sprite under the same hash is not replaced.
             if(!string.IsNullOrEmpty(hash) && GetImageFromHash(hash) == null) {
                 _bank[hash] = sprite;
+                return true;
             }
             return false;
         }

@@ -57,7 +57,7 @@ namespace Assets.Scripts.Helpers.MacHelpers
 			}
             // df reports the device behind the folder. A result starting with /dev means the
             // folder still sits on the local disk and is not mounted yet.
-            var result = GetOriginalPathFromMountedPath(localMountPath).FirstOrDefault();
+            var result = GetOriginalPathFromMountedPath(localMountPath)?.FirstOrDefault();
 
             if (result == null || result.StartsWith("/dev"))
             {
@@ -118,8 +118,8 @@ namespace Assets.Scripts.Helpers.MacHelpers
 	    }
 
         /// <summary>
-        /// Splits the hex into "%XX" for the first byte and "%" plus the rest. For "é" this gives
-        /// "%C3%A9".
+        /// Splits the hex into "%XX" for the first byte and "%XX" for each further byte. For "é"
+        /// this gives "%C3%A9", for "€" "%E2%82%AC".
         /// </summary>
         public static string CharToHex(string c)
 	    {
@@ -128,7 +128,7 @@ namespace Assets.Scripts.Helpers.MacHelpers
 
 	        if (s.Length > 2)
 	        {
-	            string o = "%" + s.Substring(2);
+	            string o = Regex.Replace(s.Substring(2), "..", "%$0");
 	            escapteChar += o;
 	        }
 	        return escapteChar;
@@ -248,7 +248,7 @@ namespace Assets.Scripts.Helpers.MacHelpers
 			// output is returned.
 			result = RunCommandLine("ifconfig | grep broadcast");
 
-			if (result != null)
+			if (result != null && result.Count > 0)
 			{
 				result = RunCommandLine("arp -na | cut -d' ' -f 2");
 			}

@@ -216,8 +216,8 @@ namespace Assets.Scripts.Helpers.MusicBusinessHelper
 
 
         /// <summary>
-        /// The box's reply is pushed to the music manager. If the request never calls back, result
-        /// stays null and dereferencing CurrentVolume throws.
+        /// Only a successful reply is pushed to the music manager. A failed request (no reply) or
+        /// an error code leaves the volume as it was.
         /// </summary>
         public override IEnumerator VolumeChangeFromAndroid(string message)
         {
@@ -226,7 +226,8 @@ namespace Assets.Scripts.Helpers.MusicBusinessHelper
             {
                 result = r;
             }));
-            MusicManager.Instance.OnVolumeChanged(result.CurrentVolume);
+            if (result != null && result.ErrorCode == API.ErrorCode.None)
+                MusicManager.Instance.OnVolumeChanged(result.CurrentVolume);
         }
 
         /// <summary>
