@@ -148,9 +148,9 @@ namespace Assets.Scripts.Helpers
                     else
                     {
                         curSelectable.interactable = false;
-                        // One inside the set is restored after navigation is computed (to
-                        // non-interactable if it was so); one outside it was recorded above only
-                        // if it was interactable.
+                        // Only one inside the set is added to the restore list (one that was not
+                        // interactable is set back by _wasNotInteractibles); one outside the set
+                        // was recorded above only if it was interactable.
                         if (_selectables.Contains(curSelectable))
                             _wasInteractibles.Add(curSelectable);
                     }
