@@ -252,12 +252,16 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => _player.Volume == 12 && Math.Abs(slider.normalizedValue - 12 / 15f) < 0.001f));
             Assert.Empty(StandIn.Errors);
 
-            // A key while the player is gone: the call fails and the receiver has no volume to pass on.
+            // Keys while the player does not answer: each request fails after its attempts, no
+            // volume is passed on, and the volume stays as it was.
             _player.Stop();
+            Program.Run("send MusicBusinessHelper VolumeChangeFromAndroid Up");
+            Assert.True(Scene.RunUntil(() => StandIn.Errors.Count(e => e.Contains("AdjustVolume] failed")) == 1));
             ios.gameObject.SendMessage("VolumeChangeFromIos", "Down");
-            Assert.True(Scene.RunUntil(() => StandIn.Errors.Exists(e => e.Contains("AdjustVolume"))));
-            Scene.RunUntil(() => false, 1f);
-            Assert.DoesNotContain(StandIn.Errors, e => e.Contains(nameof(NullReferenceException)));
+            Assert.True(Scene.RunUntil(() => StandIn.Errors.Count(e => e.Contains("AdjustVolume] failed")) == 2));
+            Scene.RunUntil(() => false, 0.5f);
+            Assert.DoesNotContain(StandIn.Errors, e => e.Contains("NullReferenceException"));
+            Assert.Equal(12 / 15f, slider.normalizedValue, 3);
         }
 
         [Fact]

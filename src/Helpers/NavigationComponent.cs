@@ -148,10 +148,11 @@ namespace Assets.Scripts.Helpers
                     else
                     {
                         curSelectable.interactable = false;
-                        // It is added to the restore list without checking whether it was
-                        // interactable before, so it ends up interactable after navigation is
-                        // computed.
-                        _wasInteractibles.Add(curSelectable);
+                        // Only one inside the set is added to the restore list (one that was not
+                        // interactable is set back by _wasNotInteractibles); one outside the set
+                        // was recorded above only if it was interactable.
+                        if (_selectables.Contains(curSelectable))
+                            _wasInteractibles.Add(curSelectable);
                     }
                 }
             }
