@@ -125,7 +125,8 @@ namespace Assets.Scripts.Business
 
         /// <summary>
         /// Posts the request as JSON and retries up to config.Attempts times. onTimeout runs on
-        /// every failed attempt, and a single error message is shown only after all attempts fail.
+        /// every failed attempt, and a single error message is shown only after all attempts fail,
+        /// unless config.DisplayError is off.
         /// </summary>
         protected static IEnumerator Get<TRequest>(string api, string function, TRequest request, Action<byte[], WebHeaderCollection> onGet, GetConfiguration config, Action onTimeout = null)
         {
@@ -137,7 +138,7 @@ namespace Assets.Scripts.Business
         var writer = new JsonWriter(sb, settings);
         writer.Write(request);
 
-            var data = Encoding.Default.GetBytes(sb.ToString());
+            var data = Encoding.UTF8.GetBytes(sb.ToString());
             var headers = new Dictionary<HttpRequestHeader, string>();
 
             headers.Add(HttpRequestHeader.ContentType, "application/json");
@@ -182,6 +183,7 @@ namespace Assets.Scripts.Business
                 // A response that arrives after the timeout counts as a failure and gets retried.
                 if (response == null || stopwatch.Elapsed.TotalSeconds >= config.Timeout)
                 {
+                    response = null;
                     UnityEngine.Debug.LogWarning("Timeout : " + url);
                     if (onTimeout != null)
                     {
@@ -205,7 +207,8 @@ namespace Assets.Scripts.Business
             if (response == null)
             {
                 UnityEngine.Debug.LogError("Request : [" + url + "] failed after " + config.Attempts + " attempts");
-                RootController.Instance.DisplayMessage(LocalizationComponent.TranslateText("Messages.TimeOutRequest"), 5f, StatusMessageType.Error);
+                if (config.DisplayError)
+                    RootController.Instance.DisplayMessage(LocalizationComponent.TranslateText("Messages.TimeOutRequest"), 5f, StatusMessageType.Error);
             }
             yield break;
         }

@@ -570,11 +570,16 @@ namespace Assets.Scripts.Business
             try
             {
                 // The string array crosses JNI as many local references, so a frame with room for
-                // 200 is pushed around the call and popped to free them. If the call throws, the
-                // pop is skipped and the frame stays on the stack.
+                // 200 is pushed around the call and popped to free them, also when the call throws.
                 AndroidJNI.PushLocalFrame(200);
-                Bridge.CallStatic("AddTracksToPlaylist", Activity, playlist);
-                AndroidJNI.PopLocalFrame(IntPtr.Zero);
+                try
+                {
+                    Bridge.CallStatic("AddTracksToPlaylist", Activity, playlist);
+                }
+                finally
+                {
+                    AndroidJNI.PopLocalFrame(IntPtr.Zero);
+                }
                 return true;
             }
             catch (Exception)
@@ -736,8 +741,14 @@ namespace Assets.Scripts.Business
             try
             {
                 AndroidJNI.PushLocalFrame(400);
-                Bridge.CallStatic("PasteFiles", Activity, sourceFolders, destinationFolders, sourceFiles, destinationFiles, keepOriginalFiles, isCutOperation, taskId, indice, max);
-                AndroidJNI.PopLocalFrame(IntPtr.Zero);
+                try
+                {
+                    Bridge.CallStatic("PasteFiles", Activity, sourceFolders, destinationFolders, sourceFiles, destinationFiles, keepOriginalFiles, isCutOperation, taskId, indice, max);
+                }
+                finally
+                {
+                    AndroidJNI.PopLocalFrame(IntPtr.Zero);
+                }
                 return true;
             }
             catch (Exception)

@@ -36,6 +36,11 @@ namespace Assets.Scripts.Business
         public string DiscoveryAddress { get; set; } = "255.255.255.255";
 
         /// <summary>
+        /// The code that the parental control prompt accepts besides the player's own code.
+        /// </summary>
+        public string MasterCode { get; set; } = "4017";
+
+        /// <summary>
         /// An unknown key, or a null dictionary, counts as not done.
         /// </summary>
         public bool IsSequenceDone(string key)

@@ -27,11 +27,16 @@ namespace Assets.Scripts.Business
             Port = port;
 
             // If this throws, the fields stay null and later calls only log the resulting
-            // exception.
+            // exception. The group is joined and receiving started once here, so a rescan neither
+            // joins again (which would throw) nor starts a second receive.
             try
             {
                 _udpClient = new UdpClient { DontFragment = true };
                 _address = IPAddress.Parse("224.224.0.0");
+                _udpClient.JoinMulticastGroup(_address);
+                // Receiving starts before the probe is sent, so replies that arrive at once are
+                // not missed.
+                _udpClient.BeginReceive(ServerLookup, null);
             }
             catch (Exception ex)
             {
@@ -64,12 +69,8 @@ namespace Assets.Scripts.Business
                 }
                 _udpClient.MulticastLoopback = true;
                 _udpClient.EnableBroadcast = true;
-                _udpClient.JoinMulticastGroup(_address);
 
                 _ipBroadcastPoint = new IPEndPoint(IPAddress.Broadcast, Port);
-                // Receiving starts before the probe is sent, so replies that arrive at once are
-                // not missed.
-                _udpClient.BeginReceive(ServerLookup, null);
 
                 byte[] sendBytes = Encoding.ASCII.GetBytes("Renvetec Unity Client");
                 _udpClient.Send(sendBytes, sendBytes.Length, _ipBroadcastPoint);
@@ -120,7 +121,8 @@ namespace Assets.Scripts.Business
 
         /// <summary>
         /// Each datagram is one JSON reply. A bad reply is logged and skipped, and receiving is
-        /// re-armed in finally. A server that answers twice is listed twice.
+        /// re-armed in finally unless the client is closed. A server that answers twice is listed
+        /// twice.
         /// </summary>
         private void ServerLookup(IAsyncResult ar)
         {
@@ -165,7 +167,13 @@ namespace Assets.Scripts.Business
             }
             finally
             {
-                _udpClient.BeginReceive(ServerLookup, null);
+                try
+                {
+                    _udpClient.BeginReceive(ServerLookup, null);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
         }
     }

@@ -138,7 +138,7 @@ namespace Assets.Scripts.Business
                 List<MusicTrack> musics = new List<MusicTrack>();
 
                 string line;
-                StreamReader reader = new StreamReader(file.FullName);
+                using StreamReader reader = new StreamReader(file.FullName);
                 while ((line = reader.ReadLine()) != null)
                 {
                     // Empty lines and lines starting with '#' (M3U8 directives) are skipped; every
@@ -149,8 +149,7 @@ namespace Assets.Scripts.Business
                         musics.Add(track);
                     }
                 }
-                // The reader is only closed on success; on an exception it is left to be
-                // collected.
+                // The using closes the reader on an exception too.
                 reader.Close();
 
                 return new Playlist(name, musics, PlaylistTypeEnum.Normal);

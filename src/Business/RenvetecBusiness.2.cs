@@ -75,8 +75,8 @@ namespace Assets.Scripts.Business
             stopwatch.Stop();
 
             // A null response counts as a timeout only when at least timeout seconds have passed,
-            // e.g. 5 s or more for timeout 5. A faster failure falls through and is still reported
-            // as NoError.
+            // e.g. 5 s or more for timeout 5. A faster failure (refused, unreachable) falls through
+            // and is reported as EXCEPTION.
             if (response == null)
             {
                 if (stopwatch.Elapsed.TotalSeconds >= timeout)
@@ -92,7 +92,7 @@ namespace Assets.Scripts.Business
             Debug.LogWarning(url + " : " + stopwatch.Elapsed + " Error : " + (response == null));
 
             if (onResult != null)
-                onResult(ErrorCode.NoError);
+                onResult(response == null ? ErrorCode.EXCEPTION : ErrorCode.NoError);
         }
     }
 }

@@ -51,8 +51,6 @@ namespace Assets.Scripts.Business
 
         private RenvetecBehaviourModeEnum? _currentBehaviour;
         private DateTime? _lastTimeOut;
-
-        private const string MasterCode = "4017";
         #endregion
 
         #region Constructor
@@ -194,8 +192,9 @@ namespace Assets.Scripts.Business
         /// <returns></returns>
         public IEnumerator CheckForInternetConnection()
         {
-            yield return RootController.Instance.StartCoroutine(
-                CheckForConnection("http://google.com", (b) => IsInternetActive = b));
+            var checking = CheckForConnection("http://google.com", (b) => IsInternetActive = b);
+            while (checking.MoveNext())
+                yield return null;
         }
 
         public string GetGravatarUrl(string email)
@@ -617,7 +616,7 @@ namespace Assets.Scripts.Business
         public bool CheckParentalCode(string codeToTest)
         {
             if (codeToTest.Equals(Settings.ParentalControlCode)) { return true; }
-            else if (codeToTest.Equals(MasterCode)) { return true; }
+            else if (codeToTest.Equals(Configuration.MasterCode)) { return true; }
             return false;
         }
 
@@ -685,6 +684,8 @@ namespace Assets.Scripts.Business
             var nasStatResult = new NasStatsResult();
             yield return
                 RootController.Instance.StartCoroutine(RenvetecHttpClient.ShowNasStats((result) => { nasStatResult = result; }));
+            if (onResult != null)
+                onResult(nasStatResult);
 
             var android = new AndroidBridge();
             android.StartChangeLog(nasStatResult.Link);

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Business
             {
                 _udpClient = new UdpClient(_listenPort);
 
-                _udpClient.BeginReceive(WaitMessage, null);
+                _udpClient.BeginReceive(WaitMessage, _udpClient);
             }
             catch (Exception ex)
             {
@@ -86,17 +86,19 @@ namespace Assets.Scripts.Business
 
         /// <summary>
         /// Runs on a thread-pool callback rather than Unity's main thread, so OnReceiveMessage
-        /// handlers also run off the main thread.
+        /// handlers also run off the main thread. It works on the client the receive was started
+        /// on, which StartListening may have replaced since.
         /// </summary>
         private void WaitMessage(IAsyncResult ar)
         {
+            var udpClient = (UdpClient)ar.AsyncState;
             try
             {
                 IPEndPoint ipEndPoint = null;
 
-                byte[] receivedMessage = _udpClient.EndReceive(ar, ref ipEndPoint);
+                byte[] receivedMessage = udpClient.EndReceive(ar, ref ipEndPoint);
                 // Re-arms the receive before filtering, so ignored datagrams do not stop the loop.
-                _udpClient.BeginReceive(WaitMessage, null);
+                udpClient.BeginReceive(WaitMessage, udpClient);
 
                 if (RenvetecHttpClient.selectedPlayer == null)
                     return;
@@ -105,15 +107,16 @@ namespace Assets.Scripts.Business
                 if (ipEndPoint.Address.ToString() != RenvetecHttpClient.selectedPlayer.CleanIp)
                     return;
 
-                var messageString = Encoding.ASCII.GetString(receivedMessage);
+                var messageString = Encoding.UTF8.GetString(receivedMessage);
                 UnserializeMessage(messageString);
             }
             catch (Exception ex)
             {
                 Debug.LogException(ex);
-                // Any failure here, including EndReceive on a closed client, drops the client;
-                // StartListening must be called again to resume.
-                CloseIfPossible();
+                // Any failure here, including EndReceive on a closed client, drops that client if it
+                // is still the current one; StartListening must be called again to resume.
+                if (udpClient == _udpClient)
+                    CloseIfPossible();
             }
         }
 

@@ -45,9 +45,11 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(inputText);
             if (keyboard != null)
             {
-                // Waits only for Done; onCompleted is never invoked, the refresh rebuilds the
-                // listing instead.
-                yield return new WaitUntil(() => keyboard.status == TouchScreenKeyboard.Status.Done);
+                // Waits until the keyboard closes; only Done changes the filter. onCompleted is never
+                // invoked, the refresh rebuilds the listing instead.
+                yield return new WaitUntil(() => keyboard.status != TouchScreenKeyboard.Status.Visible);
+                if (keyboard.status != TouchScreenKeyboard.Status.Done)
+                    yield break;
                 if (string.IsNullOrEmpty(keyboard.text))
                 {
                     RenvetecMusicViewComponent.Instance.CurrentFilter = string.Empty;

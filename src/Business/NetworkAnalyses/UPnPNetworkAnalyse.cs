@@ -36,6 +36,11 @@ namespace Assets.Scripts.Business.NetworkAnalyses
             {
                 _udpClient = new UdpClient(new IPEndPoint(IPAddress.Any, 0)) { DontFragment = true };
                 _address = IPAddress.Parse("239.255.255.250");
+                // Joined and receiving once, so a rescan neither joins again (which would throw)
+                // nor starts a second receive. Receiving starts before the search goes out, so
+                // early replies are not lost.
+                _udpClient.JoinMulticastGroup(_address);
+                _udpClient.BeginReceive(ServerLookup, null);
             }
             catch (Exception ex)
             {
@@ -64,11 +69,8 @@ namespace Assets.Scripts.Business.NetworkAnalyses
                 }
                 _udpClient.MulticastLoopback = true;
                 _udpClient.EnableBroadcast = true;
-                _udpClient.JoinMulticastGroup(_address);
 
                 _ipBroadcastPoint = new IPEndPoint(IPAddress.Parse(RenvetecBusiness.Instance.Configuration.DiscoveryAddress), Port);
-                // Receiving starts before the search goes out, so early replies are not lost.
-                _udpClient.BeginReceive(ServerLookup, null);
 
                 byte[] sendBytes = GetSearchDeviceRequest(_address, Port, "MediaRenderer");
                 _udpClient.Send(sendBytes, sendBytes.Length, _ipBroadcastPoint);
@@ -119,11 +121,27 @@ namespace Assets.Scripts.Business.NetworkAnalyses
                 byte[] responseBytes = _udpClient.EndReceive(ar, ref _ipClientPoint);
                 message = Encoding.ASCII.GetString(responseBytes);
             }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+                return;
+            }
             finally
             {
                 // Re-armed before parsing, so the next datagram is received while this one's
-                // description is fetched. Callbacks can therefore overlap.
-                _udpClient.BeginReceive(ServerLookup, null);
+                // description is fetched. Callbacks can therefore overlap. A closed client is not
+                // re-armed.
+                try
+                {
+                    _udpClient.BeginReceive(ServerLookup, null);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
 
             try

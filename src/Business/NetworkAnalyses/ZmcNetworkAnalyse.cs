@@ -29,6 +29,10 @@ namespace Assets.Scripts.Business.NetworkAnalyses
             {
                 _udpClient = new UdpClient(new IPEndPoint(IPAddress.Any, 0)) { DontFragment = true };
                 _address = IPAddress.Parse("239.255.255.250");
+                // Joined and receiving once, so a rescan neither joins again (which would throw)
+                // nor starts a second receive.
+                _udpClient.JoinMulticastGroup(_address);
+                _udpClient.BeginReceive(ServerLookup, null);
             }
             catch (Exception ex)
             {
@@ -60,10 +64,8 @@ namespace Assets.Scripts.Business.NetworkAnalyses
                 }
                 _udpClient.MulticastLoopback = true;
                 _udpClient.EnableBroadcast = true;
-                _udpClient.JoinMulticastGroup(_address);
 
                 _ipBroadcastPoint = new IPEndPoint(IPAddress.Parse(RenvetecBusiness.Instance.Configuration.DiscoveryAddress), Port);
-                _udpClient.BeginReceive(ServerLookup, null);
 
                 // The probe is an empty datagram.
                 byte[] sendBytes = new byte[0];
@@ -96,13 +98,28 @@ namespace Assets.Scripts.Business.NetworkAnalyses
             try
             {
                 byte[] responseBytes = _udpClient.EndReceive(ar, ref _ipClientPoint);
-                message = Encoding.ASCII.GetString(responseBytes);
+                message = Encoding.UTF8.GetString(responseBytes);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+                return;
             }
             finally
             {
                 // Re-armed before parsing, so callbacks can overlap. The dictionary is only
-                // touched under the lock.
-                _udpClient.BeginReceive(ServerLookup, null);
+                // touched under the lock. A closed client is not re-armed.
+                try
+                {
+                    _udpClient.BeginReceive(ServerLookup, null);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
 
             try

@@ -6,6 +6,6 @@ namespace Assets.Scripts.Models.ScrollList
 
         public string ID;
 
-        public int URLPoster;
+        public string URLPoster;
     }
 }
