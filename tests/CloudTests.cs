@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using Assets.Scripts.Business;
+using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
 using Host;
@@ -52,6 +53,20 @@ namespace Tests
             _cloud.Start();
             Assert.True(Scene.RunUntil(() => Scene.FindText(NoInternet) == null, 7));
             Assert.Contains(_cloud.Requests, r => r.StartsWith("HEAD http://google.com/"));
+        }
+
+        [Fact]
+        public void ATimeoutCheckWaitsForTheInternetCheckAndTellsTheInternetIsGone()
+        {
+            Scene.Start();
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Searching for players…") != null));
+            Assert.True(RenvetecBusiness.Instance.IsInternetActive);
+
+            _cloud.Stop();
+            TimeoutTypes? timeout = null;
+            RootController.Instance.StartCoroutine(RenvetecBusiness.Instance.CheckConnection(t => timeout = t));
+            Assert.True(Scene.RunUntil(() => timeout != null, 7));
+            Assert.Equal(TimeoutTypes.NoInternet, timeout);
         }
 
         [Fact]

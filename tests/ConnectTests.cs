@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Assets.Scripts.Business;
+using Assets.Scripts.Business.NetworkAnalyses;
 using Assets.Scripts.Components;
 using Stubs.Player;
 using UnityEngine;
@@ -87,6 +91,32 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Scene.FindText("Player disconnected") != null, 1));
             Scene.Click("Search for players");
             Assert.True(Scene.RunUntil(() => Scene.FindText("Searching for players…") != null && Scene.FindText("Player disconnected") == null, 2));
+        }
+
+        [Fact]
+        public void ASecondSearchOnTheSameAnalysersFindsThePlayerAgainAndClosingThemEndsTheirReceiving()
+        {
+            _salon.Start();
+            RenvetecBusiness.Instance.Configuration.DiscoveryAddress = "127.0.0.1";
+            using (var ssdp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 1900)))
+            {
+                ssdp.Client.ReceiveTimeout = 2000;
+                var zmc = new ZmcNetworkAnalyse();
+                var upnp = new UPnPNetworkAnalyse();
+                for (int search = 1; search <= 2; search++)
+                {
+                    zmc.StartBroadcast();
+                    upnp.StartBroadcast();
+                    Assert.True(Scene.RunUntil(() => zmc.PlayerDiscovered.Any(p => p.Name == "Salon"), 3), "search " + search);
+                    IPEndPoint from = null;
+                    Assert.StartsWith("M-SEARCH", Encoding.ASCII.GetString(ssdp.Receive(ref from)));
+                }
+
+                // Their receives are pending: an exception escaping them would end the test run.
+                zmc.Close();
+                upnp.Close();
+                Thread.Sleep(500);
+            }
         }
 
         [Fact]

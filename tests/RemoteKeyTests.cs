@@ -3,8 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
+using Assets.Scripts.Business;
 using Assets.Scripts.Components.VirtualRemote;
 using Assets.Scripts.Business.Enum;
+using ErrorCode = Renvetec.Api.Common.ErrorCode;
 using Program = Host.Program;
 using Stubs.Player;
 using UnityEngine;
@@ -50,6 +53,20 @@ namespace Tests
             Program.Click(next);
             Assert.True(Scene.RunUntil(() => _player.Requests.Any(r => r.StartsWith("GET /remoteCmd?id=0&command=Next"))));
             Assert.NotEqual(Path.Combine(Music, "01 a.mp3"), _player.CurrentTrack);
+        }
+
+        [Fact]
+        public void AKeyThePlayerRefusesAtOnceIsNotReportedAsSent()
+        {
+            // Nothing listens on the player's command port.
+            RenvetecRemoteControlClient.Target = "127.0.0.1";
+            ErrorCode? result = null;
+            var press = RenvetecRemoteControlClient.Press("Play", 5, r => result = r);
+            while (press.MoveNext())
+            {
+                Thread.Sleep(10);
+            }
+            Assert.Equal(ErrorCode.EXCEPTION, result);
         }
 
         /// <summary>A key of the on-screen remote as its view would hold it: a Button with its command.</summary>
