@@ -26,9 +26,9 @@ namespace Assets.Scripts.Business
         {
             Port = port;
 
-            // If this throws, the fields stay null and later calls only log the resulting
-            // exception. The group is joined and receiving started once here, so a rescan neither
-            // joins again (which would throw) nor starts a second receive.
+            // If the client cannot be made, the fields stay null and later calls only log the
+            // resulting exception. The group is joined and receiving started once here, so a rescan
+            // neither joins again (which would throw) nor starts a second receive.
             try
             {
                 _udpClient = new UdpClient { DontFragment = true };
