@@ -107,7 +107,7 @@ namespace Tests
                 {
                     zmc.StartBroadcast();
                     upnp.StartBroadcast();
-                    Assert.True(Scene.RunUntil(() => zmc.PlayerDiscovered.Any(p => p.Name == "Salon"), 3), "search " + search);
+                    Assert.True(SpinWait.SpinUntil(() => zmc.PlayerDiscovered.Any(p => p.Name == "Salon"), 3000), "search " + search);
                     IPEndPoint from = null;
                     Assert.StartsWith("M-SEARCH", Encoding.ASCII.GetString(ssdp.Receive(ref from)));
                 }
