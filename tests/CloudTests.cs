@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -144,6 +145,20 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Scene.FindText("Account creation failed (BadCredentials)") != null, 5));
             Assert.Null(Scene.Find("ClufView(Clone)"));
             Assert.NotNull(Scene.Find("NewAccount(Clone)/Register"));
+        }
+
+        [Fact]
+        public void ALongEmailWithoutAnAtSignIsRefusedAtOnce()
+        {
+            OpenLogIn();
+            Program.Click(Scene.Find("LogInPopup(Clone)/Popup/CreateAccount"));
+            Assert.True(Scene.RunUntil(() => Scene.Find("NewAccount(Clone)/Register") != null, 2));
+            Type("NewAccount(Clone)/Email", new string('a', 28));
+
+            var watch = Stopwatch.StartNew();
+            Program.Click(Scene.Find("NewAccount(Clone)/Register"));
+            Assert.True(Scene.RunUntil(() => Scene.FindText("Invalid email address") != null, 2));
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(2), "the check took " + watch.Elapsed);
         }
 
         [Fact]

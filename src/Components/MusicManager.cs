@@ -510,7 +510,7 @@ namespace Assets.Scripts.Components
 
         private void PlayPreviousMusic()
         {
-            if (DateTime.UtcNow.Second - _timerLastTimePrevious.Second < CooldownPreviousCall)
+            if ((DateTime.UtcNow - _timerLastTimePrevious).TotalSeconds < CooldownPreviousCall)
             {
                 MusicTrack track = PlaylistManager.PreviousMusic();
                 if (track != null)
@@ -520,6 +520,7 @@ namespace Assets.Scripts.Components
             {
                 PlayMusic();
             }
+            _timerLastTimePrevious = DateTime.UtcNow;
         }
 
         public IEnumerator SwitchLoopMode(bool newLoopMode)

@@ -154,7 +154,7 @@ namespace Assets.Scripts.Components
             }
 
             // Check email validity
-            if (!Regex.IsMatch(email, "^[A-Za-z0-9](([_\\.\\-]?[a-zA-Z0-9]+)*)@([A-Za-z0-9]+)(([\\.\\-??]?[a-zA-Z0-9]+)*)\\.([A-Za-z]{2,})$"))
+            if (!Regex.IsMatch(email, "^[A-Za-z0-9](([_\\.\\-]?[a-zA-Z0-9])*)@([A-Za-z0-9])(([\\.\\-??]?[a-zA-Z0-9])*)\\.([A-Za-z]{2,})$"))
             {
                 DisplayErroMessage(AccountCreationError.EmailWrongFormat);
                 return false;

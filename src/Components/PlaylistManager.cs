@@ -29,6 +29,7 @@ namespace Assets.Scripts.Components
         private bool _askingToGoNext;
         private AbstractPathHelper _pathHelper;
         private UnityEngine.Coroutine _searchCoroutine;
+        private UnityEngine.Coroutine _scanCoroutine;
 
         public Action OnFirstTrackReady = () => { };
         public Action OnPlaybackFinished = () => { };
@@ -51,6 +52,8 @@ namespace Assets.Scripts.Components
 
             if (_searchCoroutine != null)
                 RootController.Instance.StopCoroutine(_searchCoroutine);
+            if (_scanCoroutine != null)
+                RootController.Instance.StopCoroutine(_scanCoroutine);
 
             _searchingRunning = false;
         }
@@ -295,7 +298,7 @@ namespace Assets.Scripts.Components
             // folderPath cleanly.
             if (!contextualPath.EndsWith("/")) contextualPath += "/";
 
-            yield return RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolder(contextualPath, file =>
+            yield return _scanCoroutine = RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolder(contextualPath, file =>
             {
                 string filePath = file.Replace(contextualPath, folderPath);
                 AddMusicToTheCurrentPool(new MusicTrack(filePath));
@@ -330,7 +333,7 @@ namespace Assets.Scripts.Components
 
             if (!contextualPath.EndsWith("/")) contextualPath += "/";
 
-            yield return RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolderRandomly(contextualPath, file =>
+            yield return _scanCoroutine = RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolderRandomly(contextualPath, file =>
             {
                 string filePath = file.Replace(contextualPath, folderPath);
                 AddMusicToTheCurrentPool(new MusicTrack(filePath));

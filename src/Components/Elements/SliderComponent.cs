@@ -49,9 +49,16 @@ namespace Assets.Scripts.Components.Elements
       MinValueCaption.text = _sliderUiElement.MinValue.ToString("F");
       MaxValueCaption.text = _sliderUiElement.MaxValue.ToString("F");
 
-      // Convert.ToDecimal follows the current culture and throws on empty or non-numeric text. The
-      // slider clamps the value to its range.
-      Inputfield.onEndEdit.AddListener((val) => Slider.value = (float) Convert.ToDecimal(val));
+      // The text is read in the current culture. The slider clamps the value to its range; empty or
+      // non-numeric text leaves the slider as it is and the field shows its value again.
+      Inputfield.onEndEdit.AddListener((val) =>
+      {
+        decimal value;
+        if (decimal.TryParse(val, out value))
+          Slider.value = (float) value;
+        else
+          Inputfield.text = Slider.value.ToString("F");
+      });
       // Keeps the text in sync, for example 3 becomes "3.00". Setting the text does not raise
       // onEndEdit, so the two never loop.
       Slider.onValueChanged.AddListener((val) => Inputfield.text = val.ToString("F"));

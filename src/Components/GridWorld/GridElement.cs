@@ -69,8 +69,8 @@ namespace Assets.Scripts.Components.GridWorld
             _lastSize = Parent.rect.size;
             // Example: a 1000 x 500 parent with 10 x 5 cells gives 100 x 100 cells, and
             // RelativeSize (2, 1) then gives a 200 x 100 element.
-            _cellSizeX = _lastSize.x / HorizontalCells;
-            _cellSizeY = _lastSize.y / VerticalCells;
+            _cellSizeX = _lastSize.x / _horiCells;
+            _cellSizeY = _lastSize.y / _vertCells;
         }
 
         private void BuildMe()

@@ -61,7 +61,7 @@ namespace Assets.Scripts.Components.GridWorld
             _lastSize = Parent.rect.size;
             // Example: a parent 900 high with 10 lines gives 90 per line, and RelativeSizeText 0.5
             // then gives font size 45.
-            _cellSizeY = _lastSize.y / VerticalCells;
+            _cellSizeY = _lastSize.y / _vertCells;
         }
 
         private void BuildMe()

@@ -413,7 +413,7 @@ namespace Assets.Scripts.Components.RenvetecExplorer
                 // sequence object is removed.
                 StatusManager.Clear();
                 RootController.Instance.StartCoroutine(RootController.Instance.GetRipAudioCodecHelperStatus());
-                StartCoroutine(RenvetecMusicController.Instance.StartRenvetecMusic());
+                RenvetecMusicController.Instance.StartCoroutine(RenvetecMusicController.Instance.StartRenvetecMusic());
                 Destroy(gameObject);
             }
         }

@@ -251,7 +251,7 @@ namespace Assets.Scripts.Components.ScrollList
                 if (i < _models.Count)
                 {
                     _pool[i].Set(_models[i], i, this, _dataContext);
-                    _pool[i].SetNavigation(OnUp.Selectable, OnDown.Selectable, OnLeft.Selectable, OnRight.Selectable);
+                    _pool[i].SetNavigation(OnUp?.Selectable, OnDown?.Selectable, OnLeft?.Selectable, OnRight?.Selectable);
                     _pool[i].Unfocused();
                 }
                 else
@@ -270,7 +270,7 @@ namespace Assets.Scripts.Components.ScrollList
                 
                 component = GUIHelper.Instanciate<AbstractScrollListElementComponent<T>>(_itemPrefab, ScrollRect.content.gameObject);
                 component.Set(_models[i], i, this, _dataContext);
-                component.SetNavigation(OnUp.Selectable, OnDown.Selectable, OnLeft.Selectable, OnRight.Selectable);
+                component.SetNavigation(OnUp?.Selectable, OnDown?.Selectable, OnLeft?.Selectable, OnRight?.Selectable);
                 component.Unfocused();
                 _pool.Add(component);
             }
@@ -308,14 +308,14 @@ namespace Assets.Scripts.Components.ScrollList
                 // No Elements -> Please don't enter in
                 // No Items in Pool -> Please wait Refresh
                 
-                if (_entranceListTrigger.Selectable.IsInteractable())
+                if (_entranceListTrigger != null && _entranceListTrigger.Selectable.IsInteractable())
                     _entranceListTrigger.Selectable.interactable = false;
                 return;
             }
             else {
                 // Has Elements -> Please enter when pressed
                 // Has Items in Pool -> Please do lines checks
-                if (!_entranceListTrigger.Selectable.IsInteractable())
+                if (_entranceListTrigger != null && !_entranceListTrigger.Selectable.IsInteractable())
                     _entranceListTrigger.Selectable.interactable = true;
             }
             CheckLines();
@@ -411,7 +411,7 @@ namespace Assets.Scripts.Components.ScrollList
             // Without one, focus is reapplied inside the current row.
             if (_selectedItem.Index == 0)
             {
-                if (_entranceListTrigger.Selectable.navigation.selectOnUp == null) {
+                if (_entranceListTrigger == null || _entranceListTrigger.Selectable.navigation.selectOnUp == null) {
                     SetCloserSelectable(SelectedItem);
                     return;
                 }
@@ -421,6 +421,7 @@ namespace Assets.Scripts.Components.ScrollList
             }
 
             SeekLine(_selectedItem.Index - 1);
+            CheckLines();
             SelectedItem = _pool.Where(k => k.Index == _selectedItem.Index - 1).FirstOrDefault();
 
             SetCloserSelectable(SelectedItem);
@@ -432,7 +433,7 @@ namespace Assets.Scripts.Components.ScrollList
             // neighbour, mirroring PreviousIndex.
             if (_selectedItem.Index == _models.Count - 1)
             {
-                if (_entranceListTrigger.Selectable.navigation.selectOnDown == null) {
+                if (_entranceListTrigger == null || _entranceListTrigger.Selectable.navigation.selectOnDown == null) {
                     SetCloserSelectable(SelectedItem);
                     return;
                 } 
@@ -442,12 +443,13 @@ namespace Assets.Scripts.Components.ScrollList
             }
 
             SeekLine(_selectedItem.Index + 1);
+            CheckLines();
             SelectedItem = _pool.FirstOrDefault(k => k.Index == _selectedItem.Index + 1);
 
             SetCloserSelectable(SelectedItem);
         }
         public void ExitOnLeft() {
-            if (_entranceListTrigger.Selectable.navigation.selectOnLeft == null) {
+            if (_entranceListTrigger == null || _entranceListTrigger.Selectable.navigation.selectOnLeft == null) {
                 SetCloserSelectable(SelectedItem);
                 return;
             }
@@ -455,7 +457,7 @@ namespace Assets.Scripts.Components.ScrollList
             NavigationController.Instance.SetCurentlyActive(View, _entranceListTrigger.Selectable.navigation.selectOnLeft.gameObject);
         }
         public void ExitOnRight() {
-            if (_entranceListTrigger.Selectable.navigation.selectOnRight == null) {
+            if (_entranceListTrigger == null || _entranceListTrigger.Selectable.navigation.selectOnRight == null) {
                 SetCloserSelectable(SelectedItem);
                 return;
             }
