@@ -25,6 +25,12 @@ namespace Assets.Scripts.Components
             _kill = true;
             
             Debug.Log("Kill me" + _kill);
+            // Kill can be called before Start has cached the Animator, as FadeIn can.
+            if (_animator == null)
+            {
+                _animator = gameObject.GetComponent<Animator>();
+            }
+
             if (_animator != null)
             {
                 _animator.SetTrigger("FadeOut");

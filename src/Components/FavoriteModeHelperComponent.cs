@@ -132,10 +132,12 @@ namespace Assets.Scripts.Components
         {
             var result = new StoredPlaylistsResult();
             yield return StartCoroutine(AbstractMusicBusinessHelper.Instance.GetStoredPlaylists(k => { result = k; }, true));
-            if (result.ErrorCode != ErrorCode.None)
+            if (result.ErrorCode != ErrorCode.None || result.SystemPlaylists == null)
                 yield break;
             var favorites = result.SystemPlaylists.Where(k => k.Type == PlaylistTypeEnum.Favorite).FirstOrDefault();
             var excluded = result.SystemPlaylists.Where(k => k.Type == PlaylistTypeEnum.Excluded).FirstOrDefault();
+            if (favorites == null || excluded == null)
+                yield break;
             if (onResult != null)
             {
                 // Favorite is checked before Excluded, so a track found in both is reported as

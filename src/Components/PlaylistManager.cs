@@ -273,12 +273,11 @@ namespace Assets.Scripts.Components
 
         private List<MusicTrack> KnuthShuffleMusics(List<MusicTrack> target)
         {
-            // Each slot swaps with a random position over the whole list, not only the remaining
-            // part.
+            // Each slot swaps with a random position in the part not yet shuffled, itself included.
             for (int i = 0; i < target.Count; ++i)
             {
                 var tmp = target[i];
-                int pos = UnityEngine.Random.Range(0, target.Count);
+                int pos = UnityEngine.Random.Range(i, target.Count);
                 target[i] = target[pos];
                 target[pos] = tmp;
             }

@@ -537,7 +537,7 @@ namespace Assets.Scripts.Components
             }
 
             //Dynamic content
-            if (item is NetworkDevicesItem)
+            if (item is NetworkDevicesItem && navigationContent != null)
             {
                 // Only the network devices screen keeps polling. The first wait is 1 second and
                 // grows by 1 each round up to 10, so the waits run 1, 2, 3 … 9, 10, 10, 10
@@ -545,10 +545,11 @@ namespace Assets.Scripts.Components
                 RefreshDevicesCoroutine = StartCoroutine(RefreshNetworkDevicesAndWaitTime(navigationContent, 1));
             }
 
-            // The polling above is started even when the fetch returned null. Without content, the
-            // path and the list are left unchanged.
+            // Without content, nothing is polled, the path and the list are left unchanged and the
+            // loading indicator is hidden again.
             if (navigationContent == null)
             {
+                _nextLoadingAnimationstate = false;
                 yield break;
             }
 

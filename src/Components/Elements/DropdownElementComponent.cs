@@ -40,7 +40,7 @@ namespace Assets.Scripts.Components.Elements
 
       // Subscribed last, so any event raised while the default key is set does not reach
       // OnValueChangedAction.
-      popup.SelectedValueChanged += (s) => _dropdownUiElement.OnValueChangedAction.Invoke(s);
+      popup.SelectedValueChanged += (s) => _dropdownUiElement.OnValueChangedAction?.Invoke(s);
     }
   }
 }

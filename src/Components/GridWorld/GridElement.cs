@@ -47,13 +47,10 @@ namespace Assets.Scripts.Components.GridWorld
 
         private void Update()
         {
-            if (Parent.rect.size != _lastSize || ForceUpdate)
+            if (Parent && (Parent.rect.size != _lastSize || ForceUpdate))
             {
-                if (Parent)
-                {
-                    ConfigureMyWorldProperties();
-                    BuildMe();
-                }
+                ConfigureMyWorldProperties();
+                BuildMe();
             }
         }
 

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Components.Menu
             {
                 foreach (Transform child in canvas.transform)
                 {
-                    Destroy(child);
+                    Destroy(child.gameObject);
                 }
                 Destroy(canvas);
             }

@@ -29,10 +29,13 @@ namespace Assets.Scripts.Components.PopupComponents
 
         void Start()
         {
-            // Destroy takes effect at frame end, so LoadSprite still starts and will read a null
-            // TabData.
+            // Destroy takes effect at frame end, so the method returns before LoadSprite would
+            // read a null TabData.
             if (!_isInit) // not prepared
+            {
                 Destroy(gameObject);
+                return;
+            }
 
             StartCoroutine(LoadSprite());
         }
