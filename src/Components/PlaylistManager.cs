@@ -29,6 +29,7 @@ namespace Assets.Scripts.Components
         private bool _askingToGoNext;
         private AbstractPathHelper _pathHelper;
         private UnityEngine.Coroutine _searchCoroutine;
+        private UnityEngine.Coroutine _scanCoroutine;
 
         public Action OnFirstTrackReady = () => { };
         public Action OnPlaybackFinished = () => { };
@@ -51,6 +52,8 @@ namespace Assets.Scripts.Components
 
             if (_searchCoroutine != null)
                 RootController.Instance.StopCoroutine(_searchCoroutine);
+            if (_scanCoroutine != null)
+                RootController.Instance.StopCoroutine(_scanCoroutine);
 
             _searchingRunning = false;
         }
@@ -270,12 +273,11 @@ namespace Assets.Scripts.Components
 
         private List<MusicTrack> KnuthShuffleMusics(List<MusicTrack> target)
         {
-            // Each slot swaps with a random position over the whole list, not only the remaining
-            // part.
+            // Each slot swaps with a random position in the part not yet shuffled, itself included.
             for (int i = 0; i < target.Count; ++i)
             {
                 var tmp = target[i];
-                int pos = UnityEngine.Random.Range(0, target.Count);
+                int pos = UnityEngine.Random.Range(i, target.Count);
                 target[i] = target[pos];
                 target[pos] = tmp;
             }
@@ -295,7 +297,7 @@ namespace Assets.Scripts.Components
             // folderPath cleanly.
             if (!contextualPath.EndsWith("/")) contextualPath += "/";
 
-            yield return RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolder(contextualPath, file =>
+            yield return _scanCoroutine = RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolder(contextualPath, file =>
             {
                 string filePath = file.Replace(contextualPath, folderPath);
                 AddMusicToTheCurrentPool(new MusicTrack(filePath));
@@ -330,7 +332,7 @@ namespace Assets.Scripts.Components
 
             if (!contextualPath.EndsWith("/")) contextualPath += "/";
 
-            yield return RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolderRandomly(contextualPath, file =>
+            yield return _scanCoroutine = RootController.Instance.StartCoroutine(DirectoryHelper.GetMusicsInFolderRandomly(contextualPath, file =>
             {
                 string filePath = file.Replace(contextualPath, folderPath);
                 AddMusicToTheCurrentPool(new MusicTrack(filePath));

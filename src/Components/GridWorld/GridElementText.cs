@@ -41,13 +41,10 @@ namespace Assets.Scripts.Components.GridWorld
 
         private void Update()
         {
-            if( Parent.rect.size != _lastSize || ForceUpdate )
+            if( Parent && ( Parent.rect.size != _lastSize || ForceUpdate ) )
             {
-                if( Parent )
-                {
-                    ConfigureMyWorldProperties();
-                    BuildMe();
-                }
+                ConfigureMyWorldProperties();
+                BuildMe();
             }
         }
 
@@ -61,7 +58,7 @@ namespace Assets.Scripts.Components.GridWorld
             _lastSize = Parent.rect.size;
             // Example: a parent 900 high with 10 lines gives 90 per line, and RelativeSizeText 0.5
             // then gives font size 45.
-            _cellSizeY = _lastSize.y / VerticalCells;
+            _cellSizeY = _lastSize.y / _vertCells;
         }
 
         private void BuildMe()
