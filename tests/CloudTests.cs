@@ -7,7 +7,6 @@ using Assets.Scripts.Business;
 using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
-using Host;
 using Renvetec.Api.Common;
 using Stubs.Cloud;
 using Program = Host.Program;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using Assets.Scripts.Business;
 using Assets.Scripts.Components.ScreenSaver;
 using Assets.Scripts.Controllers;
 using Stubs.Cloud;

@@ -13,7 +13,6 @@ using Assets.Scripts.Business;
 using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Request;
-using Assets.Scripts.Business.Result;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Business.UDPMessages;
 using JsonFx.Json;
