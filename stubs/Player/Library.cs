@@ -277,7 +277,7 @@ namespace Stubs.Player
         private static PlaylistTypeEnum? SystemType(string name)
         {
             var entry = SystemNames.FirstOrDefault(k => k.Value == name);
-            return entry.Value == null ? (PlaylistTypeEnum?)null : entry.Key;
+            return entry.Value == null ? null : entry.Key;
         }
 
         private string CustomFile(string name)
