@@ -16,21 +16,20 @@ namespace UnityEngine
         /// <summary>Unity's untyped Load: the asset at path whose type is (or derives from) the given type, or null.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Type type = systemTypeInstance;
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            if (systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance))
             {
                 GameObject prefab = LoadPrefab(path);
-                return prefab == null || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+                return prefab == null || systemTypeInstance == typeof(GameObject) ? prefab : prefab.GetComponent(systemTypeInstance);
             }
-            if (type == typeof(TextAsset))
+            if (systemTypeInstance == typeof(TextAsset))
             {
                 return LoadText(path);
             }
-            if (type == typeof(Sprite) || type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Font))
+            if (systemTypeInstance == typeof(Sprite) || systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture) || systemTypeInstance == typeof(Font))
             {
-                return Placeholder(path, type);
+                return Placeholder(path, systemTypeInstance);
             }
-            if (type == typeof(Object))
+            if (systemTypeInstance == typeof(Object))
             {
                 return (Object)LoadPrefab(path) ?? LoadText(path);
             }
