@@ -128,7 +128,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// No touches exist in the stand-in: it runs only when forced and then does nothing.
+    /// Runs when forced or while a finger is on the screen, and then does nothing: no touch selects or clicks here.
     public class TouchInputModule : PointerInputModule
     {
         [SerializeField] private bool _forceModuleActive;
