@@ -39,7 +39,7 @@ namespace Tests
             using (var client = new HttpClient(new HttpClientHandler { UseProxy = false }))
             {
                 var json = "{\"FolderPath\":\"" + Music + "\"}";
-                client.PostAsync("http://127.0.0.1:8991/LoadPlaylist", new StringContent(json, Encoding.UTF8)).Result.EnsureSuccessStatusCode();
+                client.PostAsync($"http://127.0.0.1:{PlayerStandIn.ApiPort}/LoadPlaylist", new StringContent(json, Encoding.UTF8)).Result.EnsureSuccessStatusCode();
             }
             Assert.Equal(MusicPlaybackStateEnum.Playing, _player.PlaybackMode);
 
