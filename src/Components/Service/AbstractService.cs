@@ -84,7 +84,7 @@ namespace Assets.Scripts.Components.Service
       Object request = jsonReader.Deserialize(methodInfo.GetParameters().First().ParameterType);
 
       //Invoker
-      Object res = _invoke[messageType].Invoke(this, new object[] { request });
+      Object res = methodInfo.Invoke(this, new object[] { request });
 
       if(res == null)
         return null;

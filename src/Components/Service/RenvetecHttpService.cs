@@ -6,7 +6,7 @@ namespace Assets.Scripts.Components.Service
         static RenvetecHttpService() {
             System.Guid ownApiKey = global::Assets.Scripts.Business.AbstractRenvetecClient.GetApiKey();
             ThirdParties = new System.Collections.Generic.Dictionary<System.Guid, Renvetec.Api.Common.Results.CheckThirdPartyResult>();
-            ThirdParties.Add(global::Assets.Scripts.Business.AbstractRenvetecClient.GetApiKey(), new Renvetec.Api.Common.Results.CheckThirdPartyResult {
+            ThirdParties.Add(ownApiKey, new Renvetec.Api.Common.Results.CheckThirdPartyResult {
                 Name = "Renvetec Music",
                 IsAllowed = true,
                 ThirdPartyApiKey = ownApiKey,
