@@ -18,12 +18,12 @@ namespace Assets.Scripts.Framework
 
 		private void OnGesture(GestureEnum gesture)
 		{
-			ViewComponent face = NavigationController.Instance.CurrentActiveView;
-			if (face != null)
+			ViewComponent currentView = NavigationController.Instance.CurrentActiveView;
+			if (currentView != null)
 			{
-				if (face.ViewGesturesHelper != null)
+				if (currentView.ViewGesturesHelper != null)
 				{
-					face.ViewGesturesHelper.ProcessGesture(gesture);
+					currentView.ViewGesturesHelper.ProcessGesture(gesture);
 				}
 			}
 		}
