@@ -26,7 +26,7 @@ namespace Assets.Scripts.Framework
             if (splitted == null || !splitted.Any())
                 return null;
 
-            return splitted[0] == "storage" ? true : false;
+            return splitted[0] == "storage";
         }
 
         internal static string GetFileName(string path)

@@ -44,7 +44,7 @@ namespace Assets.Scripts.Framework
             
             // This runs on a worker thread. unc is captured and read by the coroutine after the
             // thread ends.
-            ThreadedMethod ShareThread = new ThreadedMethod(() =>
+            ThreadedMethod shareThread = new ThreadedMethod(() =>
             {
                 unc = GetUnc(_folder.Path);
                 if (!string.IsNullOrEmpty(unc))
@@ -60,7 +60,7 @@ namespace Assets.Scripts.Framework
                 }
             });
 
-            while (ShareThread.WaitThreadOver().MoveNext()) yield return null;
+            while (shareThread.WaitThreadOver().MoveNext()) yield return null;
 
             onResult(unc);
         }
