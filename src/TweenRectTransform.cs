@@ -70,14 +70,14 @@ public class TweenRectTransform : Tween
 
             // The curve output is a blend weight between From and To. Values outside 0..1
             // overshoot.
-            float posXTime = PosXCurve.Evaluate(t);
-            float posYTime = PosYCurve.Evaluate(t);
-            float posZTime = PosZCurve.Evaluate(t);
+            float xWeight = PosXCurve.Evaluate(t);
+            float yWeight = PosYCurve.Evaluate(t);
+            float zWeight = PosZCurve.Evaluate(t);
 
             // For example, From.x 0, To.x 100 and weight 0.3 give x 30.
-            float x = (FromPosition.x * (1.0f - posXTime)) + (ToPosition.x * posXTime);
-            float y = (FromPosition.y * (1.0f - posYTime)) + (ToPosition.y * posYTime);
-            float z = (FromPosition.z * (1.0f - posZTime)) + (ToPosition.z * posZTime);
+            float x = (FromPosition.x * (1.0f - xWeight)) + (ToPosition.x * xWeight);
+            float y = (FromPosition.y * (1.0f - yWeight)) + (ToPosition.y * yWeight);
+            float z = (FromPosition.z * (1.0f - zWeight)) + (ToPosition.z * zWeight);
             _target.anchoredPosition3D = new Vector3(x, y, z);
 
             if(SetParentPixelPerfect)
