@@ -9,8 +9,7 @@ public abstract class ResponsiveBase : MonoBehaviour
         {
             // Maps the device diagonal to a factor between 10 and 1. Example: a diagonal of 7.5
             // gives 5.5, and a diagonal of 15 or more gives 1.
-            float factor = Mathf.Lerp(10f, 1f, Mathf.Min(1f, ScreenHelper.CurrentDevice.Diagonal / 15f));
-            return factor;
+            return Mathf.Lerp(10f, 1f, Mathf.Min(1f, ScreenHelper.CurrentDevice.Diagonal / 15f));
         }
     }
 

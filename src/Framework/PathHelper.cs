@@ -118,8 +118,7 @@ namespace Assets.Scripts.Framework
             // A slash only at the start yields just the new name, with no slashes.
             if (index == 0)
                 return newFileName;
-            var newPath = currentPath.Substring(0, index + 1) + newFileName + trailingSlash;
-            return newPath;
+            return currentPath.Substring(0, index + 1) + newFileName + trailingSlash;
         }
     }
 }
