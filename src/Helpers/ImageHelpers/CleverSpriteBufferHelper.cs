@@ -161,7 +161,7 @@ namespace Assets.Scripts.Helpers.ImageHelpers
                 GameObject.Destroy(bufferedSprite.Value.texture);
             }
             _bufferedSprites = new Dictionary<string, Sprite>();
-            _availableSizeForSprites = Screen.width * Screen.height * 10;
+            _availableSizeForSprites = Screen.width * Screen.height * NumberOfTime;
             _currentUsage = 0;
             _bufferedSprites = new Dictionary<string, Sprite>();
             _spriteSizeLimit = Screen.width + Screen.height;
