@@ -57,8 +57,8 @@ namespace Assets.Scripts.Helpers.ImageHelpers
             {
                 // The key includes the requested size, so one image at two sizes is stored as two
                 // entries, such as "abc_128x128" and "abc_64x64".
-                string suffix = string.Format("{0}_{1}x{2}",hash,width,height);
-                _bufferedSprites.TryGetValue(suffix, out s);    
+                string key = string.Format("{0}_{1}x{2}",hash,width,height);
+                _bufferedSprites.TryGetValue(key, out s);    
             }
             
             return s;
@@ -101,12 +101,12 @@ namespace Assets.Scripts.Helpers.ImageHelpers
                 }
                 else
                 {
-                    string suffix = string.Format("{0}_{1}x{2}", hash, width, height);
-                    if (!_bufferedSprites.ContainsKey(suffix))
+                    string key = string.Format("{0}_{1}x{2}", hash, width, height);
+                    if (!_bufferedSprites.ContainsKey(key))
                     {
                         // Usage counts the texture's pixels, not the requested width and height.
                         _currentUsage += s.texture.width*s.texture.height;
-                        _bufferedSprites.Add(suffix, s);
+                        _bufferedSprites.Add(key, s);
                     }   
                 }
                 
