@@ -89,9 +89,7 @@ namespace Assets.Scripts.Helpers
                 var name = "unknown";
                 var type = PlaylistTypeEnum.Normal;
 
-                var musics = musicsSource;
-
-                return new Playlist(name, musics, type);
+                return new Playlist(name, musicsSource, type);
             }
             catch
             {
