@@ -129,14 +129,14 @@ namespace Assets.Scripts.Helpers
             int startCornerX = (int)startCorner % 2;
             int startCornerY = (int)startCorner / 2;
 
-            int startCorner2;
+            int startCornerOnAxis;
             if (axis == 0)
             {
-                startCorner2 = startCornerX;
+                startCornerOnAxis = startCornerX;
             }
             else
             {
-                startCorner2 = startCornerY;
+                startCornerOnAxis = startCornerY;
             }
 
             var totalSize = cellSize[axis] * cellsPerMainAxis + spacing[axis] * (cellsPerMainAxis - 1);
@@ -152,7 +152,7 @@ namespace Assets.Scripts.Helpers
 
                 // When starting from the right or bottom, the index is mirrored within the
                 // main-axis count.
-                if (startCorner2 == 1)
+                if (startCornerOnAxis == 1)
                 {
                     fixPosition = cellsPerMainAxis - 1 - fixPosition;
                 }
