@@ -5,6 +5,6 @@ namespace Assets.Scripts.Helpers.AnalyseHelpers.MediaInfoHelpers
     /// </summary>
     public abstract class AbstractMediaInfoHelper
     {
-        public abstract FileInfo GetInfoFromFromMediaInfo(string filename);
+        public abstract FileInfo GetInfoFromMediaInfo(string filename);
     }
 }
