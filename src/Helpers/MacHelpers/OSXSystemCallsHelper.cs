@@ -102,10 +102,10 @@ namespace Assets.Scripts.Helpers.MacHelpers
 	    /// <summary>
 	    /// Returns the UTF-8 bytes as uppercase hex. For example, "é" gives "C3A9".
 	    /// </summary>
-	    public static string bytesToHex(string _byte)
+	    public static string bytesToHex(string text)
 	    {
 	        Encoding enc = Encoding.UTF8;
-	        byte[] bytes = enc.GetBytes(_byte);
+	        byte[] bytes = enc.GetBytes(text);
 	        char[] hexDigits = "0123456789ABCDEF".ToCharArray();
 	        char[] chars = new char[bytes.Length * 2];
 	        for (int j = 0; j < bytes.Length; j++)
