@@ -1,4 +1,5 @@
 using System.Collections;
+using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Helpers.BrowsingHelpers;
@@ -39,7 +40,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             }
         }
         public override string TextInPathList { get { return ModelsContainer.GetCurrentModel<RenvetecPlayerModel>().DeviceName; } }
-        public override string Glyph { get { return ((char)74).ToString(); } }
+        public override string Glyph { get { return ((char)GlyphIconEnum.NetworkDevice).ToString(); } }
 
         /// <summary>
         /// Lists the device's shares, asking with stored credentials; on failure only a log is

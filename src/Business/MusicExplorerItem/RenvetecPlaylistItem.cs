@@ -64,11 +64,11 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                 switch (ModelsContainer.GetCurrentModel<RenvetecPlaylistModel>().PlaylistType)
                 {
                     case PlaylistTypeEnum.Favorite:
-                        return ((char)78).ToString();
+                        return ((char)GlyphIconEnum.FavoritePlaylist).ToString();
                     case PlaylistTypeEnum.Excluded:
-                        return ((char)80).ToString();
+                        return ((char)GlyphIconEnum.ExcludedPlaylist).ToString();
                     default:
-                        return ((char)77).ToString();
+                        return ((char)GlyphIconEnum.Playlist).ToString();
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
@@ -27,7 +28,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
         public override string MainLine { get { return LocalizationComponent.TranslateText("Explorer.RenvetecPlaylists"); } }
         public override string SubLine { get { return null; } }
         public override string TextInPathList { get { return LocalizationComponent.TranslateText("Explorer.RenvetecPlaylists"); } }
-        public override string Glyph { get { return ((char)77).ToString(); } }
+        public override string Glyph { get { return ((char)GlyphIconEnum.Playlist).ToString(); } }
 
         /// <summary>
         /// Lists all playlists; on failure it logs and does not call back, leaving the view as it

@@ -1,4 +1,5 @@
 using System.Collections;
+using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Helpers.BrowsingHelpers;
@@ -30,7 +31,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
         }
         public override string SubLine { get { return null; } }
         public override string TextInPathList { get { return ModelsContainer.GetCurrentModel<ShareFolderModel>().FolderName; } }
-        public override string Glyph { get { return ((char)73).ToString(); } }
+        public override string Glyph { get { return ((char)GlyphIconEnum.NetworkFolder).ToString(); } }
 
         /// <summary>
         /// Runs as a coroutine; onCompleted fires only on full success, so on any failure the

@@ -37,25 +37,25 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                     switch (ModelsContainer.GetCurrentModel<ShortcutModel>().ModelsContainer.GetCurrentModel<BaseModel>().Type)
                     {
                         case ModelEnum.LocalFolder:
-                            return ((char)84).ToString();
+                            return ((char)GlyphIconEnum.FolderShortcut).ToString();
                         case ModelEnum.Track:
-                            return ((char)100).ToString();
+                            return ((char)GlyphIconEnum.TrackShorcut).ToString();
                         case ModelEnum.Playlist:
                         case ModelEnum.RenvetecPlaylist:
-                            return ((char)99).ToString();
+                            return ((char)GlyphIconEnum.PlaylistShortcut).ToString();
                         case ModelEnum.ShareFolder:
-                            return ((char)90).ToString();
+                            return ((char)GlyphIconEnum.SharedFolderShortcut).ToString();
                         case ModelEnum.NetworkFolder:
-                            return ((char)84).ToString();
+                            return ((char)GlyphIconEnum.FolderShortcut).ToString();
                         case ModelEnum.HardDisk:
-                            return ((char)98).ToString();
+                            return ((char)GlyphIconEnum.HardDiskShortcut).ToString();
                         case ModelEnum.NetworkDevice:
                         case ModelEnum.RenvetecPlayer:
-                            return ((char)97).ToString();
+                            return ((char)GlyphIconEnum.NetworkDeviceShortcut).ToString();
                     }
                 }
                 catch (Exception) { }
-                return ((char)66).ToString();
+                return ((char)GlyphIconEnum.Back).ToString();
             }
         }
         public override string MainLine { get { return ModelsContainer.GetCurrentModel<ShortcutModel>().Name; } }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
@@ -137,7 +138,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
 
         public override string TextInPathList { get { return null; } }
 
-        public override string Glyph { get { return ((char)87).ToString(); } }
+        public override string Glyph { get { return ((char)GlyphIconEnum.MusicTrack).ToString(); } }
 
         /// <summary>
         /// Never calls onCompleted; opening a track plays it rather than listing contents.
