@@ -504,7 +504,7 @@ namespace Assets.Scripts.Business
         /// <summary>
         /// Starts the renvetec explorer download.
         /// </summary>
-        public void DownloaRenvetecExplorer()
+        public void DownloadRenvetecExplorer()
         {
             try
             {
@@ -1153,8 +1153,8 @@ namespace Assets.Scripts.Business
                 yield break;
             }
 
-            var musicExplorerItemModel = shares.Select(shareName => new ShareFolderModel(shareName)).Cast<BaseModel>().ToList();
-            onResult(musicExplorerItemModel);
+            var shareModels = shares.Select(shareName => new ShareFolderModel(shareName)).Cast<BaseModel>().ToList();
+            onResult(shareModels);
         }
 
         /// <summary>

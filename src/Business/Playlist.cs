@@ -94,9 +94,9 @@ namespace Assets.Scripts.Business
 
                 // A JSON null deserializes to null, which leaves the playlist empty rather than
                 // failing.
-                MusicTrack[] folder = JsonReader.Deserialize<MusicTrack[]>(File.ReadAllText(path));
-                if (folder != null)
-                    musics.AddRange(folder);
+                MusicTrack[] tracks = JsonReader.Deserialize<MusicTrack[]>(File.ReadAllText(path));
+                if (tracks != null)
+                    musics.AddRange(tracks);
 
                 // A file whose name matches a system playlist file name takes that system type;
                 // any other file is Normal.

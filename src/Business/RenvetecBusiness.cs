@@ -356,7 +356,7 @@ namespace Assets.Scripts.Business
             if (onResult != null) onResult(result);
         }
 
-        public static IEnumerator GetDistanFileContent(string url, Action<string> onGetStringUTF8)
+        public static IEnumerator GetDistantFileContent(string url, Action<string> onGetStringUTF8)
         {
             var t = new ThreadedMethod(() =>
             {
@@ -387,19 +387,19 @@ namespace Assets.Scripts.Business
                 if (File.Exists(filePath))
                 {
                     string jsonContent = File.ReadAllText(filePath);
-                    var zInfo = JsonReader.Deserialize<RenvetecInfo>(jsonContent);
-                    return zInfo.StorageId;
+                    var info = JsonReader.Deserialize<RenvetecInfo>(jsonContent);
+                    return info.StorageId;
                 }
                 if (createIfNotExist)
                 {
-                    var zInfo = new RenvetecInfo
+                    var info = new RenvetecInfo
                         {
                             StorageId = Guid.NewGuid()
                         };
                     //generate id
-                    string content = JsonWriter.Serialize(zInfo);
+                    string content = JsonWriter.Serialize(info);
                     File.WriteAllText(filePath, content);
-                    return zInfo.StorageId;
+                    return info.StorageId;
                 }
             }
             catch (Exception e)

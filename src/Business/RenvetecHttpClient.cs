@@ -96,7 +96,7 @@ namespace Assets.Scripts.Business
             );
         }
 
-        public static IEnumerator GetPlayerPlatform(Action<GetPlayerPlatformResult> onIsAlive)
+        public static IEnumerator GetPlayerPlatform(Action<GetPlayerPlatformResult> onGetPlayerPlatform)
         {
             return Get(
                 Api,
@@ -104,7 +104,7 @@ namespace Assets.Scripts.Business
                 {
                     ApiKey = ApiKey
                 },
-                onIsAlive
+                onGetPlayerPlatform
             );
         }
 
@@ -118,7 +118,7 @@ namespace Assets.Scripts.Business
 
             // The blocking HTTP call runs on a worker thread so the Unity main thread keeps
             // rendering; the coroutine only polls for completion.
-            var randomThread = new ThreadedMethod(() =>
+            var threadedMethod = new ThreadedMethod(() =>
             {
                 var webRequestHelper = new WebRequestHelper();
                 
@@ -128,7 +128,7 @@ namespace Assets.Scripts.Business
                 response = webRequestHelper.GetData(url, null, null, 3000);
             });
             
-            var waitThread = randomThread.WaitThreadOver();
+            var waitThread = threadedMethod.WaitThreadOver();
             // This yields one frame at a time until the worker thread finishes, so response is
             // read only after the thread has written it.
             while (waitThread.MoveNext())

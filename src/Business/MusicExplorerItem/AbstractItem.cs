@@ -34,7 +34,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
             {
                 return null;
             }
-            List<ModelsContainer> list2 = new List<ModelsContainer>();
+            List<ModelsContainer> containers = new List<ModelsContainer>();
             foreach (BaseModel model in models)
             {
                 // The path list is copied so that children never share or change this entry's
@@ -44,9 +44,9 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                     PathModels = new List<BaseModel>(ModelsContainer.PathModels)
                 };
                 item.PathModels.Add(model);
-                list2.Add(item);
+                containers.Add(item);
             }
-            return list2;
+            return containers;
         }
     }
 }

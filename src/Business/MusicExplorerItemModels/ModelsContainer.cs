@@ -33,50 +33,50 @@ namespace Assets.Scripts.Business.MusicExplorerItemModels
 
                 // Example: NetworkDevice "NAS", ShareFolder "Music", NetworkFolder "Rock", then
                 // Track "a.flac" gives "//NAS/Music/Rock/a.flac".
-                foreach (BaseModel a in PathModels)
+                foreach (BaseModel model in PathModels)
                 {
                     string path = string.Empty;
 
-                    switch (a.Type)
+                    switch (model.Type)
                     {
                         case ModelEnum.LocalFolder:
-                            path = (a as LocalFolderModel).FolderName + "/";
+                            path = (model as LocalFolderModel).FolderName + "/";
                             break;
                         // A playlist track ends the walk. Its file name alone is returned,
                         // dropping any prefix built so far.
                         case ModelEnum.PlaylistTrack:
-                            return (a as PlaylistTrackModel).FileName;
+                            return (model as PlaylistTrackModel).FileName;
                         // Track and playlist names get no trailing slash, so they only form a
                         // usable path as the last step.
                         case ModelEnum.Track:
-                            path = (a as TrackModel).FileName;
+                            path = (model as TrackModel).FileName;
                             break;
                         case ModelEnum.Playlist:
-                            path = (a as PlaylistModel).FileName;
+                            path = (model as PlaylistModel).FileName;
                             break;
                         case ModelEnum.RenvetecPlaylist:
-                            path = BusinessPath.GetPlaylistPath((a as RenvetecPlaylistModel).FileName);
+                            path = BusinessPath.GetPlaylistPath((model as RenvetecPlaylistModel).FileName);
                             break;
                         case ModelEnum.NetworkDevice:
-                            path = "//" + (a as NetworkDeviceModel).DeviceName + "/";
+                            path = "//" + (model as NetworkDeviceModel).DeviceName + "/";
                             break;
                         case ModelEnum.ShareFolder:
-                            path = (a as ShareFolderModel).FolderName + "/";
+                            path = (model as ShareFolderModel).FolderName + "/";
                             break;
                         case ModelEnum.NetworkFolder:
-                            path = (a as NetworkFolderModel).FolderName + "/";
+                            path = (model as NetworkFolderModel).FolderName + "/";
                             break;
                         case ModelEnum.RenvetecPlayer:
-                            path = "//" + (a as RenvetecPlayerModel).Ip + "/";
+                            path = "//" + (model as RenvetecPlayerModel).Ip + "/";
                             break;
                         case ModelEnum.HardDisk:
-                            path = (a as HardDiskModel).DiskName + "/";
+                            path = (model as HardDiskModel).DiskName + "/";
                             break;
 
                         // Recurses into the shortcut's own container, so its stored path is
                         // spliced in at this point.
                         case ModelEnum.Shortcut:
-                            path = (a as ShortcutModel).ModelsContainer.GetPath();
+                            path = (model as ShortcutModel).ModelsContainer.GetPath();
                             break;
                     }
 

@@ -27,8 +27,8 @@ namespace Assets.Scripts.Business.MusicExplorerItemModels
             {
                 if (model.Type == Enum.ModelEnum.Shortcut)
                 {
-                    ShortcutModel t = model as ShortcutModel;
-                    ModelsContainer.PathModels = new List<BaseModel>(t.ModelsContainer.PathModels);
+                    ShortcutModel shortcut = model as ShortcutModel;
+                    ModelsContainer.PathModels = new List<BaseModel>(shortcut.ModelsContainer.PathModels);
                 }
                 else ModelsContainer.PathModels.Add(model);
             }
