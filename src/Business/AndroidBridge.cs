@@ -1091,12 +1091,11 @@ namespace Assets.Scripts.Business
 
         public NetworkDeviceModel[] GetListServersJoinable()
         {
-            string[] nativeServers = null;
 
             // Not wrapped in try: a JNI exception here goes to the caller. A null server array
             // would also throw in Select.
             Bridge.CallStatic("GetRtkSmbServers");
-            nativeServers = Bridge.CallStatic<string[]>("GetRtkSmbServersResult");
+            string[] nativeServers = Bridge.CallStatic<string[]>("GetRtkSmbServersResult");
 
             return nativeServers.Select(serverName => new NetworkDeviceModel(serverName, null)).ToArray();
         }

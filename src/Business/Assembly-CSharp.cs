@@ -306,32 +306,13 @@ namespace Assets.Scripts.Business
         /// </summary>
         public override string ToString()
         {
-            object format;
-            object sampleRateKhz;
             if (this.Bit == 0)
             {
-                object[] args;
-                args = new object[4];
-                format = this.Format.ToUpper();
-                args[0] = format;
-                sampleRateKhz = this.SampleRate / 1000;
-                args[1] = sampleRateKhz;
-                args[2] = this.Bitrate;
-                args[3] = this.Channels;
-                return string.Format("{0} / {1} kHz / {2} kbps / {3}.0", args);
+                return string.Format("{0} / {1} kHz / {2} kbps / {3}.0", this.Format.ToUpper(), this.SampleRate / 1000, this.Bitrate, this.Channels);
             }
             else
             {
-                object[] args;
-                args = new object[5];
-                format = this.Format.ToUpper();
-                args[0] = format;
-                args[1] = this.Bit;
-                sampleRateKhz = this.SampleRate / 1000;
-                args[2] = sampleRateKhz;
-                args[3] = this.Bitrate;
-                args[4] = this.Channels;
-                return string.Format("{0} {1}-Bit / {2} kHz / {3} kbps / {4}.0", args);
+                return string.Format("{0} {1}-Bit / {2} kHz / {3} kbps / {4}.0", this.Format.ToUpper(), this.Bit, this.SampleRate / 1000, this.Bitrate, this.Channels);
             }
         }
     }
@@ -353,8 +334,7 @@ namespace Assets.Scripts.Business
                 return;
             }
 
-            Assets.Scripts.Business.UDPMessages.CodecsAudioState state;
-            state = (Assets.Scripts.Business.UDPMessages.CodecsAudioState)obj;
+            Assets.Scripts.Business.UDPMessages.CodecsAudioState state = (Assets.Scripts.Business.UDPMessages.CodecsAudioState)obj;
             if (state == null)
             {
                 return;

@@ -199,13 +199,11 @@ namespace Assets.Scripts.Business
 
         public string GetGravatarUrl(string email)
         {
-            var e = email;
-
             var sb = new StringBuilder();
             sb.Append("https://www.gravatar.com/avatar/");
 
             var provider = new MD5CryptoServiceProvider();
-            var messageBytes = System.Text.Encoding.UTF8.GetBytes(e);
+            var messageBytes = System.Text.Encoding.UTF8.GetBytes(email);
             var hashBytes = provider.ComputeHash(messageBytes);
             for (int i = 0; i < hashBytes.Length; i++)
             {
@@ -234,8 +232,7 @@ namespace Assets.Scripts.Business
                 yield break;
             }
 
-            Sprite sprite = null;
-            sprite = Sprite.Create(textureLoaded, new Rect(0.0f, 0.0f, textureLoaded.width, textureLoaded.height),
+            Sprite sprite = Sprite.Create(textureLoaded, new Rect(0.0f, 0.0f, textureLoaded.width, textureLoaded.height),
                 new Vector2(0.5f, 0.5f), 96f);
 
             if (onSpriteLoaded != null)

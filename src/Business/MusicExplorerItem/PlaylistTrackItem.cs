@@ -59,7 +59,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                 // folder; an unknown path is tried again next call.
                 if (RootController.Instance.ImageBank.PathToHashContainKey(containerPath))
                 {
-                    Sprite secondCover = RootController.Instance.ImageBank.GetImageFromPath(global::System.IO.Path.GetDirectoryName(containerPath));
+                    Sprite secondCover = RootController.Instance.ImageBank.GetImageFromPath(Path.GetDirectoryName(containerPath));
                     if (secondCover != null)
                     {
                         Cover = secondCover;
