@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Text;
-using System.Threading;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using JsonFx.Json;
-using UnityEngine;
 
 namespace Assets.Scripts.Business
 {

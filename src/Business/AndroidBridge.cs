@@ -7,7 +7,6 @@ using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Components.UI;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Framework;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.PathHelpers;
 using UnityEngine;

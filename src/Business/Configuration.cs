@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Business.Enum;
 using Renvetec.Api.Common;
 
 namespace Assets.Scripts.Business

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Components.EditMedia;
 using Renvetec.Api.Common;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Renvetec.Api.Common;
 
 namespace Assets.Scripts.Business

@@ -1,4 +1,3 @@
-using System;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers.FileProcessHelpers;
 using Assets.Scripts.Helpers.UpdateHelpers;

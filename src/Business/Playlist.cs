@@ -2,7 +2,6 @@ using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Components;
 using Assets.Scripts.Framework;
 using JsonFx.Json;
-using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,6 @@ using Assets.Scripts.Business.Result;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
-using UnityEngine;
 using Renvetec.Api.Common.Results;
 
 namespace Assets.Scripts.Business

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Assets.Scripts.Helpers;
-using UnityEngine;
 using Renvetec.Api.Common;
 
 namespace Assets.Scripts.Business

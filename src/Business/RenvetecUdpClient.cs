@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using JsonFx.Json;
-using UnityEngine;
 
 namespace Assets.Scripts.Business
 {

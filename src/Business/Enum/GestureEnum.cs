@@ -1,5 +1,3 @@
-using System;
-
 namespace Assets.Scripts.Business.Enum
 {
     /// <summary>

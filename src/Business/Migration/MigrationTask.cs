@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.Migration
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Business.MusicExplorerItemModels;
-using Assets.Scripts.Controllers;
 using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Assets.Scripts.Components;
-using Assets.Scripts.Helpers.BrowsingHelpers;
 using JetBrains.Annotations;
 using UnityEngine;
 

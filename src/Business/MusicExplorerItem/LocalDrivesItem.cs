@@ -4,7 +4,6 @@ using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {

@@ -5,7 +5,6 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JetBrains.Annotations;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {

@@ -4,9 +4,7 @@ using System.IO;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
-using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JetBrains.Annotations;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {

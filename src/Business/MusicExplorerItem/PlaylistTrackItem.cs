@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JetBrains.Annotations;

@@ -3,9 +3,7 @@ using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Helpers.BrowsingHelpers;
-using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JetBrains.Annotations;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {

@@ -5,7 +5,6 @@ using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using JetBrains.Annotations;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {

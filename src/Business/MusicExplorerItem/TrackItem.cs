@@ -7,7 +7,6 @@ using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JetBrains.Annotations;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Framework;
 using Renvetec.Api.Common.UdpMessage;
 
 namespace Assets.Scripts.Business.Results

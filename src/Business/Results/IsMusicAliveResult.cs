@@ -1,4 +1,3 @@
-using Assets.Scripts.API;
 using Renvetec.Api.Common;
 using ErrorCode = Assets.Scripts.API.ErrorCode;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.API;
-using Assets.Scripts.Components;
 
 namespace Assets.Scripts.Business.Results
 {

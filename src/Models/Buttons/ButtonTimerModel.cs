@@ -1,7 +1,5 @@
 namespace Assets.Scripts.Models.Buttons
 {
-    using Assets.Scripts.Components.Elements;
-
     public class ButtonTimerModel
     {
         public float TimerValue { get; set; }

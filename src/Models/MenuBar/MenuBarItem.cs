@@ -2,8 +2,6 @@ namespace Assets.Scripts.Models.MenuBar
 {
     using System;
 
-    using Assets.Scripts.Components;
-
     using UnityEngine.Events;
 
     public class MenuBarItem
