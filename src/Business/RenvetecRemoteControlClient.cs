@@ -5,11 +5,6 @@ using Renvetec.Api.Common;
 
 namespace Assets.Scripts.Business
 {
-    public class RenvetecInfo
-    {
-        public Guid StorageId { get; set; }
-    }
-
     internal class RenvetecRemoteControlClient
     {
         /// <summary>

@@ -1,0 +1,9 @@
+using System;
+
+namespace Assets.Scripts.Business
+{
+    public class RenvetecInfo
+    {
+        public Guid StorageId { get; set; }
+    }
+}
