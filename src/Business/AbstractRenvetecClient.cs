@@ -152,7 +152,7 @@ namespace Assets.Scripts.Business
                 WebHeaderCollection responseHeader = null;
                 // The blocking web call runs on another thread while the coroutine yields each
                 // frame, so the UI keeps running.
-                var mthd = new ThreadedMethod(() =>
+                var threadedMethod = new ThreadedMethod(() =>
                 {
                     var webRequest = new WebRequestHelper();
                     if (config.ShowLoadingBar)
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Business
                         response = null;
                     }
                 });
-                var wait = mthd.WaitThreadOver();
+                var wait = threadedMethod.WaitThreadOver();
                 while (wait.MoveNext())
                 {
                     yield return null;

@@ -532,9 +532,9 @@ namespace Assets.Scripts.Business
             {
                 Bridge.CallStatic("MediaAction", filename);
             }
-            catch (Exception _e)
+            catch (Exception ex)
             {
-                Debug.LogError(_e);
+                Debug.LogError(ex);
             }
 
             // Starts true so at least one frame is yielded before the first status check. If the
@@ -548,9 +548,9 @@ namespace Assets.Scripts.Business
                 {
                     cond = Bridge.CallStatic<bool>("IsMediaActionRunning");
                 }
-                catch (Exception _e)
+                catch (Exception ex)
                 {
-                    Debug.LogError(_e);
+                    Debug.LogError(ex);
                     break;
                 }
             } while (cond);

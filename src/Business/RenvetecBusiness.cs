@@ -322,7 +322,7 @@ namespace Assets.Scripts.Business
         public IEnumerator CheckForConnection(string url, Action<bool> onResult)
         {
             bool result = false;
-            var t = new ThreadedMethod(() =>
+            var threadedMethod = new ThreadedMethod(() =>
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                     request.Timeout = 5000;
@@ -342,7 +342,7 @@ namespace Assets.Scripts.Business
                         result = false;
                     }
                 });
-            var waiting = t.WaitThreadOver();
+            var waiting = threadedMethod.WaitThreadOver();
             while (waiting.MoveNext())
                 yield return null;
 
@@ -352,7 +352,7 @@ namespace Assets.Scripts.Business
 
         public static IEnumerator GetDistantFileContent(string url, Action<string> onGetStringUTF8)
         {
-            var t = new ThreadedMethod(() =>
+            var threadedMethod = new ThreadedMethod(() =>
             {
                 var webRequestHelper = new WebRequestHelper();
                 var content = webRequestHelper.GetStringUtf8(url, null, null, 30000, null, null);
@@ -360,7 +360,7 @@ namespace Assets.Scripts.Business
                     onGetStringUTF8(content);
             });
 
-            return t.WaitThreadOver();
+            return threadedMethod.WaitThreadOver();
         }
 
         public Guid GetStorageId(string path, bool createIfNotExist)
