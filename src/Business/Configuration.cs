@@ -102,7 +102,7 @@ namespace Assets.Scripts.Business
             {
                 rebuildedPath = "//" + hostname + "/" + sharedFolder + "/";
                 // Key comparison is exact and case-sensitive, and needs the trailing slash.
-                var tmp = Credentials.Select(k => k).Where(credential => credential.Key.Equals(rebuildedPath));
+                var tmp = Credentials.Where(credential => credential.Key.Equals(rebuildedPath));
                 if (tmp != null && tmp.Any())
                 {
                     return tmp.First().Value;
@@ -110,7 +110,7 @@ namespace Assets.Scripts.Business
             }
 
             rebuildedPath = "//" + hostname + "/";
-            var tmpcredential = Credentials.Select(k => k).Where(credential => credential.Key.Equals(rebuildedPath));
+            var tmpcredential = Credentials.Where(credential => credential.Key.Equals(rebuildedPath));
             if (tmpcredential != null && tmpcredential.Any())
             {
                 return tmpcredential.First().Value;

@@ -255,8 +255,7 @@ namespace Assets.Scripts.Business
                 Texture2D tex = www.textureNonReadable;
 
                 var deviceHelper = Helpers.DeviceHelpers.DeviceHelperFactory.Create();
-                bool res = deviceHelper.IsPictureSupported(tex.width, tex.height);
-                if (!res)
+                if (!deviceHelper.IsPictureSupported(tex.width, tex.height))
                 {
                     onTextureLoaded(null);
                     yield break;

@@ -101,13 +101,13 @@ namespace Assets.Scripts.Business.MusicExplorerItemModels
         {
             // Takes the first device or player in the path. When there is none, only the first
             // shortcut's own path is searched, one level deep.
-            BaseModel network = PathModels.Select(k => k).Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
+            BaseModel network = PathModels.Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
             if (network == null)
             {
                 // chemin containe un raccourci
-                ShortcutModel shortcutModel = PathModels.Select(k => k).Where(k => k.Type == ModelEnum.Shortcut).FirstOrDefault() as ShortcutModel;
+                ShortcutModel shortcutModel = PathModels.Where(k => k.Type == ModelEnum.Shortcut).FirstOrDefault() as ShortcutModel;
                 if (shortcutModel == null) return null;
-                network = shortcutModel.ModelsContainer.PathModels.Select(k => k).Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
+                network = shortcutModel.ModelsContainer.PathModels.Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
             }
 
             if (network == null) return null;
@@ -120,13 +120,13 @@ namespace Assets.Scripts.Business.MusicExplorerItemModels
 
         public string GetWorkgroup()
         {
-            BaseModel network = PathModels.Select(k => k).Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
+            BaseModel network = PathModels.Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
             if (network == null)
             {
                 // chemin containe un raccourci
-                ShortcutModel shortcutModel = PathModels.Select(k => k).Where(k => k.Type == ModelEnum.Shortcut).FirstOrDefault() as ShortcutModel;
+                ShortcutModel shortcutModel = PathModels.Where(k => k.Type == ModelEnum.Shortcut).FirstOrDefault() as ShortcutModel;
                 if (shortcutModel == null) return null;
-                network = shortcutModel.ModelsContainer.PathModels.Select(k => k).Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
+                network = shortcutModel.ModelsContainer.PathModels.Where(k => k.Type == ModelEnum.NetworkDevice || k.Type == ModelEnum.RenvetecPlayer).FirstOrDefault();
             }
 
             if (network == null) return null;
@@ -143,12 +143,12 @@ namespace Assets.Scripts.Business.MusicExplorerItemModels
         /// </summary>
         public bool IsRenvetecShare()
         {
-            BaseModel renvetecShare = PathModels.Select(k => k).Where(k => k.Type == ModelEnum.RenvetecShares).FirstOrDefault();
+            BaseModel renvetecShare = PathModels.Where(k => k.Type == ModelEnum.RenvetecShares).FirstOrDefault();
             if (renvetecShare != null) return true;
 
-            ShortcutModel shortcutModel = PathModels.Select(k => k).Where(k => k.Type == ModelEnum.Shortcut).FirstOrDefault() as ShortcutModel;
+            ShortcutModel shortcutModel = PathModels.Where(k => k.Type == ModelEnum.Shortcut).FirstOrDefault() as ShortcutModel;
             if (shortcutModel == null) return false;
-            renvetecShare = shortcutModel.ModelsContainer.PathModels.Select(k => k).Where(k => k.Type == ModelEnum.RenvetecShares).FirstOrDefault();
+            renvetecShare = shortcutModel.ModelsContainer.PathModels.Where(k => k.Type == ModelEnum.RenvetecShares).FirstOrDefault();
             if (renvetecShare != null) return true;
 
             return false;
