@@ -58,8 +58,8 @@ namespace Assets.Scripts.Business
 
             var threadedMethod = new ThreadedMethod(() =>
                                                     {
-                                                        var wwwRequestHelper = new WebRequestHelper();
-                                                        response = wwwRequestHelper.GetData(url, null, timeout: timeout*1000);
+                                                        var webRequestHelper = new WebRequestHelper();
+                                                        response = webRequestHelper.GetData(url, null, timeout: timeout*1000);
                                                     });
 
             var waitThreadOver = threadedMethod.WaitThreadOver();

@@ -16,9 +16,9 @@ namespace Assets.Scripts.Business.MusicExplorerItem
     /// </summary>
     public class ShortcutItem : AbstractItem
     {
-        public ShortcutItem([NotNull] ModelsContainer models)
+        public ShortcutItem([NotNull] ModelsContainer modelsContainer)
         {
-            ModelsContainer = models;
+            ModelsContainer = modelsContainer;
             ContextHolderType = MenuBarContextHoldersEnum.Shortcut;
         }
 
