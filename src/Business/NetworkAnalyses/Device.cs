@@ -1,4 +1,4 @@
-// Missing project type: the <device> element of a UPnP device description, read with XmlSerializer.
+// The <device> element of a UPnP device description, read with XmlSerializer.
 using System.Xml.Serialization;
 
 namespace Assets.Scripts.Business.NetworkAnalyses
