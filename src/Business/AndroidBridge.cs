@@ -7,7 +7,6 @@ using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Components.UI;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Framework;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.PathHelpers;
 using UnityEngine;
@@ -504,7 +503,7 @@ namespace Assets.Scripts.Business
         /// <summary>
         /// Starts the renvetec explorer download.
         /// </summary>
-        public void DownloaRenvetecExplorer()
+        public void DownloadRenvetecExplorer()
         {
             try
             {
@@ -533,9 +532,9 @@ namespace Assets.Scripts.Business
             {
                 Bridge.CallStatic("MediaAction", filename);
             }
-            catch (Exception _e)
+            catch (Exception ex)
             {
-                Debug.LogError(_e);
+                Debug.LogError(ex);
             }
 
             // Starts true so at least one frame is yielded before the first status check. If the
@@ -549,9 +548,9 @@ namespace Assets.Scripts.Business
                 {
                     cond = Bridge.CallStatic<bool>("IsMediaActionRunning");
                 }
-                catch (Exception _e)
+                catch (Exception ex)
                 {
-                    Debug.LogError(_e);
+                    Debug.LogError(ex);
                     break;
                 }
             } while (cond);
@@ -1091,12 +1090,11 @@ namespace Assets.Scripts.Business
 
         public NetworkDeviceModel[] GetListServersJoinable()
         {
-            string[] nativeServers = null;
 
             // Not wrapped in try: a JNI exception here goes to the caller. A null server array
             // would also throw in Select.
             Bridge.CallStatic("GetRtkSmbServers");
-            nativeServers = Bridge.CallStatic<string[]>("GetRtkSmbServersResult");
+            string[] nativeServers = Bridge.CallStatic<string[]>("GetRtkSmbServersResult");
 
             return nativeServers.Select(serverName => new NetworkDeviceModel(serverName, null)).ToArray();
         }
@@ -1153,8 +1151,8 @@ namespace Assets.Scripts.Business
                 yield break;
             }
 
-            var musicExplorerItemModel = shares.Select(shareName => new ShareFolderModel(shareName)).Cast<BaseModel>().ToList();
-            onResult(musicExplorerItemModel);
+            var shareModels = shares.Select(shareName => new ShareFolderModel(shareName)).Cast<BaseModel>().ToList();
+            onResult(shareModels);
         }
 
         /// <summary>

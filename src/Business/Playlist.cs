@@ -2,7 +2,6 @@ using Assets.Scripts.Business.Enum;
 using Assets.Scripts.Components;
 using Assets.Scripts.Framework;
 using JsonFx.Json;
-using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,9 +93,9 @@ namespace Assets.Scripts.Business
 
                 // A JSON null deserializes to null, which leaves the playlist empty rather than
                 // failing.
-                MusicTrack[] folder = JsonReader.Deserialize<MusicTrack[]>(File.ReadAllText(path));
-                if (folder != null)
-                    musics.AddRange(folder);
+                MusicTrack[] tracks = JsonReader.Deserialize<MusicTrack[]>(File.ReadAllText(path));
+                if (tracks != null)
+                    musics.AddRange(tracks);
 
                 // A file whose name matches a system playlist file name takes that system type;
                 // any other file is Normal.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -11,11 +10,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Assets.Scripts.Business.Enum;
-using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Framework;
 using JsonFx.Json;
 using Renvetec.Api.Common;
 using Renvetec.Api.Common.Results;
@@ -199,13 +196,11 @@ namespace Assets.Scripts.Business
 
         public string GetGravatarUrl(string email)
         {
-            var e = email;
-
             var sb = new StringBuilder();
             sb.Append("https://www.gravatar.com/avatar/");
 
             var provider = new MD5CryptoServiceProvider();
-            var messageBytes = System.Text.Encoding.UTF8.GetBytes(e);
+            var messageBytes = System.Text.Encoding.UTF8.GetBytes(email);
             var hashBytes = provider.ComputeHash(messageBytes);
             for (int i = 0; i < hashBytes.Length; i++)
             {
@@ -234,8 +229,7 @@ namespace Assets.Scripts.Business
                 yield break;
             }
 
-            Sprite sprite = null;
-            sprite = Sprite.Create(textureLoaded, new Rect(0.0f, 0.0f, textureLoaded.width, textureLoaded.height),
+            Sprite sprite = Sprite.Create(textureLoaded, new Rect(0.0f, 0.0f, textureLoaded.width, textureLoaded.height),
                 new Vector2(0.5f, 0.5f), 96f);
 
             if (onSpriteLoaded != null)
@@ -261,8 +255,7 @@ namespace Assets.Scripts.Business
                 Texture2D tex = www.textureNonReadable;
 
                 var deviceHelper = Helpers.DeviceHelpers.DeviceHelperFactory.Create();
-                bool res = deviceHelper.IsPictureSupported(tex.width, tex.height);
-                if (!res)
+                if (!deviceHelper.IsPictureSupported(tex.width, tex.height))
                 {
                     onTextureLoaded(null);
                     yield break;
@@ -328,7 +321,7 @@ namespace Assets.Scripts.Business
         public IEnumerator CheckForConnection(string url, Action<bool> onResult)
         {
             bool result = false;
-            var t = new ThreadedMethod(() =>
+            var threadedMethod = new ThreadedMethod(() =>
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                     request.Timeout = 5000;
@@ -348,7 +341,7 @@ namespace Assets.Scripts.Business
                         result = false;
                     }
                 });
-            var waiting = t.WaitThreadOver();
+            var waiting = threadedMethod.WaitThreadOver();
             while (waiting.MoveNext())
                 yield return null;
 
@@ -356,9 +349,9 @@ namespace Assets.Scripts.Business
             if (onResult != null) onResult(result);
         }
 
-        public static IEnumerator GetDistanFileContent(string url, Action<string> onGetStringUTF8)
+        public static IEnumerator GetDistantFileContent(string url, Action<string> onGetStringUTF8)
         {
-            var t = new ThreadedMethod(() =>
+            var threadedMethod = new ThreadedMethod(() =>
             {
                 var webRequestHelper = new WebRequestHelper();
                 var content = webRequestHelper.GetStringUtf8(url, null, null, 30000, null, null);
@@ -366,7 +359,7 @@ namespace Assets.Scripts.Business
                     onGetStringUTF8(content);
             });
 
-            return t.WaitThreadOver();
+            return threadedMethod.WaitThreadOver();
         }
 
         public Guid GetStorageId(string path, bool createIfNotExist)
@@ -387,19 +380,19 @@ namespace Assets.Scripts.Business
                 if (File.Exists(filePath))
                 {
                     string jsonContent = File.ReadAllText(filePath);
-                    var zInfo = JsonReader.Deserialize<RenvetecInfo>(jsonContent);
-                    return zInfo.StorageId;
+                    var info = JsonReader.Deserialize<RenvetecInfo>(jsonContent);
+                    return info.StorageId;
                 }
                 if (createIfNotExist)
                 {
-                    var zInfo = new RenvetecInfo
+                    var info = new RenvetecInfo
                         {
                             StorageId = Guid.NewGuid()
                         };
                     //generate id
-                    string content = JsonWriter.Serialize(zInfo);
+                    string content = JsonWriter.Serialize(info);
                     File.WriteAllText(filePath, content);
-                    return zInfo.StorageId;
+                    return info.StorageId;
                 }
             }
             catch (Exception e)

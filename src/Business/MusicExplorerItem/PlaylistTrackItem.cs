@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Business.MusicExplorerItemModels;
 using Assets.Scripts.Components;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.MusicBusinessHelper;
 using JetBrains.Annotations;
@@ -59,7 +57,7 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                 // folder; an unknown path is tried again next call.
                 if (RootController.Instance.ImageBank.PathToHashContainKey(containerPath))
                 {
-                    Sprite secondCover = RootController.Instance.ImageBank.GetImageFromPath(global::System.IO.Path.GetDirectoryName(containerPath));
+                    Sprite secondCover = RootController.Instance.ImageBank.GetImageFromPath(Path.GetDirectoryName(containerPath));
                     if (secondCover != null)
                     {
                         Cover = secondCover;

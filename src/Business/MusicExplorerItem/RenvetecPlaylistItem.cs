@@ -6,7 +6,6 @@ using Assets.Scripts.Business.Results;
 using Assets.Scripts.Components;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using JetBrains.Annotations;
-using UnityEngine;
 
 namespace Assets.Scripts.Business.MusicExplorerItem
 {
@@ -64,11 +63,11 @@ namespace Assets.Scripts.Business.MusicExplorerItem
                 switch (ModelsContainer.GetCurrentModel<RenvetecPlaylistModel>().PlaylistType)
                 {
                     case PlaylistTypeEnum.Favorite:
-                        return ((char)78).ToString();
+                        return ((char)GlyphIconEnum.FavoritePlaylist).ToString();
                     case PlaylistTypeEnum.Excluded:
-                        return ((char)80).ToString();
+                        return ((char)GlyphIconEnum.ExcludedPlaylist).ToString();
                     default:
-                        return ((char)77).ToString();
+                        return ((char)GlyphIconEnum.Playlist).ToString();
                 }
             }
         }

@@ -1,16 +1,10 @@
 using System;
 using System.Collections;
 using Assets.Scripts.Helpers;
-using UnityEngine;
 using Renvetec.Api.Common;
 
 namespace Assets.Scripts.Business
 {
-    public class RenvetecInfo
-    {
-        public Guid StorageId { get; set; }
-    }
-
     internal class RenvetecRemoteControlClient
     {
         /// <summary>
@@ -64,8 +58,8 @@ namespace Assets.Scripts.Business
 
             var threadedMethod = new ThreadedMethod(() =>
                                                     {
-                                                        var wwwRequestHelper = new WebRequestHelper();
-                                                        response = wwwRequestHelper.GetData(url, null, timeout: timeout*1000);
+                                                        var webRequestHelper = new WebRequestHelper();
+                                                        response = webRequestHelper.GetData(url, null, timeout: timeout*1000);
                                                     });
 
             var waitThreadOver = threadedMethod.WaitThreadOver();
