@@ -49,31 +49,31 @@ namespace Assets.Scripts.Components.RenvetecExplorer
         {
             StatusManager.Show(LocalizationComponent.TranslateText("Status.SearchingPlayers"));
 
-            ZmcNetworkAnalyse _networkAnalyse = new ZmcNetworkAnalyse();
-            UPnPNetworkAnalyse _upnpNetworkAnalyse = new UPnPNetworkAnalyse();
+            ZmcNetworkAnalyse networkAnalyse = new ZmcNetworkAnalyse();
+            UPnPNetworkAnalyse upnpNetworkAnalyse = new UPnPNetworkAnalyse();
 
-            List<Player4KInfoResult> _renvetecDevices = new List<Player4KInfoResult>();
+            List<Player4KInfoResult> renvetecDevices = new List<Player4KInfoResult>();
 
-            bool _searchRunning;
+            bool searchRunning;
             try
             {
-                _searchRunning = true;
+                searchRunning = true;
 
                 // The analysers were just created, so these Close calls always run on fresh
                 // instances before they are replaced.
-                if (_networkAnalyse != null)
+                if (networkAnalyse != null)
                 {
-                    _networkAnalyse.Close();
+                    networkAnalyse.Close();
                 }
-                _networkAnalyse = new ZmcNetworkAnalyse();
-                _networkAnalyse.StartBroadcast();
+                networkAnalyse = new ZmcNetworkAnalyse();
+                networkAnalyse.StartBroadcast();
 
-                if (_upnpNetworkAnalyse != null)
+                if (upnpNetworkAnalyse != null)
                 {
-                    _upnpNetworkAnalyse.Close();
+                    upnpNetworkAnalyse.Close();
                 }
-                _upnpNetworkAnalyse = new UPnPNetworkAnalyse();
-                _upnpNetworkAnalyse.StartBroadcast();
+                upnpNetworkAnalyse = new UPnPNetworkAnalyse();
+                upnpNetworkAnalyse.StartBroadcast();
 
             }
             catch (Exception ex)
@@ -89,25 +89,25 @@ namespace Assets.Scripts.Components.RenvetecExplorer
             {
                 // Both discovery sources can report the same player, so entries are merged by Ip
                 // and the first one seen (ZMC before UPnP) is kept.
-                _renvetecDevices = new List<Player4KInfoResult>();
-                if (_networkAnalyse != null)
+                renvetecDevices = new List<Player4KInfoResult>();
+                if (networkAnalyse != null)
                 {
-                    foreach (Player4KInfoResult device in _networkAnalyse.PlayerDiscovered)
+                    foreach (Player4KInfoResult device in networkAnalyse.PlayerDiscovered)
                     {
-                        if (!_renvetecDevices.Any(d => d.Ip == device.Ip))
+                        if (!renvetecDevices.Any(d => d.Ip == device.Ip))
                         {
-                            _renvetecDevices.Add(device);
+                            renvetecDevices.Add(device);
                         }
                     }
                 }
 
-                if (_upnpNetworkAnalyse != null)
+                if (upnpNetworkAnalyse != null)
                 {
-                    foreach (Player4KInfoResult device in _upnpNetworkAnalyse.PlayerDiscovered)
+                    foreach (Player4KInfoResult device in upnpNetworkAnalyse.PlayerDiscovered)
                     {
-                        if (!_renvetecDevices.Any(d => d.Ip == device.Ip))
+                        if (!renvetecDevices.Any(d => d.Ip == device.Ip))
                         {
-                            _renvetecDevices.Add(device);
+                            renvetecDevices.Add(device);
                         }
                     }
                 }
@@ -118,21 +118,21 @@ namespace Assets.Scripts.Components.RenvetecExplorer
             }
             finally
             {
-                _searchRunning = false;
+                searchRunning = false;
             }
 
             // A single player found on a normal search is connected to directly without asking the
             // user.
-            if(_renvetecDevices.Count == 1 && forceDisplay == false)
+            if(renvetecDevices.Count == 1 && forceDisplay == false)
             {
-                RenvetecHttpClient.SelectPlayer(_renvetecDevices[0]);
-                StatusManager.Show(string.Format(LocalizationComponent.TranslateText("AuthView.ConnectToServer"), _renvetecDevices[0].Name, _renvetecDevices[0].CleanIp));
+                RenvetecHttpClient.SelectPlayer(renvetecDevices[0]);
+                StatusManager.Show(string.Format(LocalizationComponent.TranslateText("AuthView.ConnectToServer"), renvetecDevices[0].Name, renvetecDevices[0].CleanIp));
                 CheckConnection();
             }
             else
             {
                 StatusManager.Clear();
-                if (_renvetecDevices.Any())
+                if (renvetecDevices.Any())
                 {
                     var listPlayerPopup = new ActionPopup()
                     {
@@ -153,9 +153,9 @@ namespace Assets.Scripts.Components.RenvetecExplorer
                     // Keys are "Name - ip"; since Ip is already deduplicated, keys stay distinct
                     // and Dictionary.Add does not throw on a repeat.
                     var dict = new Dictionary<string, Player4KInfoResult>();
-                    for (int i = 0; i < _renvetecDevices.Count; i++)
+                    for (int i = 0; i < renvetecDevices.Count; i++)
                     {
-                        var player = _renvetecDevices[i];
+                        var player = renvetecDevices[i];
                         var ip = new IPAddress(player.Ip).ToString();
                         dict.Add(player.Name + " - " + ip, player);
                     }
