@@ -300,19 +300,10 @@ namespace Assets.Scripts.Components.RenvetecExplorer
             // A null result from UpdateInProgress skips the compatibility switch, leaving
             // downloadFinish false and returning to the picker.
             if (downloadInProgress != null){
-                bool? notDowloadInProgress;
-                if (downloadInProgress != null)
-                {
-                    notDowloadInProgress = !downloadInProgress;
-                }
-                else
-                {
-                    notDowloadInProgress = null;
-                }
                 // If a download is already in progress, compatibility is forced to
                 // UpdatePlayerNeeded so the existing update is followed rather than starting a new
                 // one.
-                Compatibility compatibility = (bool)notDowloadInProgress
+                Compatibility compatibility = downloadInProgress == false
                     ? NetworkAnalyse.IsCompatible(playerVersion, remoteVersion)
                     : Compatibility.UpdatePlayerNeeded;
 
@@ -326,10 +317,9 @@ namespace Assets.Scripts.Components.RenvetecExplorer
                         break;
                     case Compatibility.UpdatePlayerNeeded:
                         var updateLaunch = false;
-                        bool? downloadNotInProgress =(downloadInProgress != null) ? !downloadInProgress: null;
                         // Only ask the user to update when no download is running; an empty
                         // platform means the player did not answer.
-                        if (downloadNotInProgress == true)
+                        if (downloadInProgress == false)
                         {
                             var playerPlatform = string.Empty;
                             yield return StartCoroutine(RenvetecHttpClient.GetPlayerPlatform((k) =>
