@@ -60,13 +60,12 @@ namespace Assets.Scripts.Components
         }
 
         /// <summary>
-        /// The parameter hides the field of the same name. Each call adds a new 0.5 s Anim
-        /// component that cross-fades the two info groups and, when it finishes, deactivates the
-        /// hidden group.
+        /// Each call adds a new 0.5 s Anim component that cross-fades the two info groups and, when
+        /// it finishes, deactivates the hidden group.
         /// </summary>
-        private void ChangeState(AltPlayerControlState _currentState)
+        private void ChangeState(AltPlayerControlState state)
         {
-            if (_currentState == AltPlayerControlState.Normal)
+            if (state == AltPlayerControlState.Normal)
             {
                 var anim = gameObject.AddComponent<Anim>();
                 anim.Duration = 0.5f;
@@ -194,7 +193,7 @@ namespace Assets.Scripts.Components
             // avoids dividing by zero.
             if (_totalDuration != 0)
             {
-                Progress.localScale = Vector3.right * ((float)position / _totalDuration);
+                Progress.localScale = Vector3.right * (position / _totalDuration);
             }
 
             //if we drag the handler, we do not reposition it
