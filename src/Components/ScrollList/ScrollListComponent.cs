@@ -202,7 +202,7 @@ namespace Assets.Scripts.Components.ScrollList
         private int GetPoolSize()
         {
 
-            var zero = 0;
+            var poolSize = 0;
             // Any failure while sizing, such as a layout not yet computed, is logged and yields a
             // pool of zero instead of throwing.
             try
@@ -210,14 +210,14 @@ namespace Assets.Scripts.Components.ScrollList
                 // The pool covers the visible rows plus four spare, capped by the model count.
                 // With a 600-high viewport and 60-high rows, that is ceil(600/60)+4 = 14, or 8 if
                 // there are only 8 models.
-                zero = (int)Mathf.Min(Mathf.Ceil(_rectTransform.sizeDelta.y / PrefabHeight) + 4, _models.Count);
+                poolSize = (int)Mathf.Min(Mathf.Ceil(_rectTransform.sizeDelta.y / PrefabHeight) + 4, _models.Count);
             }
             catch (System.Exception e)
             {
                 Debug.LogError(e);
             }
 
-            return zero;
+            return poolSize;
         }
 
         public void Clear()
@@ -266,9 +266,7 @@ namespace Assets.Scripts.Components.ScrollList
 
             for (var i = _pool.Count; i < GetPoolSize(); i++)
             {
-                AbstractScrollListElementComponent<T> component = null;
-                
-                component = GUIHelper.Instanciate<AbstractScrollListElementComponent<T>>(_itemPrefab, ScrollRect.content.gameObject);
+                var component = GUIHelper.Instanciate<AbstractScrollListElementComponent<T>>(_itemPrefab, ScrollRect.content.gameObject);
                 component.Set(_models[i], i, this, _dataContext);
                 component.SetNavigation(OnUp?.Selectable, OnDown?.Selectable, OnLeft?.Selectable, OnRight?.Selectable);
                 component.Unfocused();
