@@ -45,8 +45,7 @@ namespace Assets.Scripts.Components.ScreenSaver
 
             _logoSize *= 0.5f;
 
-            var parentRectTransform = transform as RectTransform;
-            _parentRectTransform = parentRectTransform;
+            _parentRectTransform = transform as RectTransform;
         }
 
         public void Update()
