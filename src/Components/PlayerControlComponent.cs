@@ -207,8 +207,8 @@ namespace Assets.Scripts.Components
 
         public void UpdateFavModeGlyph(MusicTrackFavoriteStateEnum state)
         {
-            // ColorBlock is a struct, so the edited copy must be assigned back to the button on
-            // line 195.
+            // ColorBlock is a struct, so the edited copy must be assigned back to the button
+            // after the switch.
             var colorBlk = ToggleFavoriteButton.colors;
             switch (state)
             {
