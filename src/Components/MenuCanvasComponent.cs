@@ -30,9 +30,6 @@ namespace Assets.Scripts.Components
             if (MenuComponent == null)
                 MenuComponent = GetComponent<AbstractMenuComponent>();
 
-            if (MenuComponent == null)
-                MenuComponent = GetComponent<AbstractMenuComponent>();
-
             if (MenuComponent != null)
                 _viewComponent = MenuComponent.GetComponent<ViewComponent>();
 
