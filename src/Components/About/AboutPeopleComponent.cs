@@ -178,7 +178,7 @@ namespace Assets.Scripts.Components.About
             Title.text = SpecialThanks.Title;
             Title.alignment = SpecialThanks.TitleTextAlignement;
 
-            var li = new List<Text>();
+            var nameTexts = new List<Text>();
 
             // A null Name list leaves only the title row; _peopleCheered stays null and is skipped
             // in SetActive.
@@ -197,12 +197,12 @@ namespace Assets.Scripts.Components.About
                     nameText.fontSize = 18;
                     nameText.color = new Color(1f, 1f, 1f, 1f);
 
-                    li.Add(nameText);
+                    nameTexts.Add(nameText);
                 }
 
-                if (li.Any())
+                if (nameTexts.Any())
                 {
-                    _peopleCheered = li.ToArray();
+                    _peopleCheered = nameTexts.ToArray();
                 }
             }
         }
