@@ -431,13 +431,9 @@ namespace Assets.Scripts.Components
                 onResult(false);
             }
 
-            AbstractFileProcessHelper abstractFileProcessHelper = null;
-            AbstractMusicBusinessHelper abstractMusicBusinessHelper = null;
-            AbstractMusicBrowsingHelper abstractMusicBrowsingHelper = null;
-
-            abstractFileProcessHelper = fileProcessHelper.AddComponent<RemoteFileProcessHelper>();
-            abstractMusicBusinessHelper = musicBusinessHelper.AddComponent<RemoteMusicBusinessHelper>();
-            abstractMusicBrowsingHelper = musicBrowsingHelper.AddComponent<RemoteMusicBrowsingHelper>();
+            AbstractFileProcessHelper abstractFileProcessHelper = fileProcessHelper.AddComponent<RemoteFileProcessHelper>();
+            AbstractMusicBusinessHelper abstractMusicBusinessHelper = musicBusinessHelper.AddComponent<RemoteMusicBusinessHelper>();
+            AbstractMusicBrowsingHelper abstractMusicBrowsingHelper = musicBrowsingHelper.AddComponent<RemoteMusicBrowsingHelper>();
 
             if (abstractFileProcessHelper == null || abstractMusicBusinessHelper == null || abstractMusicBrowsingHelper == null)
             {
