@@ -128,10 +128,10 @@ namespace Assets.Scripts.Components.RenvetecExplorer
         {
             if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
             {
-                var zappExpPathComponents = ScrollContent.GetComponentsInChildren<ZalriTraPathElementComponent>();
-                if (zappExpPathComponents != null && zappExpPathComponents.Any())
+                var pathElements = ScrollContent.GetComponentsInChildren<ZalriTraPathElementComponent>();
+                if (pathElements != null && pathElements.Any())
                 {
-                    var lastElem = zappExpPathComponents.LastOrDefault();
+                    var lastElem = pathElements.LastOrDefault();
                     EventSystem.current.SetSelectedGameObject(lastElem.gameObject);
                     _lastInstanciate = lastElem;
                 }
