@@ -28,7 +28,7 @@ namespace Assets.Scripts.Components.ScrollList
         public TriggerSelectableComponent OnLeft { get; set; }
         public TriggerSelectableComponent OnRight { get; set; }
 
-        private List<int> _index;
+        private List<int> _unboundIndices;
         private List<T> _models;
         private GameObject _itemPrefab;
         private object _dataContext;
@@ -344,16 +344,16 @@ namespace Assets.Scripts.Components.ScrollList
 
             // These are the indices in the window that no pooled row currently shows. Rows outside
             // the window are recycled into them in order, so each index is bound at most once.
-            _index = Enumerable.Range((int)minIndexLine, _pool.Count).Except(_pool.Select(k => k.Index)).ToList();
+            _unboundIndices = Enumerable.Range((int)minIndexLine, _pool.Count).Except(_pool.Select(k => k.Index)).ToList();
             var inc = 0;
             foreach (var comp in _pool.Where(k => k.Index >= maxIndexLine || k.Index < minIndexLine))
             {
-                if (inc >= _index.Count()) break;
+                if (inc >= _unboundIndices.Count()) break;
                 // Recycled rows whose new index would pass the last model keep their old binding
                 // rather than indexing past the list.
-                if (_index[inc] < maxIndexLine)
+                if (_unboundIndices[inc] < maxIndexLine)
                 {
-                    comp.Set(_models[_index[inc]], _index[inc], this, _dataContext);
+                    comp.Set(_models[_unboundIndices[inc]], _unboundIndices[inc], this, _dataContext);
                 }
                 inc++;
             }
