@@ -366,10 +366,9 @@ namespace Assets.Scripts.Components
             }
             else if (!_nextLoadingAnimationstate)
             {
-                var stateInfo = Loading.GetCurrentAnimatorStateInfo(0);
                 // "Hide" is played only when the animator is not already in it, so the hide
                 // animation is not restarted every frame.
-                if (!stateInfo.IsName("Hide"))
+                if (!currentState.IsName("Hide"))
                     Loading.Play("Hide");
             }
 
@@ -1010,8 +1009,7 @@ namespace Assets.Scripts.Components
         {
             var display = RootController.Instance.MenuBar.ContextHolder.GetComponent<Assets.Scripts.Components.ScrollList.ScrollListElementMusicExplorerComponent>();
             // Returns one less than the Index of the element held by the menu bar.
-            int index = display.Index - 1;
-            return index;
+            return display.Index - 1;
         }
 
         public void OnPlayPause()
