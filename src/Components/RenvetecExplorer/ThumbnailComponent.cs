@@ -26,8 +26,8 @@ namespace Assets.Scripts.Components.RenvetecExplorer
         {
             // A null sprite leaves the previous picture and alpha unchanged.
             if(sprite == null) { return; }
-            // Casts avoid integer division; e.g. 1920/1080 gives about 1.78 rather than 1.
-            AspectRatioFitter.aspectRatio = (float)sprite.texture.width / (float)sprite.texture.height;
+            // The cast avoids integer division; e.g. 1920/1080 gives about 1.78 rather than 1.
+            AspectRatioFitter.aspectRatio = (float)sprite.texture.width / sprite.texture.height;
             Picture.sprite = sprite;
             MyCanvasGroup.alpha = 1F;
         }
