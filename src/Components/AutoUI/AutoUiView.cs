@@ -102,10 +102,10 @@ namespace Assets.Scripts.Components.AutoUI
                         break;
 
                     case UiElementTypes.Toggle:
-                        var tempToggle = GUIHelper.Instanciate(TogglePrefab, Target).GetComponent<ToggleComponent>();
+                        var toggleElem = GUIHelper.Instanciate(TogglePrefab, Target).GetComponent<ToggleComponent>();
 
-                        tempToggle.UiElement = elem;
-                        _selectableElemList.Add(tempToggle);
+                        toggleElem.UiElement = elem;
+                        _selectableElemList.Add(toggleElem);
                         break;
                     
                     case UiElementTypes.Button:
