@@ -28,7 +28,7 @@ namespace Assets.Scripts.Components.ScrollList
         public TriggerSelectableComponent OnLeft { get; set; }
         public TriggerSelectableComponent OnRight { get; set; }
 
-        private List<int> _index;
+        private List<int> _unboundIndices;
         private List<T> _models;
         private GameObject _itemPrefab;
         private object _dataContext;
@@ -202,7 +202,7 @@ namespace Assets.Scripts.Components.ScrollList
         private int GetPoolSize()
         {
 
-            var zero = 0;
+            var poolSize = 0;
             // Any failure while sizing, such as a layout not yet computed, is logged and yields a
             // pool of zero instead of throwing.
             try
@@ -210,14 +210,14 @@ namespace Assets.Scripts.Components.ScrollList
                 // The pool covers the visible rows plus four spare, capped by the model count.
                 // With a 600-high viewport and 60-high rows, that is ceil(600/60)+4 = 14, or 8 if
                 // there are only 8 models.
-                zero = (int)Mathf.Min(Mathf.Ceil(_rectTransform.sizeDelta.y / PrefabHeight) + 4, _models.Count);
+                poolSize = (int)Mathf.Min(Mathf.Ceil(_rectTransform.sizeDelta.y / PrefabHeight) + 4, _models.Count);
             }
             catch (System.Exception e)
             {
                 Debug.LogError(e);
             }
 
-            return zero;
+            return poolSize;
         }
 
         public void Clear()
@@ -266,9 +266,7 @@ namespace Assets.Scripts.Components.ScrollList
 
             for (var i = _pool.Count; i < GetPoolSize(); i++)
             {
-                AbstractScrollListElementComponent<T> component = null;
-                
-                component = GUIHelper.Instanciate<AbstractScrollListElementComponent<T>>(_itemPrefab, ScrollRect.content.gameObject);
+                var component = GUIHelper.Instanciate<AbstractScrollListElementComponent<T>>(_itemPrefab, ScrollRect.content.gameObject);
                 component.Set(_models[i], i, this, _dataContext);
                 component.SetNavigation(OnUp?.Selectable, OnDown?.Selectable, OnLeft?.Selectable, OnRight?.Selectable);
                 component.Unfocused();
@@ -346,16 +344,16 @@ namespace Assets.Scripts.Components.ScrollList
 
             // These are the indices in the window that no pooled row currently shows. Rows outside
             // the window are recycled into them in order, so each index is bound at most once.
-            _index = Enumerable.Range((int)minIndexLine, _pool.Count).Except(_pool.Select(k => k.Index)).ToList();
+            _unboundIndices = Enumerable.Range((int)minIndexLine, _pool.Count).Except(_pool.Select(k => k.Index)).ToList();
             var inc = 0;
             foreach (var comp in _pool.Where(k => k.Index >= maxIndexLine || k.Index < minIndexLine))
             {
-                if (inc >= _index.Count()) break;
+                if (inc >= _unboundIndices.Count()) break;
                 // Recycled rows whose new index would pass the last model keep their old binding
                 // rather than indexing past the list.
-                if (_index[inc] < maxIndexLine)
+                if (_unboundIndices[inc] < maxIndexLine)
                 {
-                    comp.Set(_models[_index[inc]], _index[inc], this, _dataContext);
+                    comp.Set(_models[_unboundIndices[inc]], _unboundIndices[inc], this, _dataContext);
                 }
                 inc++;
             }
