@@ -1,7 +1,3 @@
-using UnityEngine;
-using Assets.Scripts.Helpers;
-using Assets.Scripts.Components.Tooltip;
-
 namespace Assets.Scripts.Controllers
 {
     /// <summary>
