@@ -11,7 +11,6 @@ using Assets.Scripts.Components.FolderMobile;
 using Assets.Scripts.Components.Popups;
 using Assets.Scripts.Components.RenvetecExplorer;
 using Assets.Scripts.Framework;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.FileProcessHelpers;
 using Assets.Scripts.Helpers.ImageHelpers;
@@ -20,8 +19,6 @@ using Assets.Scripts.Models.Popups;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Controllers

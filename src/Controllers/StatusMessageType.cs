@@ -1,8 +1,3 @@
-using Assets.Scripts.Business.Auth;
-using Assets.Scripts.Components;
-using Assets.Scripts.Helpers;
-using UnityEngine;
-
 namespace Assets.Scripts.Controllers
 {
     /// <summary>

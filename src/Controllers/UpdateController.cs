@@ -10,7 +10,6 @@ using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers.UpdateHelpers;
 using Assets.Scripts.Models;
 using Renvetec.Api.Common.Results;
-using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

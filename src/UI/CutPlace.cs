@@ -1,11 +1,3 @@
-using System;
-using UnityEngine;
-using Assets.Scripts.Components;
-using UnityEngine.UI;
-using Assets.Scripts.Controllers;
-using Object = UnityEngine.Object;
-
-
 namespace Assets.Scripts.UI
 {
     /// <summary>

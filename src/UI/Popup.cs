@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Business;
 using Assets.Scripts.Components;
 using Assets.Scripts.Components.NavigationHelpers;
 using Assets.Scripts.Controllers;
