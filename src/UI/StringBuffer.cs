@@ -29,9 +29,9 @@ namespace Assets.Scripts.UI
         
         float _time;
         private int _currpos;
-        StringBuilder _b;
+        StringBuilder _builder;
         GameObject _lastSelected;
-        bool _lastVal;
+        bool _wasSelected;
      
 
         private void Start()
@@ -61,12 +61,12 @@ namespace Assets.Scripts.UI
             _bufferedValue = _initialValue;
             if (_initialValue.Length > SizeInChars && Separator.Length < _initialValue.Length)
             {
-                if (_b == null)
+                if (_builder == null)
                 {
-                    _b = new StringBuilder();
+                    _builder = new StringBuilder();
                 }
-                _b.Length = 0;
-                _b.Capacity = 0;
+                _builder.Length = 0;
+                _builder.Capacity = 0;
                 var idx = 0;
                 var count = 0;
                 switch (bufferPosition)
@@ -74,26 +74,26 @@ namespace Assets.Scripts.UI
                     case CutPlace.Begin:
                         count = SizeInChars - Separator.Length;
                         idx = _initialValue.Length - count;
-                        _b.Append(Separator);
-                        _b.Append(_initialValue.Substring(idx, count));
+                        _builder.Append(Separator);
+                        _builder.Append(_initialValue.Substring(idx, count));
                         break;
                     case CutPlace.Middle:
                         idx = 0;
                         // Example: 20 chars and "..." leave 17. The head gets 8, the tail 8 + 1 =
                         // 9, so 8 + 3 + 9 = 20.
                         count = (SizeInChars- Separator.Length)/2;
-                        _b.Append(_initialValue.Substring(idx, count));
-                        _b.Append(Separator);
+                        _builder.Append(_initialValue.Substring(idx, count));
+                        _builder.Append(Separator);
                         var add = (SizeInChars - Separator.Length) %2 == 0 ? 0: 1;
                         count = (SizeInChars - Separator.Length)/2 + add;
                         idx = _initialValue.Length - count;
-                        _b.Append(_initialValue.Substring(idx, count));
+                        _builder.Append(_initialValue.Substring(idx, count));
                         break;
                     case CutPlace.End:
                         idx = 0;
                         count = SizeInChars - Separator.Length;
-                        _b.Append(_initialValue.Substring(idx, count));
-                        _b.Append(Separator);
+                        _builder.Append(_initialValue.Substring(idx, count));
+                        _builder.Append(Separator);
                         break;
                     case CutPlace.Dynamic:
                         // Steps one character every half second. It bounces between the start and
@@ -102,8 +102,8 @@ namespace Assets.Scripts.UI
                         if (_time > 0.5f)
                         {
                             _time = 0;
-                            _lastVal = IsSelected(null);
-                            if (_lastVal)
+                            _wasSelected = IsSelected(null);
+                            if (_wasSelected)
                             {
                                 _currpos += dir;
                                 if (_currpos >= _initialValue.Length - SizeInChars)
@@ -123,11 +123,11 @@ namespace Assets.Scripts.UI
                         }
                         // Dynamic shows a plain window of SizeInChars characters with no
                         // separator.
-                        _b.Append(_initialValue.Substring(_currpos, SizeInChars));
+                        _builder.Append(_initialValue.Substring(_currpos, SizeInChars));
                         break;
                 }
 
-                _bufferedValue = _b.ToString();
+                _bufferedValue = _builder.ToString();
             }
             if (Target != null)
             {
@@ -140,10 +140,10 @@ namespace Assets.Scripts.UI
         /// </summary>
         bool IsSelected(GameObject parent)
         {
-            if (_lastSelected == EventSystem.current.currentSelectedGameObject) return _lastVal;
+            if (_lastSelected == EventSystem.current.currentSelectedGameObject) return _wasSelected;
             if (parent == null)
             {
-                parent = gameObject.transform.gameObject;
+                parent = gameObject;
             }
             if (parent == EventSystem.current.currentSelectedGameObject)
             {
