@@ -26,10 +26,10 @@ namespace Assets.Scripts.UI
 
         private void Refresh()
         {
-            // positions[i] holds each child's minimum size. sizes[i] holds the running total up to
+            // minSizes[i] holds each child's minimum size. edges[i] holds the running total up to
             // and including that child, i.e. its far edge.
-            var positions = new float[transform.childCount];
-            var sizes = new float[transform.childCount];
+            var minSizes = new float[transform.childCount];
+            var edges = new float[transform.childCount];
             var total = 0f;
             for (int i = 0; i < transform.childCount; i++)
             {
@@ -49,17 +49,17 @@ namespace Assets.Scripts.UI
                 // An unset minimum (-1) counts as zero.
                 if (Direction == DirectionEnum.Horizontal)
                 {
-                    positions[i] = Mathf.Max(0f, layoutElement.minWidth);
-                    total += positions[i];
+                    minSizes[i] = Mathf.Max(0f, layoutElement.minWidth);
+                    total += minSizes[i];
 
                 }
                 else
                 {
-                    positions[i] = Mathf.Max(0f, layoutElement.minHeight);
-                    total += positions[i];
+                    minSizes[i] = Mathf.Max(0f, layoutElement.minHeight);
+                    total += minSizes[i];
                 }
 
-                sizes[i] = total;
+                edges[i] = total;
 
             }
 
@@ -87,7 +87,7 @@ namespace Assets.Scripts.UI
          
             for (int i = 0; i < transform.childCount; i++)
             {
-                var child = transform.GetChild(i).transform as RectTransform;
+                var child = transform.GetChild(i) as RectTransform;
                 if (child == null)
                 {
                     continue;
@@ -106,13 +106,13 @@ namespace Assets.Scripts.UI
                 // hence 1 minus the fraction.
                 if (Direction == DirectionEnum.Horizontal)
                 {
-                    child.anchorMin = new Vector2((sizes[i] - positions[i]) / share, 0f);
-                    child.anchorMax = new Vector2(sizes[i] / share, 1);
+                    child.anchorMin = new Vector2((edges[i] - minSizes[i]) / share, 0f);
+                    child.anchorMax = new Vector2(edges[i] / share, 1);
                 }
                 else
                 {
-                    child.anchorMin = new Vector2(0f, 1f - (sizes[i]/ share));
-                    child.anchorMax = new Vector2(1f, 1f - (sizes[i] - positions[i]) / share);
+                    child.anchorMin = new Vector2(0f, 1f - (edges[i]/ share));
+                    child.anchorMax = new Vector2(1f, 1f - (edges[i] - minSizes[i]) / share);
                 }
                 // Zero offsets make each child fill exactly its anchor span.
                 child.offsetMin = new Vector2();
