@@ -69,7 +69,7 @@ namespace Assets.Scripts.UI
 
         public string SelectedKey { get; private set; }
         public object SelectedValue { get; private set; }
-        #endregion Properdies
+        #endregion Properties
 
         #region Methods
 
