@@ -192,7 +192,7 @@ namespace Assets.Scripts.UI
 
         /// <summary>
         /// Rebuilds the visible tab in a fixed order: actions first, then choices, so action
-        /// buttons occupy the low indexes of _buttons that SetCurrentlySelectedIndex and
+        /// buttons occupy the low indexes of _buttons that GetChoiceIndex and
         /// GetCurrentSelection subtract out.
         /// </summary>
         private void ShowCurrentActiveTab(bool isFocusingIn = false)
@@ -236,7 +236,7 @@ namespace Assets.Scripts.UI
         /// buttons, the button at _buttons[3] gives 1. The subtraction counts only the visible
         /// Button elements, the ones InstanciatePopupActions draws.
         /// </summary>
-        private int SetCurrentlySelectedIndex(Selectable curr)
+        private int GetChoiceIndex(Selectable curr)
         {
             for (var i = 0; i < _currentlyUsedButtonsCount; i++)
             {
@@ -388,7 +388,7 @@ namespace Assets.Scripts.UI
                     buttonValue.OnHighlightCatcher.OnHighlightActions = new UnityEvent();
                     buttonValue.OnHighlightCatcher.OnHighlightActions.AddListener(() =>
                     {
-                        _currentlySelectedIndex = SetCurrentlySelectedIndex(button);
+                        _currentlySelectedIndex = GetChoiceIndex(button);
                     });
 
                     // Navigation is chained vertically to the previous button in use, and
