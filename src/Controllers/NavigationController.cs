@@ -150,13 +150,13 @@ namespace Assets.Scripts.Controllers
                 NavigationComponent.DefaultComputeNavigation(view.Target);
             }
 
-            GameObject gameObject = CurrentActiveView != null ? CurrentActiveView.CurrentSelectedElement : null;
-            EventSystem.current.SetSelectedGameObject(gameObject);
+            GameObject elementToSelect = CurrentActiveView != null ? CurrentActiveView.CurrentSelectedElement : null;
+            EventSystem.current.SetSelectedGameObject(elementToSelect);
 
             Animator animator = null;
-            if (gameObject != null)
+            if (elementToSelect != null)
             { 
-                animator = gameObject.GetComponent<Animator>();
+                animator = elementToSelect.GetComponent<Animator>();
             }
             if (animator != null)
             {
@@ -192,8 +192,8 @@ namespace Assets.Scripts.Controllers
 
             view.SetPixelPerfectParent();
 
-            GameObject gameObject = CurrentActiveView != null ? CurrentActiveView.CurrentSelectedElement : null;
-            EventSystem.current.SetSelectedGameObject(gameObject);
+            GameObject elementToSelect = CurrentActiveView != null ? CurrentActiveView.CurrentSelectedElement : null;
+            EventSystem.current.SetSelectedGameObject(elementToSelect);
             _waitSomeFrame = 20;
         }
 
