@@ -34,7 +34,7 @@ namespace Assets.Scripts.Controllers
 
             //initialize update helper
             if (UpdateHelper == null)
-                UpdateHelper = UpdateHelperFactory.Create(); ;
+                UpdateHelper = UpdateHelperFactory.Create();
 
             // Set up canvas raycaster
             setCanvasRaycasterActive(RootController.Instance.IsMouseEnabled);
