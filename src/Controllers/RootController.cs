@@ -757,9 +757,9 @@ namespace Assets.Scripts.Controllers
             Popup popup = new Popup();
             Dictionary<string, object> languagesAvailable = new Dictionary<string, object>();
             var cultures = LanguageDictionary.GetLanguages();
-            foreach (var resasAvailable in cultures)
+            foreach (var culture in cultures)
             {
-                languagesAvailable.Add(resasAvailable.Name, resasAvailable.NativeName);
+                languagesAvailable.Add(culture.Name, culture.NativeName);
             }
 
             bool canReturn = false;
