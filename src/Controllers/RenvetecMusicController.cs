@@ -979,14 +979,12 @@ namespace Assets.Scripts.Controllers
             // custom playlist shows a system playlist's display name.
             foreach (Playlist systemPlaylist in result.SystemPlaylists)
             {
-                Playlist playlist = systemPlaylist;
-                comboPopupValues.Add(playlist.Name, playlist);
+                comboPopupValues.Add(systemPlaylist.Name, systemPlaylist);
             }
 
             foreach (Playlist customPlaylist in result.CustomPlaylists)
             {
-                Playlist playlist = customPlaylist;
-                comboPopupValues.Add(playlist.Name, playlist);
+                comboPopupValues.Add(customPlaylist.Name, customPlaylist);
             }
 
             listePlaylistPopup.Fill(comboPopupValues, "Music.ChoosePlaylist");
