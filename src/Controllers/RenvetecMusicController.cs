@@ -856,7 +856,7 @@ namespace Assets.Scripts.Controllers
             if (listePlaylistPopup == null || !listePlaylistPopup.enabled)
             {
                 listePlaylistPopup.ActionElements = new List<UiElement>();
-                var upperDescPopupMenuElement = new UiElement
+                var newPlaylistElement = new UiElement
                 {
                     Caption = "Music.NewPlaylist",
                     Type = UiElementTypes.Button,
@@ -868,7 +868,7 @@ namespace Assets.Scripts.Controllers
                     },
                     Icon = "Resources/contextualviews/sprites/icons/24x24/icones-barre-haut-add-24x24"
                 };
-                listePlaylistPopup.ActionElements.Add(upperDescPopupMenuElement);
+                listePlaylistPopup.ActionElements.Add(newPlaylistElement);
 
                 listePlaylistPopup.SetSelectedKey(null, true);
                 listePlaylistPopup.Show(null, true);
