@@ -605,13 +605,13 @@ namespace Assets.Scripts.Controllers
   
         }
 
-        private IEnumerator RenamePlaylistCoroutine(string oldPath, string newName)
+        private IEnumerator RenamePlaylistCoroutine(string oldName, string newName)
         {
-            RenamePlaylistResult renameFileResult = new RenamePlaylistResult();
+            RenamePlaylistResult renamePlaylistResult = new RenamePlaylistResult();
             yield return
-                StartCoroutine(AbstractMusicBusinessHelper.Instance.RenamePlaylist(oldPath, newName, k => renameFileResult = k
+                StartCoroutine(AbstractMusicBusinessHelper.Instance.RenamePlaylist(oldName, newName, k => renamePlaylistResult = k
                 ));
-            switch (renameFileResult.ErrorCode)
+            switch (renamePlaylistResult.ErrorCode)
             {
                 case ErrorCode.None:
                     break;
