@@ -767,13 +767,13 @@ namespace Assets.Scripts.Controllers
             popup.Fill(languagesAvailable, "Language");
             popup.SetSelectedKey(RenvetecBusiness.Instance.Configuration.LastCultureUsed);
             popup.OnCancel = null;
-            popup.SelectedValueChanged += new Action<string>(delegate(string a)
+            popup.SelectedValueChanged += delegate(string a)
             {
                 RenvetecBusiness.Instance.Configuration.LastCultureUsed = popup.SelectedKey;
                 RenvetecBusiness.Instance.SaveConfiguration();
                 LanguageLoader.SetCultureInfo(CultureInfo.CreateSpecificCulture(RenvetecBusiness.Instance.Configuration.LastCultureUsed));
                 canReturn = true;
-            });
+            };
             popup.Show(Canvas.gameObject, canCancel);
             // Waits until the user picks a language; OnCancel is null, so nothing else ends this
             // loop.
