@@ -11,7 +11,6 @@ using Assets.Scripts.Components.FolderMobile;
 using Assets.Scripts.Components.Popups;
 using Assets.Scripts.Components.RenvetecExplorer;
 using Assets.Scripts.Framework;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Helpers.BrowsingHelpers;
 using Assets.Scripts.Helpers.FileProcessHelpers;
 using Assets.Scripts.Helpers.ImageHelpers;
@@ -20,8 +19,6 @@ using Assets.Scripts.Models.Popups;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Controllers
@@ -608,13 +605,13 @@ namespace Assets.Scripts.Controllers
   
         }
 
-        private IEnumerator RenamePlaylistCoroutine(string oldPath, string newName)
+        private IEnumerator RenamePlaylistCoroutine(string oldName, string newName)
         {
-            RenamePlaylistResult renameFileResult = new RenamePlaylistResult();
+            RenamePlaylistResult renamePlaylistResult = new RenamePlaylistResult();
             yield return
-                StartCoroutine(AbstractMusicBusinessHelper.Instance.RenamePlaylist(oldPath, newName, k => renameFileResult = k
+                StartCoroutine(AbstractMusicBusinessHelper.Instance.RenamePlaylist(oldName, newName, k => renamePlaylistResult = k
                 ));
-            switch (renameFileResult.ErrorCode)
+            switch (renamePlaylistResult.ErrorCode)
             {
                 case ErrorCode.None:
                     break;
@@ -859,7 +856,7 @@ namespace Assets.Scripts.Controllers
             if (listePlaylistPopup == null || !listePlaylistPopup.enabled)
             {
                 listePlaylistPopup.ActionElements = new List<UiElement>();
-                var upperDescPopupMenuElement = new UiElement
+                var newPlaylistElement = new UiElement
                 {
                     Caption = "Music.NewPlaylist",
                     Type = UiElementTypes.Button,
@@ -871,7 +868,7 @@ namespace Assets.Scripts.Controllers
                     },
                     Icon = "Resources/contextualviews/sprites/icons/24x24/icones-barre-haut-add-24x24"
                 };
-                listePlaylistPopup.ActionElements.Add(upperDescPopupMenuElement);
+                listePlaylistPopup.ActionElements.Add(newPlaylistElement);
 
                 listePlaylistPopup.SetSelectedKey(null, true);
                 listePlaylistPopup.Show(null, true);
@@ -982,14 +979,12 @@ namespace Assets.Scripts.Controllers
             // custom playlist shows a system playlist's display name.
             foreach (Playlist systemPlaylist in result.SystemPlaylists)
             {
-                Playlist playlist = systemPlaylist;
-                comboPopupValues.Add(playlist.Name, playlist);
+                comboPopupValues.Add(systemPlaylist.Name, systemPlaylist);
             }
 
             foreach (Playlist customPlaylist in result.CustomPlaylists)
             {
-                Playlist playlist = customPlaylist;
-                comboPopupValues.Add(playlist.Name, playlist);
+                comboPopupValues.Add(customPlaylist.Name, customPlaylist);
             }
 
             listePlaylistPopup.Fill(comboPopupValues, "Music.ChoosePlaylist");

@@ -757,9 +757,9 @@ namespace Assets.Scripts.Controllers
             Popup popup = new Popup();
             Dictionary<string, object> languagesAvailable = new Dictionary<string, object>();
             var cultures = LanguageDictionary.GetLanguages();
-            foreach (var resasAvailable in cultures)
+            foreach (var culture in cultures)
             {
-                languagesAvailable.Add(resasAvailable.Name, resasAvailable.NativeName);
+                languagesAvailable.Add(culture.Name, culture.NativeName);
             }
 
             bool canReturn = false;
@@ -767,13 +767,13 @@ namespace Assets.Scripts.Controllers
             popup.Fill(languagesAvailable, "Language");
             popup.SetSelectedKey(RenvetecBusiness.Instance.Configuration.LastCultureUsed);
             popup.OnCancel = null;
-            popup.SelectedValueChanged += new Action<string>(delegate(string a)
+            popup.SelectedValueChanged += delegate(string a)
             {
                 RenvetecBusiness.Instance.Configuration.LastCultureUsed = popup.SelectedKey;
                 RenvetecBusiness.Instance.SaveConfiguration();
                 LanguageLoader.SetCultureInfo(CultureInfo.CreateSpecificCulture(RenvetecBusiness.Instance.Configuration.LastCultureUsed));
                 canReturn = true;
-            });
+            };
             popup.Show(Canvas.gameObject, canCancel);
             // Waits until the user picks a language; OnCancel is null, so nothing else ends this
             // loop.

@@ -10,7 +10,6 @@ using Assets.Scripts.Framework;
 using Assets.Scripts.Helpers.UpdateHelpers;
 using Assets.Scripts.Models;
 using Renvetec.Api.Common.Results;
-using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -35,7 +34,7 @@ namespace Assets.Scripts.Controllers
 
             //initialize update helper
             if (UpdateHelper == null)
-                UpdateHelper = UpdateHelperFactory.Create(); ;
+                UpdateHelper = UpdateHelperFactory.Create();
 
             // Set up canvas raycaster
             setCanvasRaycasterActive(RootController.Instance.IsMouseEnabled);

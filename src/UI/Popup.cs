@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Business;
 using Assets.Scripts.Components;
 using Assets.Scripts.Components.NavigationHelpers;
 using Assets.Scripts.Controllers;
@@ -70,7 +69,7 @@ namespace Assets.Scripts.UI
 
         public string SelectedKey { get; private set; }
         public object SelectedValue { get; private set; }
-        #endregion Properdies
+        #endregion Properties
 
         #region Methods
 
