@@ -1,4 +1,4 @@
-// Missing project types: the network shares of this machine (the disk and printer shares its Samba configuration declares).
+// The network shares of this machine (the disk and printer shares its Samba configuration declares).
 using System;
 using System.Collections.Generic;
 using System.IO;
